@@ -1,0 +1,14 @@
+using Common.Core.Interfaces.Filters;
+
+namespace Aurora.Filters.Models.Filters
+{
+    /// <summary>
+    /// Adds no parameters beyond the FilterModel base.
+    /// </summary>
+    public class LensVignette : FilterModel
+    {
+        public LensVignette(FiltersGroupModel preset, IFilterDTO filter) : base(preset, filter)
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using Common.Core.Interfaces;
+using Common.Infrastructure.Mediators.Base;
+
+namespace Common.Core.Models.Mask
+{
+    /// <summary>
+    /// Fills the current layout's mask, then the base refreshes it.
+    /// </summary>
+    public abstract class MaskFillModel : MaskBaseModel
+    {
+        protected override Action<uint> GetMaskOperation()
+        {
+            return GetCurrentDocument().MasksService.FillMask;
+        }
+    }
+}

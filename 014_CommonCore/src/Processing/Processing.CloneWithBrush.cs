@@ -1,0 +1,28 @@
+using System.Windows;
+using CyraTo;
+using Common.Infrastructure.Models.FlipRotate;
+
+namespace Common.Core.Processing
+{
+    public partial class Processing
+    {
+        /// <summary>
+        /// The base class does nothing here. Clone-and-stamp brush behaviour comes only from
+        /// overriding classes.
+        /// </summary>
+        public virtual void SetCloneAndStampBrushSetting(BrushSettingWrapper brushSetting)
+        {
+        }
+
+        public virtual void SetCloneAndStampBrushMode(BrushModeEnum brushMode)
+        {
+        }
+
+        /// <summary>
+        /// Does nothing unless overridden, so calling it on a plain Processing draws no preview.
+        /// </summary>
+        public virtual void PreviewCloneAndStamp(Point point)
+        {
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace Common.Infrastructure.Enums
+{
+    /// <summary>
+    /// Starts at 5 because GroupPresets uses 1 to 4, so group ids from both enums never collide.
+    /// </summary>
+    public enum AuroraGroupPresets
+    {
+        Architecture = 5,
+        Basic = 6,
+        CaptainKimo = 7,
+        Dramatic = 8,
+        Indoor = 9,
+        Landscape = 10,
+        RealisticHDR = 11,
+        SergeRamelli = 12,
+        TreyRatcliffsVol1 = 13,
+    }
+}

@@ -1,0 +1,14 @@
+namespace Common.Infrastructure.Enums
+{
+    /// <summary>
+    /// Kinds of parameter control an effect can expose; OptionalData goes with OptionalDataTypes.
+    /// </summary>
+    public enum Effects
+    {
+        Slider,
+        Combobox,
+        Checkbox,
+        ToggleButton,
+        OptionalData
+    }
+}

@@ -1,0 +1,11 @@
+namespace Common.Infrastructure.Enums
+{
+    /// <summary>
+    /// Panels whose visibility can be toggled.
+    /// </summary>
+    public enum PanelsShowEnum
+    {
+        RightPanel,
+        PresetsPanel
+    }
+}

@@ -1,0 +1,16 @@
+namespace Common.Infrastructure.Enums
+{
+    /// <summary>
+    /// Powers of two, so values can be tested as bits even though the enum is not marked Flags.
+    /// </summary>
+    public enum ProcessingTypeEnum
+    {
+        FitToScreen = 1,
+        Low = 2,
+        Zoom = 4,
+        Preset = 8,
+        CopyMain = 16,
+        Main = 32,
+        CloneAndStamp = 64
+    }
+}

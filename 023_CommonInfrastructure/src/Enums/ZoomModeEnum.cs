@@ -1,0 +1,11 @@
+namespace Common.Infrastructure.Enums
+{
+    /// <summary>
+    /// Fit scales the image to the view; Zoom100 shows it at one image pixel per screen pixel.
+    /// </summary>
+    public enum ZoomModeEnum
+    {
+        Fit,
+        Zoom100
+    }
+}

@@ -1,0 +1,23 @@
+using Prism.Events;
+
+namespace Common.Infrastructure.Events
+{
+    /// <summary>
+    /// UriRequested carries the address to open, and WebResponseReceived carries the response as a
+    /// string.
+    /// </summary>
+    public static class WebEvents
+    {
+        #region Events
+
+        public class UriRequested : PubSubEvent<string>
+        {
+        }
+
+        public class WebResponseReceived : PubSubEvent<string>
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,18 @@
+namespace CyraTo
+{
+	public class MiplCrashDumper
+	{
+		public static void SetupExceptionHandler()
+		{
+			Module1.ReleaseResources();
+		}
+
+		/// <summary>
+		/// Hands the wrapped native pointer back to native code.
+		/// </summary>
+		public unsafe static void CreateDump(MiplException ex)
+		{
+			Module1.ThrowMiplException(ex.NativeException);
+		}
+	}
+}
