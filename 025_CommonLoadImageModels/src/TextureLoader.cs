@@ -48,7 +48,7 @@ namespace Common.LoadImage.Models
 
             try
             {
-                string processMessage = isAddImageLayer ? Translate("Adding New Image Layer...") : Translate("Adding Texture...");
+                string processMessage = isAddImageLayer ? "Adding New Image Layer...".Translate() : "Adding Texture...".Translate();
                 RaiseShowProgress(processMessage);
 
                 _imageLoader.LoadImage();

@@ -1,6 +1,7 @@
 using CyraTo;
 using System.Drawing;
 using System.Runtime.InteropServices;
+using std;
 
 internal unsafe partial class Module1
 {

@@ -4,6 +4,7 @@ using Exiv2;
 using CyraTo;
 using boost;
 using almevik;
+using mipl;
 using std;
 using detail = boost.detail;
 using mpl = boost.mpl;

@@ -18,6 +18,8 @@ using Prism.Events;
 
 namespace Aurora.Core.Documents
 {
+    using Filters = Common.Infrastructure.Enums.Filters;
+
     internal class AuroraDeserializeSpecific : IDeserializeSpecific
     {
         private readonly IEventAggregator _eventAggregator;

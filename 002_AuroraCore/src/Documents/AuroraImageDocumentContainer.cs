@@ -7,7 +7,7 @@ using Common.Infrastructure.DataModels;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.UIEvents;
 using Common.Infrastructure.Logics;
-using Common.Infrastructure.Logics.EventContainer;
+using static Common.Infrastructure.Logics.EventContainer;
 using Common.Localizer.Helpers;
 using CyraTo;
 using Prism.Events;

@@ -8,6 +8,8 @@ using CyraTo;
 
 namespace Aurora.Core.Documents
 {
+    using Filters = Common.Infrastructure.Enums.Filters;
+
     public class AuroraSerializeSpecific : ISerializeSpecific
     {
         private AuroraImageDocument _document;

@@ -18,6 +18,7 @@ namespace Aurora.Core.Logics
         private ModesCommandManager _modesCommands;
         private ToolsCommandManager _toolsCommands;
         private ImageCommandManager _imageCommands;
+        private LayersCommandManager _layersCommands;
         private MaskCommandManager _maskCommands;
         private PanelsVisibiltyCommandManager _panelsCommands;
         private PresetsCommandManager _presetsCommands;
@@ -29,11 +30,7 @@ namespace Aurora.Core.Logics
         public ModesCommandManager ModesCommands => _modesCommands ?? (_modesCommands = new AuroraModesCommandManager());
         public ToolsCommandManager ToolsCommands => _toolsCommands ?? (_toolsCommands = new AuroraToolsCommandManager());
         public ImageCommandManager ImageCommands => _imageCommands ?? (_imageCommands = new AuroraImageMenuCommandManager());
-        /// <summary>
-        /// Reading this property always throws, so nothing should bind to layer commands through
-        /// this container.
-        /// </summary>
-        public LayersCommandManager LayersCommands => throw new System.NotImplementedException();
+        public LayersCommandManager LayersCommands => _layersCommands ?? (_layersCommands = new AuroraLayersCommandManager());
         public MaskCommandManager MaskCommands => _maskCommands ?? (_maskCommands = new AuroraMaskCommandManager());
         public PresetsCommandManager PresetsCommands => _presetsCommands ?? (_presetsCommands = new AuroraPresetsCommandManager());
         public PanelsVisibiltyCommandManager PanelsVisibilityCommands => _panelsCommands ?? (_panelsCommands = new AuroraPanelsVisibilityCommandManager());

@@ -7,10 +7,8 @@ namespace Aurora.HDRSelectDialog.Models
     using System.Linq;
     using System.Threading;
     using Common.Core.DataModels;
-    using Common.Core.Documents;
     using Common.Core.MiplModels;
     using Common.Core.Models.Image;
-    using Common.Core.Modules.Main.Models;
     using Common.Infrastructure.Common;
     using Common.Infrastructure.Enums;
     using Common.Infrastructure.Logics;

@@ -11,7 +11,6 @@ namespace Aurora.HDRSelectDialog.ViewModels
     using System.Windows;
     using Common.Core.DataModels;
     using Common.Core.Interfaces;
-    using Common.Core.Modules.Main.Models;
     using Common.Infrastructure.Enums;
     using Common.Infrastructure.Logics;
     using Common.Localizer.Helpers;
@@ -316,7 +315,7 @@ namespace Aurora.HDRSelectDialog.ViewModels
         {
             Application.Current.Dispatcher.Invoke(() =>
             {
-                var result = MessageDialogBox.Show(messageBoxInfo.Text, messageBoxInfo.Caption, MessageBoxButton.YesNo, yesContent: "Upgrade Now".Translate(), noContent: "Upgrade Later".Translate());
+                var result = MessageDialogBox.Show(messageBoxInfo.Text, messageBoxInfo.Caption, MessageBoxButton.YesNo, yesButtonText: "Upgrade Now".Translate(), noButtonText: "Upgrade Later".Translate());
                 if (result == MessageBoxResult.Yes)
                 {
                     Process.Start("http://upgrade.example/Cj");

@@ -4,7 +4,6 @@ namespace Aurora.HDRSelectDialog.Views
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
-    using Common.Core.Modules.Main.Models;
     using Common.Localizer.Helpers;
     using Common.MessageDialog;
     using Common.MVVM.DataModels;

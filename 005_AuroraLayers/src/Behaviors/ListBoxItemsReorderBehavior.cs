@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Common.BatchProcessing.UserControls;
 using Common.UserControls.Controls.Layers;
 using Point = System.Windows.Point;
 

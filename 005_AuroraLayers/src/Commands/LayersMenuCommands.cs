@@ -75,6 +75,60 @@ namespace Aurora.Layers.Commands
         private DelegateCommand _copyMaskCommand;
         private DelegateCommand _pasteMaskCommand;
 
+        /// <summary>
+        /// The mask entries of the layer menus; each runs the shared mask command of the same name
+        /// and asks it whether it can run.
+        /// </summary>
+        public DelegateCommand FillMaskCommand
+        {
+            get
+            {
+                return _fillMaskCommand ??
+                    (_fillMaskCommand = new DelegateCommand(() => _mediatorContainer.MaskCommands.FillMask.Execute(),
+                        _mediatorContainer.MaskCommands.FillMask.CanExecute));
+            }
+        }
+
+        public DelegateCommand InvertMaskCommand
+        {
+            get
+            {
+                return _invertMaskCommand ??
+                    (_invertMaskCommand = new DelegateCommand(() => _mediatorContainer.MaskCommands.InvertMask.Execute(),
+                        _mediatorContainer.MaskCommands.InvertMask.CanExecute));
+            }
+        }
+
+        public DelegateCommand ClearMaskCommand
+        {
+            get
+            {
+                return _clearMaskCommand ??
+                    (_clearMaskCommand = new DelegateCommand(() => _mediatorContainer.MaskCommands.ClearMask.Execute(),
+                        _mediatorContainer.MaskCommands.ClearMask.CanExecute));
+            }
+        }
+
+        public DelegateCommand CopyMaskCommand
+        {
+            get
+            {
+                return _copyMaskCommand ??
+                    (_copyMaskCommand = new DelegateCommand(() => _mediatorContainer.MaskCommands.CopyMask.Execute(),
+                        _mediatorContainer.MaskCommands.CopyMask.CanExecute));
+            }
+        }
+
+        public DelegateCommand PasteMaskCommand
+        {
+            get
+            {
+                return _pasteMaskCommand ??
+                    (_pasteMaskCommand = new DelegateCommand(() => _mediatorContainer.MaskCommands.PasteMask.Execute(),
+                        _mediatorContainer.MaskCommands.PasteMask.CanExecute));
+            }
+        }
+
         private DelegateCommand _addLayerCommand;
 
         public DelegateCommand AddAdjustmentLayerCommand

@@ -4,7 +4,6 @@ using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events;
 using Common.Infrastructure.Events.ExportEvents;
 using Common.Infrastructure.Events.Navigation;
-using Common.Infrastructure.Events.SaveImageEvents;
 using Common.Infrastructure.Events.UIEvents;
 using Common.Infrastructure.Logics;
 using System.Collections.Generic;
@@ -143,7 +142,7 @@ namespace Aurora.Layers.Models
         /// </summary>
         public async Task AddLuminosityMaskToLayer(uint layerId)
         {
-            RaiseShowProgress(Translate("Creating Luminosity Mask"));
+            RaiseShowProgress("Creating Luminosity Mask".Translate());
             await Task.Run(() =>
             {
                 _layersService.SetLuminosityMask(layerId);

@@ -316,6 +316,8 @@ namespace Aurora.Layers.ViewModels
         public DelegateCommand<string> LayerNameChangeCommand => _renameLayerChangeCommand
             ?? (_renameLayerChangeCommand = new DelegateCommand<string>(RenameLayer));
         private DelegateCommand ShowHideMaskCommand => _isMaskShowed ? HideMaskCommand : ShowMaskCommand;
+        private DelegateCommand ShowMaskCommand => _showMaskCommand ?? (_showMaskCommand = new DelegateCommand(ShowMask));
+        private DelegateCommand HideMaskCommand => _hideMaskCommand ?? (_hideMaskCommand = new DelegateCommand(HideMask));
         #endregion Public properties
 
         #region Constructor

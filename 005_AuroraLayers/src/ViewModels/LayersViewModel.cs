@@ -269,6 +269,8 @@ namespace Aurora.Layers.ViewModels
         private DelegateCommand<object> _changeSelectCommand = null;
         private DelegateCommand _showMaskCommand = null;
         private DelegateCommand _hideMaskCommand = null;
+        private DelegateCommand ShowMaskCommand => _showMaskCommand ?? (_showMaskCommand = new DelegateCommand(ShowMaskCommandExecute));
+        private DelegateCommand HideMaskCommand => _hideMaskCommand ?? (_hideMaskCommand = new DelegateCommand(HideMaskCommandExecute));
 
 
         public DelegateCommand<object> ChangeSelectCommand
@@ -555,9 +557,9 @@ namespace Aurora.Layers.ViewModels
                     Command = _layersMenuCommands.AddAdjustmentLayerCommand,
                     WidthImage = 18,
                     HeightImage = 14,
-                    Image = new BitmapImage(new Uri("pack://application:,,,/Aurora.Layers;component/Resources/adjustment_icon_selected@2x.png", UriKind.Absolute)),
-                    ImageOver = new BitmapImage(new Uri("pack://application:,,,/Aurora.Layers;component/Resources/adjustment_icon_selected@2x.png", UriKind.Absolute)),
-                    ImageSelected = new BitmapImage(new Uri("pack://application:,,,/Aurora.Layers;component/Resources/adjustment_icon_selected@2x.png", UriKind.Absolute))
+                    Image = new BitmapImage(new Uri("pack://application:,,,/App;component/Aurora.Layers/Resources/adjustment_icon_selected@2x.png", UriKind.Absolute)),
+                    ImageOver = new BitmapImage(new Uri("pack://application:,,,/App;component/Aurora.Layers/Resources/adjustment_icon_selected@2x.png", UriKind.Absolute)),
+                    ImageSelected = new BitmapImage(new Uri("pack://application:,,,/App;component/Aurora.Layers/Resources/adjustment_icon_selected@2x.png", UriKind.Absolute))
                 },
                 new AuroraPopupMenuItem()
                 {
@@ -565,9 +567,9 @@ namespace Aurora.Layers.ViewModels
                     Command = _layersMenuCommands.AddImageLayerCommand,
                     WidthImage = 19,
                     HeightImage = 14,
-                    Image = new BitmapImage(new Uri("pack://application:,,,/Aurora.Layers;component/Resources/custom_texture_icon_selected@2x.png", UriKind.Absolute)),
-                    ImageOver = new BitmapImage(new Uri("pack://application:,,,/Aurora.Layers;component/Resources/custom_texture_icon_selected@2x.png", UriKind.Absolute)),
-                    ImageSelected = new BitmapImage(new Uri("pack://application:,,,/Aurora.Layers;component/Resources/custom_texture_icon_selected@2x.png", UriKind.Absolute))
+                    Image = new BitmapImage(new Uri("pack://application:,,,/App;component/Aurora.Layers/Resources/custom_texture_icon_selected@2x.png", UriKind.Absolute)),
+                    ImageOver = new BitmapImage(new Uri("pack://application:,,,/App;component/Aurora.Layers/Resources/custom_texture_icon_selected@2x.png", UriKind.Absolute)),
+                    ImageSelected = new BitmapImage(new Uri("pack://application:,,,/App;component/Aurora.Layers/Resources/custom_texture_icon_selected@2x.png", UriKind.Absolute))
                 }
             };
         }

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Aurora.Layers.ViewModels;
 using Common.Plugin.Models;
-using Common.UserControls.Extensions;
 
 namespace Aurora.Layers.Views {
     /// <summary>

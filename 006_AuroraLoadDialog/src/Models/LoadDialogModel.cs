@@ -68,7 +68,7 @@ namespace Aurora.LoadDialog.Models
             IEnumerable<string> paths = null;
             // Invoke blocks until the lambda has run, so paths is assigned by the time it is
             // returned.
-            Application.Current.Dispatcher.Invoke(DispatcherPriority.Loaded, new Action(() => { paths = filesPath.GetCorrectImagePathes(); }));
+            Application.Current.Dispatcher.Invoke(DispatcherPriority.Loaded, new Action(() => { paths = ImageFileTypes.GetCorrectImagePathes(filesPath); }));
             return paths;
         }
 

@@ -1,4 +1,5 @@
 using Aurora.TopMenu.ViewModels;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace Aurora.TopMenu.Views
@@ -25,6 +26,15 @@ namespace Aurora.TopMenu.Views
             TopMenuViewModel viewModel = new TopMenuViewModel();
 
             DataContext = viewModel;
+        }
+
+        /// <summary>
+        /// Opening the mask submenu runs the view model's MaskMenuSubMenuOpened command, which
+        /// re-queries whether the current layer has a mask to copy.
+        /// </summary>
+        private void MaskMenu_OnSubmenuOpened(object sender, RoutedEventArgs e)
+        {
+            (DataContext as TopMenuViewModel)?.MaskMenuSubMenuOpened.Execute();
         }
         #endregion
     }

@@ -38,7 +38,7 @@ namespace Aurora.TopToolbar.Behaviors
                 return;
             }
 
-            var menuList = (userControl.Content as System.Windows.FrameworkElement).FindChild<ListBox>();
+            var menuList = UIHelper.FindChild<ListBox>(userControl.Content as System.Windows.FrameworkElement);
 
             if (menuList == null)
             {

@@ -13,7 +13,6 @@ using Common.Infrastructure.Events;
 using Common.Infrastructure.Events.ExportEvents;
 using Common.Infrastructure.Events.LicenseEvents;
 using Common.Infrastructure.Events.PopupEvents;
-using Common.Infrastructure.Helpers;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using Common.Licensing.Models;

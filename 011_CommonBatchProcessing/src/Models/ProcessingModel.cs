@@ -103,7 +103,7 @@ namespace Common.BatchProcessing.Models
 						// skipped files leave no gaps in the numbering.
 						_data.Settings.NamingSettings.IncrementCounter();
 						exportParameters.ExportFilePath = text;
-						using (Common.Core.Processing.Processing processing = new Common.Core.Processing.Processing(ProcessingTypeEnum.Batch, AppStorages.AppSettings.ProcessingSettings))
+						using (Common.Core.Processing.Processing processing = new Common.Core.Processing.Processing(ProcessingTypeEnum.Batch, AppStorages.AppSettings.ProcessingSettings, new FlipRotateInfo()))
 						{
 							exit.ThrowIfCancellationRequested();
 							_processingModel.ResetEvent.Reset();
@@ -114,7 +114,7 @@ namespace Common.BatchProcessing.Models
 							{
 								exit.ThrowIfCancellationRequested();
 								string text2 = Path.Combine(Path.GetDirectoryName(exportParameters.ExportFilePath), "tempExif.mie");
-								_exifToolWrapper.CopyExifData(exportParameters.FilePathOriginalMiddle, text2);
+								_exifToolWrapper.CopyExifData(exportParameters.FilePathOriginalMiddle, text2, false);
 								_processingModel.Process(bracketViewModel.Images.Select((PreviewViewModel i) => i.FullName), processing, _data.Preset, exportParameters, previewViewModel.IsRaw, _data.Settings.HDRSettings, exit);
 								_exifToolWrapper.CopyExifDataFromFile(text2, exportParameters.ExportFilePath);
 							}

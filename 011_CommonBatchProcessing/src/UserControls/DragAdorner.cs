@@ -154,7 +154,7 @@ namespace Common.BatchProcessing.UserControls
             }
         }
 
-        private Brush CreateVisualSnapshot(Visual target)
+        private System.Windows.Media.Brush CreateVisualSnapshot(Visual target)
         {
             var bounds = VisualTreeHelper.GetDescendantBounds(target);
             var bmp = new RenderTargetBitmap((int)bounds.Width, (int)bounds.Height, 90, 90, PixelFormats.Pbgra32);

@@ -1,14 +1,9 @@
 using System.Runtime.CompilerServices;
 using Common.Core.Containers;
-using Common.Core.Enums;
 using Common.Infrastructure.Common;
-using Common.Infrastructure.Constants;
 using Common.Infrastructure.Mediators;
 using Common.Localizer.Helpers;
-using Common.Plugin.Base.Batch;
 using Common.BatchProcessing.ViewModels.Base;
-using Common.Infrastructure.Interfaces.Batch;
-using Common.Infrastructure.Utilities;
 
 namespace Common.BatchProcessing.ViewModels
 {

@@ -3,10 +3,8 @@ using System.Runtime.CompilerServices;
 using Common.Core.Containers;
 using Common.Localizer.Helpers;
 using Common.Infrastructure.Common;
-using Common.Infrastructure.Constants;
 using Common.BatchProcessing.DataModels;
 using Common.BatchProcessing.ViewModels.Base;
-using Common.Infrastructure.Utilities;
 using Common.Infrastructure.Mediators;
 using Common.BatchProcessing.Models;
 

@@ -2,10 +2,7 @@ using System;
 using System.Windows;
 using System.Linq;
 using Common.Core.Containers;
-using Common.Core.Enums;
-using Common.Core.Settings;
 using Common.Infrastructure.Common;
-using Common.Infrastructure.Constants;
 using Common.MVVM;
 using Common.BatchProcessing.Enums;
 

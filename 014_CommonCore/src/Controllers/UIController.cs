@@ -1,12 +1,10 @@
 using Common.Core.DataModels;
-using Common.Core.DataModels.FileSystem;
 using Common.Core.DataModels.Filters;
 using Common.Core.DataModels.Parameters;
-using static Common.Core.Events.DocumentEvents;
-using static Common.Core.Events.HistoryEvents;
+using Common.Core.Events.DocumentEvents;
+using Common.Core.Events.HistoryEvents;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
-using Common.Core.Services.FileSystem;
 using Common.Infrastructure.Models.FlipRotate;
 using Common.Infrastructure.DataModels;
 using Common.Infrastructure.Enums;
@@ -278,7 +276,7 @@ namespace Common.Core.Controllers
 			_eventAggregator.GetEvent<FilterUpdated>().Publish(paramters);
 		}
 
-		public void RaiseEffectUpdated(uint layerID, uint filterID, IEffectDTO updatedEffect)
+		public void RaiseEffectUpdated(uint layerID, uint filterID, IEffectDTO updatedEffect = null)
 		{
 			var parameters = new EffectUpdatedParameters(layerID, filterID, updatedEffect);
 			_eventAggregator.GetEvent<EffectUpdated>().Publish(parameters);
@@ -365,7 +363,7 @@ namespace Common.Core.Controllers
 
 		public void RaiseFlipRotateChanged(FlipRotateInfo flipRotateInfo)
 		{
-			_eventAggregator.GetEvent<FlipRotateEvents.FlipRotateChanged>().Publish(flipRotateInfo);
+			_eventAggregator.GetEvent<Infrastructure.Events.FlipRotateEvents.FlipRotateChanged>().Publish(flipRotateInfo);
 		}
 
 		public void DevelopParametersChanged(double value, DevelopParametersEnum type)

@@ -11,7 +11,7 @@ namespace Common.Core.DTO
     /// One adjustable value of a filter, with its range, default, optional extra data and
     /// converters to and from the UI and the processing engine.
     /// </summary>
-    internal class EffectDTO : IEffectDTO
+    internal class EffectDTO : IEffectDTO, IEffectMIPL
     {
         /// <summary>
         /// Имя эффекта

@@ -8,11 +8,12 @@ using CyraTo;
 
 namespace Common.Core.DTO
 {
+    using Filters = Common.Infrastructure.Enums.Filters;
     /// <summary>
     /// One filter of a group: its effects, mask, blend mode, opacity and optional sub-filters, with
     /// state Guids for change tracking.
     /// </summary>
-    internal class FilterDTO : IFilterDTO
+    internal class FilterDTO : IFilterDTO, IFilterMIPL
     {
         /// <summary>
         /// Тип фильтра

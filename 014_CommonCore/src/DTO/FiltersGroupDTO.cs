@@ -8,7 +8,7 @@ namespace Common.Core.DTO
     /// A named set of filters applied together to one layer, with its priority, amount and preset
     /// source.
     /// </summary>
-    public class FiltersGroupDTO : IFiltersGroupDTO
+    public class FiltersGroupDTO : IFiltersGroupDTO, IFiltersGroupMIPL
     {
         /// <summary>
         /// Имя фильтра

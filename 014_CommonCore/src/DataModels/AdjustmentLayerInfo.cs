@@ -41,7 +41,7 @@ namespace Common.Core.DataModels
         /// <summary>
         /// Тип фильтра
         /// </summary>
-        public Filters FilterType { get; }
+        public Common.Infrastructure.Enums.Filters FilterType { get; }
 
         /// <summary>
         /// Изображение до применения
@@ -80,7 +80,7 @@ namespace Common.Core.DataModels
         /// <param name="imgEffects">Список эффектов для диалоговых слоев</param>
         /// <param name="rawEffects">Список эффектов для RAW-изображений</param>
         /// <param name="child">Под группа</param>
-        public AdjustmentLayerInfo(string infoImageName, string infoDescription, string identifier, string name, string nameRaw, Filters filterType, 
+        public AdjustmentLayerInfo(string infoImageName, string infoDescription, string identifier, string name, string nameRaw, Common.Infrastructure.Enums.Filters filterType, 
             BitmapSource imageBefore, BitmapSource imageAfter, 
             List<IEffectDTO> effects, List<IEffectDTO> imgEffects, List<IEffectDTO> rawEffects, List<AdjustmentLayerInfo> child)
         {

@@ -1,6 +1,7 @@
 using Common.Core.Containers;
 using Common.Core.DTO;
 using Common.Core.Interfaces;
+using Common.Core.Interfaces.Filters;
 using Common.Infrastructure.Enums;
 using Common.Localizer.Helpers;
 using CyraTo;

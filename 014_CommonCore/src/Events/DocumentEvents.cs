@@ -11,7 +11,7 @@ namespace Common.Core.Events
 	/// Prism event types for document editing. Each nested class is a distinct event keyed by its
 	/// type, and the generic argument is the payload.
 	/// </summary>
-	public static class DocumentEvents
+	namespace DocumentEvents
 	{
 		/// <summary>
 		/// Published by UIController.RaiseCurrentDocumentChanged for any document switch, not only

@@ -8,7 +8,7 @@ namespace Common.Core.Events
 	/// History panel events. CurrentStepChanging comes before the step is applied, and
 	/// CurrentStepChanged carries the resulting step ID.
 	/// </summary>
-	public static class HistoryEvents
+	namespace HistoryEvents
 	{
 		public class StepsChanged : PubSubEvent< IEnumerable<IHistoryStepInfo>>
 		{

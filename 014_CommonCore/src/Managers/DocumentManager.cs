@@ -2,6 +2,7 @@ using System.IO;
 using Common.Infrastructure.Enums;
 using Common.Core.Interfaces;
 using Common.Core.Models;
+using Document = Common.Core.Models.Document;
 
 namespace Common.Core.Managers
 {

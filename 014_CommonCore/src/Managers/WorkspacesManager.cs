@@ -1,11 +1,10 @@
-using Common.Core.Containers.AppStorages;
+using static Common.Core.Containers.AppStorages;
 using Common.Core.Controllers;
 using Common.Core.Interfaces.Filters;
 using Common.Infrastructure.Logics;
 using Prism.Events;
 using System.Windows.Media.Animation;
 using System.Windows;
-using Common.Infrastructure.Events.WorkspaceEvents;
 
 namespace Common.Core.Managers
 {

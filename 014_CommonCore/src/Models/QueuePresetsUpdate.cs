@@ -1,6 +1,5 @@
 using Common.Core.DataModels;
 using Common.Core.DataModels.Parameters;
-using Common.Core.Enums;
 using Common.Core.Events.DocumentEvents;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;

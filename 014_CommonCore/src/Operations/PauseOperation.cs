@@ -10,7 +10,7 @@ namespace Common.Core.Operations
     class PauseOperation : ProcessingOperation
     {
         private Action<IProcessingExtended> Action { get; set; }
-        public PauseOperation(Action<IProcessingExtended> action)
+        public PauseOperation(Action<IProcessingExtended> action = null)
         {
             Action = action;
         }

@@ -24,5 +24,49 @@ namespace Common.Core.Processing
         public virtual void PreviewCloneAndStamp(Point point)
         {
         }
+
+        public virtual void CreateMiplCloneAndStampController(uint idLayer)
+        {
+        }
+
+        public virtual void SetClonePoint(Point point)
+        {
+        }
+
+        public virtual void SetStampPoint(Point point)
+        {
+        }
+
+        public virtual void StartCloneAndStampBrush()
+        {
+        }
+
+        public virtual void StrokeCloneAndStamp(Point point)
+        {
+        }
+
+        public virtual void CancelPreviewCloneAndStamp()
+        {
+        }
+
+        public virtual void FinishCloneAndStampBrush()
+        {
+        }
+
+        public virtual void CancelCloneAndStampBrush()
+        {
+        }
+
+        public virtual void ResetCloneAndStampBrush()
+        {
+        }
+
+        /// <summary>
+        /// A plain Processing holds no clone-and-stamp controller, so there is no result.
+        /// </summary>
+        public virtual MiplImage GetCloneAndStampFullResult()
+        {
+            return null;
+        }
     }
 }

@@ -23,9 +23,9 @@ namespace Common.Core.Processing
 
         #region Constructors
 
-        public RenderSetting(bool isAbortable)
+        public RenderSetting(bool isMainRender)
         {
-            _isAbortable = isAbortable;
+            _isAbortable = isMainRender;
             Init();
         }
 

@@ -5,7 +5,6 @@ using Common.Core.Models.Filters;
 using Common.Core.Models.History;
 using Common.Infrastructure.Common.Converter;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Helpers;
 using Common.Infrastructure.Logics;
 using Common.Localizer.Helpers;
 using CyraTo;
@@ -17,6 +16,7 @@ using System.Linq;
 
 namespace Common.Core.Services
 {
+    using Filters = Common.Infrastructure.Enums.Filters;
     /// <summary>
     /// Filters data service.
     /// </summary>
@@ -79,7 +79,7 @@ namespace Common.Core.Services
         {
             // The new filter goes on the layer that owns the given filter; the position argument
             // is not passed on, and null is passed as the source filter.
-            uint layerID = filter.Parent.LayerID;
+            uint layerID = filter.ParentLayerID;
             _layersManager.AddFilter(layerID, filter.Name, (IFilterDTO)null);
 
             string historyName = string.Format(TranslatorExtension.Translate("{0}: Set Preset"), filter.Name);
@@ -160,6 +160,19 @@ namespace Common.Core.Services
 
             string historyName = string.Format(isEnabled, filterName);
             _history.AddStep(historyName);
+        }
+
+        /// <summary>
+        /// Set the selected filter Enable.
+        /// </summary>
+        public void ChangedEnabledFilter(bool isEnable)
+        {
+            IFilterDTO filter = _layersManager.CurrentFilter;
+            if (filter == null)
+            {
+                return;
+            }
+            SetFilterEnabled(filter.ParentLayerID, filter.ID, filter.Name, isEnable);
         }
 
         /// <summary>

@@ -3,9 +3,6 @@ using Common.Core.Interfaces.Filters;
 using Common.Core.Managers;
 using Common.Core.Models.History;
 using Common.Infrastructure.Common.Converter;
-using Common.Infrastructure.Common.Struct;
-using Common.Infrastructure.ExtendedDataModels.FilterCacheAndStampEditor;
-using Common.Infrastructure.Repositories;
 using Common.Localizer.Helpers;
 using CyraTo;
 using CyraTo.Entities;
@@ -17,7 +14,6 @@ using System.Windows.Media;
 using Prism.Events;
 using Common.Core.DataModels;
 using Common.Core.DataModels.Parameters;
-using Common.Infrastructure.Logics.Filters;
 
 namespace Common.Core.Services
 {

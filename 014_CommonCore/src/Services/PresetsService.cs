@@ -4,7 +4,6 @@ using Common.Core.Managers;
 using Common.Core.Models.History;
 using System.Collections.Generic;
 using Common.Core.DataModels;
-using Common.Infrastructure.Helpers;
 using Common.Localizer.Helpers;
 
 namespace Common.Core.Services

@@ -4,7 +4,6 @@ using Common.Core.Interfaces.Filters;
 using Common.Core.Models.Presets;
 using Common.Core.Storages;
 using Common.Core.DTO;
-using Common.Infrastructure.Entities.Presets;
 using Common.Localizer.Helpers;
 using CyraTo.Entities.Presets;
 using PListNet;

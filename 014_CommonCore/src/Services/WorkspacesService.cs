@@ -4,7 +4,6 @@ using Common.Core.Interfaces;
 using Common.Core.Managers;
 using Common.Core.Models.History;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Helpers;
 using Common.Infrastructure.Logics;
 using Common.Localizer.Helpers;
 

@@ -129,7 +129,7 @@ namespace Common.Core.Storages
             Dictionary<int, string> resultCollection = new Dictionary<int, string>();
             // Adds one entry per enum value, whatever the permissions are. Values without a folder
             // case get an empty string.
-            foreach (AuroraGroupPresets group in System.Enum.GetValues(typeof(AuroraGroupPresets)))
+            foreach (AuroraGroupPresets group in System.Enum.GetValues(typeof(AuroraGroupPresets)).Cast<AuroraGroupPresets>().Distinct())
             {
                 resultCollection.Add((int)group, GroupConvertToFolderName((int)group));
             }

@@ -4,6 +4,7 @@ using Common.Infrastructure.Enums;
 
 namespace Common.Core.Storages
 {
+    using Filters = Common.Infrastructure.Enums.Filters;
     public static class EffectsTypesCollection
     {
         /// <summary>

@@ -4,6 +4,7 @@ using Common.Infrastructure.Enums;
 
 namespace Common.Core.Storages
 {
+    using Filters = Common.Infrastructure.Enums.Filters;
     /// <summary>
     /// Process-wide per-filter data, kept in a separate store for each EffectInfoTypeEnum kind. The
     /// dictionaries are unsynchronised, so callers must serialise access.

@@ -5,6 +5,7 @@ using Common.Infrastructure.Enums;
 
 namespace Common.Core.Storages
 {
+    using Filters = Common.Infrastructure.Enums.Filters;
     public static class FilterNamesCollection
     {
         #region Public methods

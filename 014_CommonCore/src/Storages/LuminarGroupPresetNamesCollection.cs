@@ -153,7 +153,7 @@ namespace Common.Core.Storages
         {
             var directoryNames = new Dictionary<int, string>();
 
-            foreach (LuminarGroupPresets group in Enum.GetValues(typeof(LuminarGroupPresets)))
+            foreach (LuminarGroupPresets group in Enum.GetValues(typeof(LuminarGroupPresets)).Cast<LuminarGroupPresets>().Distinct())
             {
                 // A folder is listed only when an existing group's id equals the enum value. This
                 // relies on the ids used in InitData matching the enum values.

@@ -16,6 +16,7 @@ using PListNet.Nodes;
 
 namespace Common.Core.Storages
 {
+    using Filters = Common.Infrastructure.Enums.Filters;
     /// <summary>
     /// Workspace files list the adjustment filters to show; standard files ship beside the
     /// executable and are read-only by convention, user files live under the roaming application

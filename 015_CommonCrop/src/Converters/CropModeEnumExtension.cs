@@ -14,55 +14,55 @@ namespace Common.Crop.Converters
         {
             switch (cropMode)
             {
-                case CropModeEnum.Free:
+                case CropModeEnum.Mode_Free:
                     return "Free".Translate();
-                case CropModeEnum.Original:
+                case CropModeEnum.Mode_Original:
                     return "Original".Translate();
-                case CropModeEnum.Transposed:
+                case CropModeEnum.Mode_Transposed:
                     return "Transposed".Translate();
-                case CropModeEnum.FacebookCover:
+                case CropModeEnum.Mode_FacebookCover:
                     return "Facebook Cover".Translate();
-                case CropModeEnum.FacebookFeed:
+                case CropModeEnum.Mode_FacebookFeed:
                     return "Facebook Feed".Translate();
-                case CropModeEnum.Custom:
+                case CropModeEnum.Mode_Custom:
                     // The full name is the longer label shown where a custom size is entered.
                     return isFullName ? "Enter Custom ...".Translate() : "Custom".Translate();
 
 
                 // Ratio labels are not translated because they are numbers; only the word Square
                 // is.
-                case CropModeEnum.Ratio16_10:
+                case CropModeEnum.Mode_16_10:
                     return "16 : 10";
-                case CropModeEnum.Ratio16_9:
+                case CropModeEnum.Mode_16_9:
                     return "16 : 9";
-                case CropModeEnum.Ratio11_8_5:
+                case CropModeEnum.Mode_11_85:
                     return "11 : 8.5";
-                case CropModeEnum.Ratio7_5:
+                case CropModeEnum.Mode_7_5:
                     return "7 : 5";
-                case CropModeEnum.Ratio5_4:
+                case CropModeEnum.Mode_5_4:
                     return "5 : 4";
-                case CropModeEnum.Ratio4_3:
+                case CropModeEnum.Mode_4_3:
                     return "4 : 3";
-                case CropModeEnum.Ratio3_2:
+                case CropModeEnum.Mode_3_2:
                     return "3 : 2";
                 
-                case CropModeEnum.Ratio1_1:
+                case CropModeEnum.Mode_1_1:
                     string zz = "1 : 1 (" + "Square".Translate() + ")";
                     return zz;
 
-                case CropModeEnum.Ratio2_3:
+                case CropModeEnum.Mode_2_3:
                     return "2 : 3";
-                case CropModeEnum.Ratio3_4:
+                case CropModeEnum.Mode_3_4:
                     return "3 : 4";
-                case CropModeEnum.Ratio4_5:
+                case CropModeEnum.Mode_4_5:
                     return "4 : 5";
-                case CropModeEnum.Ratio5_7:
+                case CropModeEnum.Mode_5_7:
                     return "5 : 7";
-                case CropModeEnum.Ratio8_5_11:
+                case CropModeEnum.Mode_85_11:
                     return "8.5 : 11";
-                case CropModeEnum.Ratio9_16:
+                case CropModeEnum.Mode_9_16:
                     return "9 : 16";
-                case CropModeEnum.Ratio10_16:
+                case CropModeEnum.Mode_10_16:
                     return "10 : 16";
 
                 // Any mode not listed falls back to the enum member name, which is not translated.

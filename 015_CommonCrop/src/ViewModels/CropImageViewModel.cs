@@ -319,7 +319,7 @@ namespace Common.Crop.ViewModels
             get
             {
                 // The readout is shown only while a handle is being dragged.
-                if (CurrentPosition != PointPositionEnum.Nothing)
+                if (CurrentPosition != PointPositionEnum.None)
                     return Visibility.Visible;
                 return Visibility.Collapsed;
             }
@@ -414,62 +414,62 @@ namespace Common.Crop.ViewModels
         {
             switch (cropRatio)
             {
-                case CropRatioEnum.FreeForm: return CropModeEnum.FreeForm;
-                case CropRatioEnum.Original: return CropModeEnum.Original;
-                case CropRatioEnum.Square: return CropModeEnum.Square;
-                case CropRatioEnum.Ratio_5_4: return CropModeEnum.Ratio_5_4;
-                case CropRatioEnum.Ratio_4_5: return CropModeEnum.Ratio_4_5;
-                case CropRatioEnum.Ratio_7_5: return CropModeEnum.Ratio_7_5;
-                case CropRatioEnum.Ratio_5_7: return CropModeEnum.Ratio_5_7;
-                case CropRatioEnum.Ratio_4_3: return CropModeEnum.Ratio_4_3;
-                case CropRatioEnum.Ratio_3_4: return CropModeEnum.Ratio_3_4;
-                case CropRatioEnum.Ratio_3_5: return CropModeEnum.Ratio_3_5;
-                case CropRatioEnum.Ratio_5_3: return CropModeEnum.Ratio_5_3;
-                case CropRatioEnum.Ratio_16_9: return CropModeEnum.Ratio_16_9;
-                case CropRatioEnum.Ratio_9_16: return CropModeEnum.Ratio_9_16;
-                case CropRatioEnum.Ratio_16_10: return CropModeEnum.Ratio_16_10;
-                case CropRatioEnum.Ratio_10_16: return CropModeEnum.Ratio_10_16;
-                case CropRatioEnum.Ratio_2_3: return CropModeEnum.Ratio_2_3;
-                case CropRatioEnum.Ratio_3_2: return CropModeEnum.Ratio_3_2;
-                case CropRatioEnum.Ratio_9_4: return CropModeEnum.Ratio_9_4;
-                case CropRatioEnum.Ratio_4_9: return CropModeEnum.Ratio_4_9;
-                case CropRatioEnum.Ratio_7_17: return CropModeEnum.Ratio_7_17;
-                case CropRatioEnum.Ratio_17_7: return CropModeEnum.Ratio_17_7;
+                case CropRatioEnum.Ratio_Free: return CropModeEnum.Mode_Free;
+                case CropRatioEnum.Ratio_Original: return CropModeEnum.Mode_Original;
+                case CropRatioEnum.Ratio_Transposed: return CropModeEnum.Mode_Transposed;
+                case CropRatioEnum.Ratio_FacebookCover: return CropModeEnum.Mode_FacebookCover;
+                case CropRatioEnum.Ratio_FacebookFeed: return CropModeEnum.Mode_FacebookFeed;
+                case CropRatioEnum.Ratio_Custom: return CropModeEnum.Mode_Custom;
+                case CropRatioEnum.Ratio_16_10: return CropModeEnum.Mode_16_10;
+                case CropRatioEnum.Ratio_16_9: return CropModeEnum.Mode_16_9;
+                case CropRatioEnum.Ratio_11_85: return CropModeEnum.Mode_11_85;
+                case CropRatioEnum.Ratio_7_5: return CropModeEnum.Mode_7_5;
+                case CropRatioEnum.Ratio_5_4: return CropModeEnum.Mode_5_4;
+                case CropRatioEnum.Ratio_4_3: return CropModeEnum.Mode_4_3;
+                case CropRatioEnum.Ratio_3_2: return CropModeEnum.Mode_3_2;
+                case CropRatioEnum.Ratio_1_1: return CropModeEnum.Mode_1_1;
+                case CropRatioEnum.Ratio_2_3: return CropModeEnum.Mode_2_3;
+                case CropRatioEnum.Ratio_3_4: return CropModeEnum.Mode_3_4;
+                case CropRatioEnum.Ratio_4_5: return CropModeEnum.Mode_4_5;
+                case CropRatioEnum.Ratio_5_7: return CropModeEnum.Mode_5_7;
+                case CropRatioEnum.Ratio_85_11: return CropModeEnum.Mode_85_11;
+                case CropRatioEnum.Ratio_9_16: return CropModeEnum.Mode_9_16;
+                case CropRatioEnum.Ratio_10_16: return CropModeEnum.Mode_10_16;
 
-                // Any value not listed here falls back to FreeForm. This mapping and the one in
+                // Any value not listed here falls back to Mode_Free. This mapping and the one in
                 // CropModeChanging must gain new ratios together.
-                default: return CropModeEnum.FreeForm;
+                default: return CropModeEnum.Mode_Free;
             }
         }
 
         private void CropModeChanging(CropMode cropMode)
         {
-            // An unlisted mode leaves FreeForm. The mode goes straight to the crop control, and
+            // An unlisted mode leaves Ratio_Free. The mode goes straight to the crop control, and
             // the CropRatio property is not touched here.
-            var cropRatioMode = CropRatioEnum.FreeForm;
+            var cropRatioMode = CropRatioEnum.Ratio_Free;
             switch (cropMode.Mode)
             {
-                case CropModeEnum.FreeForm: cropRatioMode = CropRatioEnum.FreeForm; break;
-                case CropModeEnum.Original: cropRatioMode = CropRatioEnum.Original; break;
-                case CropModeEnum.Square: cropRatioMode = CropRatioEnum.Square; break;
-                case CropModeEnum.Ratio_5_4: cropRatioMode = CropRatioEnum.Ratio_5_4; break;
-                case CropModeEnum.Ratio_4_5: cropRatioMode = CropRatioEnum.Ratio_4_5; break;
-                case CropModeEnum.Ratio_7_5: cropRatioMode = CropRatioEnum.Ratio_7_5; break;
-                case CropModeEnum.Ratio_5_7: cropRatioMode = CropRatioEnum.Ratio_5_7; break;
-                case CropModeEnum.Ratio_4_3: cropRatioMode = CropRatioEnum.Ratio_4_3; break;
-                case CropModeEnum.Ratio_3_4: cropRatioMode = CropRatioEnum.Ratio_3_4; break;
-                case CropModeEnum.Ratio_3_5: cropRatioMode = CropRatioEnum.Ratio_3_5; break;
-                case CropModeEnum.Ratio_5_3: cropRatioMode = CropRatioEnum.Ratio_5_3; break;
-                case CropModeEnum.Ratio_16_9: cropRatioMode = CropRatioEnum.Ratio_16_9; break;
-                case CropModeEnum.Ratio_9_16: cropRatioMode = CropRatioEnum.Ratio_9_16; break;
-                case CropModeEnum.Ratio_16_10: cropRatioMode = CropRatioEnum.Ratio_16_10; break;
-                case CropModeEnum.Ratio_10_16: cropRatioMode = CropRatioEnum.Ratio_10_16; break;
-                case CropModeEnum.Ratio_2_3: cropRatioMode = CropRatioEnum.Ratio_2_3; break;
-                case CropModeEnum.Ratio_3_2: cropRatioMode = CropRatioEnum.Ratio_3_2; break;
-                case CropModeEnum.Ratio_9_4: cropRatioMode = CropRatioEnum.Ratio_9_4; break;
-                case CropModeEnum.Ratio_4_9: cropRatioMode = CropRatioEnum.Ratio_4_9; break;
-                case CropModeEnum.Ratio_7_17: cropRatioMode = CropRatioEnum.Ratio_7_17; break;
-                case CropModeEnum.Ratio_17_7: cropRatioMode = CropRatioEnum.Ratio_17_7; break;
+                case CropModeEnum.Mode_Free: cropRatioMode = CropRatioEnum.Ratio_Free; break;
+                case CropModeEnum.Mode_Original: cropRatioMode = CropRatioEnum.Ratio_Original; break;
+                case CropModeEnum.Mode_Transposed: cropRatioMode = CropRatioEnum.Ratio_Transposed; break;
+                case CropModeEnum.Mode_FacebookCover: cropRatioMode = CropRatioEnum.Ratio_FacebookCover; break;
+                case CropModeEnum.Mode_FacebookFeed: cropRatioMode = CropRatioEnum.Ratio_FacebookFeed; break;
+                case CropModeEnum.Mode_Custom: cropRatioMode = CropRatioEnum.Ratio_Custom; break;
+                case CropModeEnum.Mode_16_10: cropRatioMode = CropRatioEnum.Ratio_16_10; break;
+                case CropModeEnum.Mode_16_9: cropRatioMode = CropRatioEnum.Ratio_16_9; break;
+                case CropModeEnum.Mode_11_85: cropRatioMode = CropRatioEnum.Ratio_11_85; break;
+                case CropModeEnum.Mode_7_5: cropRatioMode = CropRatioEnum.Ratio_7_5; break;
+                case CropModeEnum.Mode_5_4: cropRatioMode = CropRatioEnum.Ratio_5_4; break;
+                case CropModeEnum.Mode_4_3: cropRatioMode = CropRatioEnum.Ratio_4_3; break;
+                case CropModeEnum.Mode_3_2: cropRatioMode = CropRatioEnum.Ratio_3_2; break;
+                case CropModeEnum.Mode_1_1: cropRatioMode = CropRatioEnum.Ratio_1_1; break;
+                case CropModeEnum.Mode_2_3: cropRatioMode = CropRatioEnum.Ratio_2_3; break;
+                case CropModeEnum.Mode_3_4: cropRatioMode = CropRatioEnum.Ratio_3_4; break;
+                case CropModeEnum.Mode_4_5: cropRatioMode = CropRatioEnum.Ratio_4_5; break;
+                case CropModeEnum.Mode_5_7: cropRatioMode = CropRatioEnum.Ratio_5_7; break;
+                case CropModeEnum.Mode_85_11: cropRatioMode = CropRatioEnum.Ratio_85_11; break;
+                case CropModeEnum.Mode_9_16: cropRatioMode = CropRatioEnum.Ratio_9_16; break;
+                case CropModeEnum.Mode_10_16: cropRatioMode = CropRatioEnum.Ratio_10_16; break;
 
             }
 

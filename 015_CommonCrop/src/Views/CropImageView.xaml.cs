@@ -30,6 +30,7 @@ namespace Common.Crop.Views
             var viewModel = DataContext as CropImageViewModel;
             if (viewModel != null)
             {
+                viewModel.LoadedCommand.Execute();
                 viewModel.InitDefaultSettings();
             }
         }

@@ -6,6 +6,8 @@ using Common.Filters.UserControls;
 
 namespace Common.Filters.Behaviors
 {
+    using Brush = System.Windows.Media.Brush;
+
     /// <summary>
     /// Exposes the slider's colour at its current value: the solid brush colour, or a colour
     /// interpolated from a linear gradient. Other brushes and no background give transparent.

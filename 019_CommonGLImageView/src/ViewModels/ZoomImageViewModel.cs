@@ -3,7 +3,6 @@ using Common.Core.Interfaces;
 using Common.Core.Models.Image;
 using Common.GLImageView.Models;
 using Common.ImageView.Interfaces;
-using Common.Infrastructure.Entities.Messages;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;
 using Common.MVVM;

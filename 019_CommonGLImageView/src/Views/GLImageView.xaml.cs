@@ -48,6 +48,7 @@ namespace Common.GLImageView.Views
             // Must follow InitializeComponent, because the setter writes to ViewGrid, which only
             // exists once the XAML is loaded.
             ViewModel = new GLImageViewModel();
+            ViewModel.ZoomImageViewModel.PartImageSizeChanged += OnPartImageSizeChanged;
         }
 
         public ImageVary PartImageZoom

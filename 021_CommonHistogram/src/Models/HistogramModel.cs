@@ -7,8 +7,6 @@ using Common.Infrastructure.Logics;
 using Prism.Events;
 using System.Linq;
 using System.Windows.Media.Imaging;
-using Common.Infrastructure.Views;
-using Common.MVVM.Command;
 
 namespace Common.Histogram.Models
 {

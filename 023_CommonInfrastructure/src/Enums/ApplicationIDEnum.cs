@@ -7,6 +7,12 @@ namespace Common.Infrastructure.Enums
     {
         None,
         Aurora2018,
-        Luminar2018
+        Luminar2018,
+        Aurora = Aurora2018,
+        AuroraHDR = Aurora2018,
+        DM = 3,
+        Luminar = Luminar2018,
+        LuminarHDR = Luminar2018,
+        PS4 = 4,
     }
 }

@@ -6,6 +6,8 @@ namespace Common.Infrastructure.Enums
     public enum ApplicationVersionEnum
     {
         Normal,
-        Express
+        Express,
+        AuroraHDRExpress = Express,
+        Standard = Normal,
     }
 }

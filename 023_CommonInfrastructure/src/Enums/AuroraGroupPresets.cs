@@ -14,5 +14,9 @@ namespace Common.Infrastructure.Enums
         RealisticHDR = 11,
         SergeRamelli = 12,
         TreyRatcliffsVol1 = 13,
+        Captain_Kimo = CaptainKimo,
+        Realistic_HDR = RealisticHDR,
+        Serge_Ramelli = SergeRamelli,
+        Trey_Ratcliffs_Volume_1 = TreyRatcliffsVol1,
     }
 }

@@ -8,5 +8,14 @@ namespace Common.Infrastructure.Enums
         OK = 0,
         ParsingError,
         PermissionRawError,
+        FilesNotFound = 3,
+        GetHistoryStepError = 4,
+        NoError = OK,
+        NoFiles = 5,
+        None = OK,
+        OpenRawError = 6,
+        Raw = PermissionRawError,
+        Success = OK,
+        Unknown = 8,
     }
 }

@@ -7,6 +7,8 @@ namespace Common.Infrastructure.Enums
     {
         LowestEV,
         MediumEV,
-        HighestEV
+        HighestEV,
+        LastReference,
+        NoReference,
     };
 }

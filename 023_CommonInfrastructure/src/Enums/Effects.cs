@@ -9,6 +9,8 @@ namespace Common.Infrastructure.Enums
         Combobox,
         Checkbox,
         ToggleButton,
-        OptionalData
+        OptionalData,
+        ComboBox,
+        Texture,
     }
 }

@@ -13,6 +13,17 @@ namespace Common.Infrastructure.Enums
         DifferentExtensions,
         DifferentSize,
         DifferentOrientation,
-        DifferentDepth
+        DifferentDepth,
+        ColorDepth = DifferentDepth,
+        FilesNotFound = 9,
+        NoFiles = NoFilesToOpen,
+        None = Ok,
+        NotEnoughImages = 10,
+        NotSupported = NotRecognizedFileFormat,
+        RAW = PermissionNoRaw,
+        UnsupportedEXIF = 11,
+        WrongExtensions = DifferentExtensions,
+        WrongOrientation = DifferentOrientation,
+        WrongSize = DifferentSize,
     }
 }

@@ -9,6 +9,13 @@ namespace Common.Infrastructure.Enums
         HistogramTypeGreen = 2,
         HistogramTypeBlue = 4,
         HistogramTypeGray = 8,
-        HistogramTypeMix = 23
+        HistogramTypeMix = 23,
+        None = 0,
+        Red = HistogramTypeRed,
+        Green = HistogramTypeGreen,
+        Blue = HistogramTypeBlue,
+        Gray = HistogramTypeGray,
+        Mix = HistogramTypeMix,
+        CurveMix = 32,
     }
 }

@@ -8,6 +8,14 @@ namespace Common.Infrastructure.Enums
     {
         Enable,
         DisableInHierarchy,
-        DisableByUser
+        DisableByUser,
+        Disabled = DisableByUser,
+        Enabled = Enable,
+        Invisible = DisableByUser,
+        LayerIsDisabled = DisableByUser,
+        ReadOnly = DisableInHierarchy,
+        Show = Enable,
+        Standart = Enable,
+        Visible = Enable,
     }
 }

@@ -6,6 +6,19 @@ namespace Common.Infrastructure.Enums
     public enum LayerTypeEnum
     {
         Image,
-        Adjustment
+        Adjustment,
+        AdjustmentLayer,
+        Background,
+        BlendInLayerAbove,
+        DefaultLayer,
+        DialogLayer,
+        FilterLayer,
+        ImageLayer,
+        Original,
+        ParametricLayer,
+        Raw,
+        SVG,
+        SingleFilterLayer,
+        Vectorial,
     }
 }

@@ -19,5 +19,17 @@ namespace Common.Infrastructure.Enums
         AnalogStyle = 14, //  AnalogStyle Luminar presets
         Lifestyle = 15, //  Lifestyle Luminar presets
         BWBasic = 16, //  BW_Basic Luminar presets
+        aerial = AerialInspiredbyDJI,
+        aiaccent = AccentAI,
+        analog = AnalogStyle,
+        basic = Basic,
+        bwbasic = BWBasic,
+        corporate = Corporate,
+        dramatic = Dramatic,
+        lifestyle = Lifestyle,
+        outdoor = Outdoor,
+        portrait = Portrait,
+        street = Street,
+        travel = Travel,
     }
 }

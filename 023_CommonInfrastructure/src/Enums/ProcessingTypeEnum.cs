@@ -11,6 +11,14 @@ namespace Common.Infrastructure.Enums
         Preset = 8,
         CopyMain = 16,
         Main = 32,
-        CloneAndStamp = 64
+        CloneAndStamp = 64,
+        Batch = 128,
+        DoPLA = 256,
+        LowProcessing = 512,
+        LowRes = 1024,
+        Picker = 2048,
+        Preview = 4096,
+        ProcessingStackApplyLow = 8192,
+        ZoomProcessing = 16384,
     }
 }

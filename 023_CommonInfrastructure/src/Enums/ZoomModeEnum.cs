@@ -6,6 +6,13 @@ namespace Common.Infrastructure.Enums
     public enum ZoomModeEnum
     {
         Fit,
-        Zoom100
+        Zoom100,
+        FitToScreen = Fit,
+        MakeToFit = Fit,
+        ZoomOfImageSize = Zoom100,
+        Manual,
+        NotSelected,
+        Scale,
+        ZoomIn,
     }
 }

@@ -2,7 +2,7 @@ using Prism.Events;
 
 namespace Common.Infrastructure.Events
 {
-    public static class ExportEvents
+    namespace ExportEvents
     {
         #region Events
 

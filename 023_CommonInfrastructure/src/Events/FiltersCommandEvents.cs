@@ -6,7 +6,7 @@ namespace Common.Infrastructure.Events
     /// Messages raised from the filters panel toolbar. None carries a payload, so subscribers must
     /// read current state themselves.
     /// </summary>
-    public static class FiltersCommandEvents
+    namespace FiltersCommandEvents
     {
         #region Events
 

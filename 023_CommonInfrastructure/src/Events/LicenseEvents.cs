@@ -5,7 +5,7 @@ namespace Common.Infrastructure.Events
     /// <summary>
     /// License messages with no payload; listeners query the license state themselves.
     /// </summary>
-    public static class LicenseEvents
+    namespace LicenseEvents
     {
         #region Events
 

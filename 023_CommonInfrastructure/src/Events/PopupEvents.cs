@@ -6,7 +6,7 @@ namespace Common.Infrastructure.Events
     /// <summary>
     /// Popup messages; the bool payloads carry the user's choice rather than a command.
     /// </summary>
-    public static class PopupEvents
+    namespace PopupEvents
     {
         #region Events
 

@@ -5,7 +5,7 @@ namespace Common.Infrastructure.Events
     /// <summary>
     /// Each share target has its own event; the bool payload is interpreted by the subscriber.
     /// </summary>
-    public static class ShareEvents
+    namespace ShareEvents
     {
         #region Events
 

@@ -6,7 +6,7 @@ namespace Common.Infrastructure.Events
     /// Enables or disables top toolbar buttons. The bool is the new enabled state, not a toggle
     /// request.
     /// </summary>
-    public static class TopToolbarEnabledEvents
+    namespace TopToolbarEnabledEvents
     {
         #region Events
 

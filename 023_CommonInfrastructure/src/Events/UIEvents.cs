@@ -7,7 +7,7 @@ namespace Common.Infrastructure.Events
     /// BlockUI and UnblockUI are separate events with no counter here, so each block needs a
     /// matching unblock.
     /// </summary>
-    public static class UIEvents
+    namespace UIEvents
     {
         #region Events
 

@@ -6,7 +6,7 @@ namespace Common.Infrastructure.Events
     /// UriRequested carries the address to open, and WebResponseReceived carries the response as a
     /// string.
     /// </summary>
-    public static class WebEvents
+    namespace WebEvents
     {
         #region Events
 

@@ -2,7 +2,7 @@ using Prism.Events;
 
 namespace Common.Infrastructure.Events
 {
-    public static class ZoomEvents
+    namespace ZoomEvents
     {
         #region Events
 

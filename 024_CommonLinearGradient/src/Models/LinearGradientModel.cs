@@ -6,8 +6,6 @@ using Common.Core.Events.DocumentEvents;
 using Common.Core.Events.HistoryEvents;
 using Common.Core.Interfaces;
 using Common.Core.Models.Image;
-using Common.Core.ViewModels;
-using Common.Infrastructure.Events.ImageViewEvents;
 using Common.Infrastructure.Events.TopToolbarEnabledEvents;
 using Common.Infrastructure.Logics;
 using CyraTo;

@@ -15,6 +15,8 @@ using System.Linq;
 
 namespace Common.Loupedeck.Managers
 {
+    using Filters = Common.Infrastructure.Enums.Filters;
+
     /// <summary>
     /// A singleton that routes console dial data to crop, brush or filter-parameter changes. It
     /// keeps a per-layer cache of filter parameters.

@@ -8,6 +8,8 @@ namespace Common.Plugin.Enums {
         /// <summary> Плагин редактора Photoshop </summary>
         Photoshop = 1,
         /// <summary> Плагин для обработки фото Adobe Lightroom </summary>
-        Lightroom = 2
+        Lightroom = 2,
+        /// <summary> Rotation is not offered in this mode (BaseRotateModel); no start argument selects it </summary>
+        PlistIdentify = 3
     }
 }

@@ -11,6 +11,8 @@ using Application = System.Windows.Forms.Application;
 
 namespace Common.PresetsList.Models
 {
+    using Filters = Common.Infrastructure.Enums.Filters;
+
     /// <summary>
     /// Wraps a preset DTO. Amount is a whole percent while DTO.Amount is a fraction. Changes are
     /// reported to the parent model.

@@ -9,7 +9,6 @@ using Common.Core.Services;
 using Common.Infrastructure.Common;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;
-using Common.Infrastructure.Utilities;
 using Common.Localizer.Helpers;
 using Common.PresetsList.PresetListEventArgs;
 using Common.Core.Interfaces.Filters;

@@ -1,5 +1,4 @@
 using Common.Core.DataModels;
-using Common.Core.DataModels.FiltersData;
 using Common.PresetsList.Models;
 
 namespace Common.PresetsList.PresetListEventArgs

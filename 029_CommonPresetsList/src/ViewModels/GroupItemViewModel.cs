@@ -94,7 +94,7 @@ namespace Common.PresetsList.ViewModels
 
             if (group.IsStandartPreset)
             {
-                return new BitmapImage(new Uri($"pack://application:,,,/Common.PresetsList;component/Resources/{group.PathToImage}@2x.png", UriKind.Absolute));
+                return new BitmapImage(new Uri($"pack://application:,,,/Resources/{group.PathToImage}@2x.png", UriKind.Absolute));
             }
             //для пользовательских
             Uri url = new Uri(group.PathToImage);

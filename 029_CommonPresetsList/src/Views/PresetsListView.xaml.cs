@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Common.Core.DataModels;
-using Common.Core.Messages;
 using Common.PresetsList.ViewModels;
 
 namespace Common.PresetsList.Views

@@ -2,7 +2,6 @@ using Common.Core.Interfaces;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.Navigation;
 using Common.Infrastructure.Logics;
-using Common.Infrastructure.Models.XMP;
 using Common.Localizer.Helpers;
 using Common.MVVM.DataModels;
 using Prism.Commands;
@@ -478,7 +477,7 @@ namespace Common.UserControls.Controls
                     Command = new DelegateCommand<object>(Brush),
                     WidthImage = 15,
                     HeightImage = 13,
-                    Image = new BitmapImage(new Uri("pack://application:,,,/Common.UserControls;component/Resources/brush@2x.png"))
+                    Image = new BitmapImage(new Uri("pack://application:,,,/Resources/brush@2x.png"))
                 }
             };
             if (ApplicationHelper.Instance.IsEnabled(PermissionEnum.GradientMaskEnabled))
@@ -489,7 +488,7 @@ namespace Common.UserControls.Controls
                     Command = new DelegateCommand<object>(Gradient),
                     WidthImage = 15,
                     HeightImage = 13,
-                    Image = new BitmapImage(new Uri("pack://application:,,,/Common.UserControls;component/Resources/gradient@2x.png"))
+                    Image = new BitmapImage(new Uri("pack://application:,,,/Resources/gradient@2x.png"))
                 });
             }
             if (ApplicationHelper.Instance.IsEnabled(PermissionEnum.RadialMaskEnabled))
@@ -500,7 +499,7 @@ namespace Common.UserControls.Controls
                     Command = new DelegateCommand<object>(Radial),
                     WidthImage = 15,
                     HeightImage = 15,
-                    Image = new BitmapImage(new Uri("pack://application:,,,/Common.UserControls;component/Resources/radial@2x.png"))
+                    Image = new BitmapImage(new Uri("pack://application:,,,/Resources/radial@2x.png"))
                 });
             }
             if (ApplicationHelper.Instance.IsEnabled(PermissionEnum.LuminosityMaskEnabled))
@@ -511,7 +510,7 @@ namespace Common.UserControls.Controls
                     Command = new DelegateCommand<object>(Luminosity),
                     WidthImage = 15,
                     HeightImage = 15,
-                    Image = new BitmapImage(new Uri("pack://application:,,,/Common.Styles;component/Resources/luminosity@2x.png"))
+                    Image = new BitmapImage(new Uri("pack://application:,,,/Resources/luminosity@2x.png"))
                 });
             }
         }

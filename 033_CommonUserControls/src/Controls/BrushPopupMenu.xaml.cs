@@ -509,7 +509,7 @@ namespace Common.UserControls.Controls
                     Command = new DelegateCommand<Object>(Brush),
                     WidthImage = 15,
                     HeightImage = 13,
-                    Image = new BitmapImage(new Uri("pack://application:,,,/Common.UserControls;component/Resources/brush@2x.png"))
+                    Image = new BitmapImage(new Uri("pack://application:,,,/Resources/brush@2x.png"))
                 });
 
             if (ApplicationHelper.Instance.IsEnabled(PermissionEnum.GradientMode))
@@ -521,7 +521,7 @@ namespace Common.UserControls.Controls
                         Command = new DelegateCommand<Object>(Gradient),
                         WidthImage = 15,
                         HeightImage = 13,
-                        Image = new BitmapImage(new Uri("pack://application:,,,/Common.UserControls;component/Resources/gradient@2x.png"))
+                        Image = new BitmapImage(new Uri("pack://application:,,,/Resources/gradient@2x.png"))
                     });
             }
 
@@ -534,7 +534,7 @@ namespace Common.UserControls.Controls
                         Command = new DelegateCommand<Object>(Radial),
                         WidthImage = 15,
                         HeightImage = 15,
-                        Image = new BitmapImage(new Uri("pack://application:,,,/Common.UserControls;component/Resources/radial@2x.png"))
+                        Image = new BitmapImage(new Uri("pack://application:,,,/Resources/radial@2x.png"))
                     });
             }
 
@@ -547,7 +547,7 @@ namespace Common.UserControls.Controls
                         Command = new DelegateCommand<Object>(Luminosity),
                         WidthImage = 15,
                         HeightImage = 15,
-                        Image = new BitmapImage(new Uri("pack://application:,,,/Common.Styles;component/Resources/luminosity@2x.png"))
+                        Image = new BitmapImage(new Uri("pack://application:,,,/Resources/luminosity@2x.png"))
                     });
             }
         }

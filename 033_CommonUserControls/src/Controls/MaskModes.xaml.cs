@@ -12,17 +12,17 @@ namespace Common.UserControls.Controls
     /// </summary>
     public partial class MaskModes : UserControl
     {
-        private const string brushIconPath = "pack://application:,,,/Common.Styles;component/Resources/brush@2x.png";
-        private const string brushIconPathOn = "pack://application:,,,/Common.Styles;component/Resources/brush_on@2x.png";
+        private const string brushIconPath = "pack://application:,,,/Resources/brush@2x.png";
+        private const string brushIconPathOn = "pack://application:,,,/Resources/brush_on@2x.png";
 
-        private const string gradientIconPath = "pack://application:,,,/Common.Styles;component/Resources/gradient@2x.png";
-        private const string gradientIconPathOn = "pack://application:,,,/Common.Styles;component/Resources/gradient_on@2x.png";
+        private const string gradientIconPath = "pack://application:,,,/Resources/gradient@2x.png";
+        private const string gradientIconPathOn = "pack://application:,,,/Resources/gradient_on@2x.png";
 
-        private const string radialIconPath = "pack://application:,,,/Common.Styles;component/Resources/radial@2x.png";
-        private const string radialIconPathOn = "pack://application:,,,/Common.Styles;component/Resources/radial_on@2x.png";
+        private const string radialIconPath = "pack://application:,,,/Resources/radial@2x.png";
+        private const string radialIconPathOn = "pack://application:,,,/Resources/radial_on@2x.png";
 
-        private const string luminosityIconPath = "pack://application:,,,/Common.Styles;component/Resources/luminosity@2x.png";
-        private const string luminosityIconPathOn = "pack://application:,,,/Common.Styles;component/Resources/luminosity@2x.png";
+        private const string luminosityIconPath = "pack://application:,,,/Resources/luminosity@2x.png";
+        private const string luminosityIconPathOn = "pack://application:,,,/Resources/luminosity@2x.png";
 
         private static string brush = "Brush".Translate();
         private static string gradient = "Gradient Mask".Translate();

@@ -7,7 +7,7 @@ namespace CyraTo
     /// Wraps a WPF Color by value. Dispose(bool) does nothing, so Dispose only suppresses
     /// finalization and releases no native memory.
     /// </summary>
-    public class ColorData : IDisposable
+    public partial class ColorData : IDisposable
     {
         private Color _color;
         private PixelRGBFloat _pixel;

@@ -54,7 +54,7 @@ namespace CyraTo
 		}
 	}
 
-	public class MiplCloneAndStampController : IDisposable
+	public partial class MiplCloneAndStampController : IDisposable
 	{
 		private readonly CloneControllerHandle _controller;
 
@@ -141,7 +141,7 @@ namespace CyraTo
 		}
 	}
 
-	public class MiplImageLayer : IMiplBaseLayer, IDisposable
+	public partial class MiplImageLayer : IMiplBaseLayer, IDisposable
 	{
 		private readonly ImageLayerHandle _imageLayer;
 
@@ -303,7 +303,7 @@ namespace CyraTo
 		}
 	}
 
-	public class MiplBrushController : IDisposable
+	public partial class MiplBrushController : IDisposable
 	{
 		private readonly BrushControllerHandle _brushController;
 
@@ -424,7 +424,7 @@ namespace CyraTo
 		}
 	}
 
-	public class MiplParameter : IDisposable
+	public partial class MiplParameter : IDisposable
 	{
 		private readonly ParameterHandle _parameter;
 
@@ -476,7 +476,7 @@ namespace CyraTo
 		}
 	}
 
-	public class MiplEffect : IDisposable
+	public partial class MiplEffect : IDisposable
 	{
 		private readonly EffectHandle _effect;
 
@@ -702,7 +702,7 @@ namespace CyraTo
 		}
 	}
 
-	public class MiplHDR : IDisposable
+	public partial class MiplHDR : IDisposable
 	{
 		private ConnectHDRMergingDelegate _hdrCallback;
 		private GCHandle gcHandleCallback;
@@ -809,7 +809,7 @@ namespace CyraTo
 		}
 	}
 
-	public class MiplImageHistogram : IDisposable
+	public partial class MiplImageHistogram : IDisposable
 	{
 		private readonly ImageHistogramHandle _imageHistogram;
 

@@ -1,9 +1,5 @@
-using Common.Base.Extensions;
-using Common.Infrastructure.EventArgs;
 using Common.Infrastructure.Mediators.Abstract;
 using Common.Infrastructure.Mediators.Base;
-using Common.Infrastructure.Mediators.ItemProperties;
-using Common.Infrastructure.ViewModels;
 
 namespace Aurora.Core.Logics.Modes
 {

@@ -1,8 +1,6 @@
 using Aurora.Core.Models.Files;
 using Common.Infrastructure.Mediators.Abstract;
 using Common.Infrastructure.Mediators.Base;
-using Common.Infrastructure.Mediators.ItemProperties;
-using Common.Infrastructure.ViewModels;
 
 namespace Aurora.Core.Logics.Modes
 {

@@ -1,7 +1,5 @@
 using Common.Infrastructure.Mediators.Abstract;
 using Common.Infrastructure.Mediators.Base;
-using Common.Infrastructure.Mediators.ItemProperties;
-using Common.Infrastructure.ViewModels;
 
 namespace Aurora.Core.Logics.Modes
 {

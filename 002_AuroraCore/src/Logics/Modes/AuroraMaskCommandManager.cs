@@ -3,8 +3,6 @@ using Aurora.Core.Models.Mask;
 using Common.Infrastructure.Mediators;
 using Common.Infrastructure.Mediators.Abstract;
 using Common.Infrastructure.Mediators.Base;
-using Common.Infrastructure.Mediators.ItemProperties;
-using Common.Infrastructure.ViewModels;
 
 namespace Aurora.Core.Logics.Modes
 {

@@ -1,8 +1,5 @@
 using Aurora.Core.Documents;
-using Aurora.Core.Masks.PixelFilters;
-using Common.Core.Enums;
 using Common.Core.Interfaces;
-using Common.Core.Layers;
 using Common.Core.Models.Mask;
 using Common.Core.Models.Mediators.Image;
 

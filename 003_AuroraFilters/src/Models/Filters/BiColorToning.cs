@@ -52,7 +52,7 @@ namespace Aurora.Filters.Models.Filters
 
         public bool DoShowColorBox { get; set; }
 
-        public BiColorToningPreset(Color colorTop, Color colorBottom, string caption, bool doShowColorBox = true)
+        public BiColorToningPreset(Color colorTop, Color colorBottom, string caption = null, bool doShowColorBox = true)
         {
             ColorTop = colorTop;
             ColorBottom = colorBottom;

@@ -1,6 +1,5 @@
 using Common.Core.Interfaces.Filters;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Helpers.Constants;
 using Common.Infrastructure.Logics;
 using System.Linq;
 using System.Windows;

@@ -92,11 +92,11 @@ namespace Common.BatchProcessing.Models.Settings
         {
             return new ObservableCollection<KeyValuePair<NamingType, string>>
             {
-                KeyValuePair.Create(NamingType.None, TranslatorExtension.Translate("None")),
-                KeyValuePair.Create(NamingType.Counter, TranslatorExtension.Translate("Counter")),
-                KeyValuePair.Create(NamingType.CustomText, TranslatorExtension.Translate("Custom Text")),
-                KeyValuePair.Create(NamingType.FileName, TranslatorExtension.Translate("File Name")),
-                KeyValuePair.Create(NamingType.Timestamp, TranslatorExtension.Translate("Timestamp"))
+                new KeyValuePair<NamingType, string>(NamingType.None, TranslatorExtension.Translate("None")),
+                new KeyValuePair<NamingType, string>(NamingType.Counter, TranslatorExtension.Translate("Counter")),
+                new KeyValuePair<NamingType, string>(NamingType.CustomText, TranslatorExtension.Translate("Custom Text")),
+                new KeyValuePair<NamingType, string>(NamingType.FileName, TranslatorExtension.Translate("File Name")),
+                new KeyValuePair<NamingType, string>(NamingType.Timestamp, TranslatorExtension.Translate("Timestamp"))
             };
         }
 
@@ -104,10 +104,10 @@ namespace Common.BatchProcessing.Models.Settings
         {
             return new ObservableCollection<KeyValuePair<TimestampFormat, string>>
             {
-                KeyValuePair.Create(TimestampFormat.ddmmyyyy, TranslatorExtension.Translate("DDMMYYYY")),
-                KeyValuePair.Create(TimestampFormat.dd_mm_yyyy, TranslatorExtension.Translate("DD_MM_YYYY")),
-                KeyValuePair.Create(TimestampFormat.mmddyyyy, TranslatorExtension.Translate("MMDDYYYY")),
-                KeyValuePair.Create(TimestampFormat.mm_dd_yyyy, TranslatorExtension.Translate("MM_DD_YYYY"))
+                new KeyValuePair<TimestampFormat, string>(TimestampFormat.ddmmyyyy, TranslatorExtension.Translate("DDMMYYYY")),
+                new KeyValuePair<TimestampFormat, string>(TimestampFormat.dd_mm_yyyy, TranslatorExtension.Translate("DD_MM_YYYY")),
+                new KeyValuePair<TimestampFormat, string>(TimestampFormat.mmddyyyy, TranslatorExtension.Translate("MMDDYYYY")),
+                new KeyValuePair<TimestampFormat, string>(TimestampFormat.mm_dd_yyyy, TranslatorExtension.Translate("MM_DD_YYYY"))
             };
         }
         #endregion

@@ -1,4 +1,3 @@
-using Common.Core.Helpers;
 using Common.Infrastructure.DataModels.Export.Enums;
 using Common.BatchProcessing.DataModels;
 using Common.MVVM;

@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using Common.Core.DataModels;
-using Common.Core.Events.FiltersStackChanged;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
-using Common.Core.Processing.FiltersArgs;
 using CyraTo;
 using System.Windows;
 using Common.Core.Controllers;

@@ -23,6 +23,7 @@ using Common.Infrastructure.Models.FlipRotate;
 using CyraTo;
 namespace Common.Core.Managers.Layers
 {
+    using Filters = Common.Infrastructure.Enums.Filters;
     public class LayersManager : LayersManagerBase, ILayersManager
     {
         private UIController _uiController;

@@ -28,6 +28,7 @@ using System.Windows.Media.Imaging;
 
 namespace Common.Core.Managers.Layers
 {
+    using Filters = Common.Infrastructure.Enums.Filters;
     /// <summary>
     /// Keeps the picture's layer list in stack order and turns every change to layers, filters,
     /// effects and masks into processing operations for the main, fit-to-screen, low-resolution and
@@ -2176,14 +2177,14 @@ namespace Common.Core.Managers.Layers
             }
 
             (developFilterEffect as EffectDTO).Value = value;
-            IEffectMIPL effect = developFilterEffect;
+            IEffectMIPL effect = (IEffectMIPL)developFilterEffect;
             SetEffectParameter(effect.FilterID, effect.EffectID, paramName, (float)value, true);
         }
 
         private IEffectDTO InternalSetEffectParameter(IEffectDTO effectDTO, double value, bool clearCache = false)
         {
             (effectDTO as EffectDTO).Value = value;
-            IEffectMIPL effect = effectDTO;
+            IEffectMIPL effect = (IEffectMIPL)effectDTO;
             SetEffectParameter(effect.FilterID, effect.EffectID, effect.ParamName, effect.GetValue(), clearCache);
             return effectDTO;
         }
@@ -2201,7 +2202,7 @@ namespace Common.Core.Managers.Layers
 
             var data = CacheOptionalData(effectDTO, optionalData);
             (effectDTO as EffectDTO).OptionalData = data;
-            IEffectMIPL effect = effectDTO;
+            IEffectMIPL effect = (IEffectMIPL)effectDTO;
             SetParameterOptinalData(effect.FilterID, effect.EffectID, effect.ParamName, effect.OptionalData);
             return effectDTO;
         }

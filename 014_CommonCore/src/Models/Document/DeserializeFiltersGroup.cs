@@ -17,6 +17,7 @@ using PListNet.Nodes;
 
 namespace Common.Core.Models.Document
 {
+    using Filters = Common.Infrastructure.Enums.Filters;
     /// <summary>
     /// File for filters deserialization
     /// </summary>

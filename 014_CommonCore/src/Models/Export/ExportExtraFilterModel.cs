@@ -7,6 +7,7 @@ using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Core.MiplModels;
 using Common.Core.Operations.Layers;
+using Common.Core.Storages;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;
 

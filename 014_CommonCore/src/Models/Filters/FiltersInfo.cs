@@ -1,3 +1,4 @@
+using PListNet;
 using PListNet.Nodes;
 using System;
 using System.Collections.Generic;

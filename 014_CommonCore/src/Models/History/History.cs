@@ -2,7 +2,6 @@ using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Core.Managers;
 using Common.Core.Services;
-using Common.Infrastructure.Commands.History;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Models.FlipRotate;
 using System;

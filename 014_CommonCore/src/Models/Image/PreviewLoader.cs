@@ -19,7 +19,7 @@ namespace Common.Core.Models.Image
 
             var destinationSize = ImageLoader.GetSizeToFitImageToRequestedSize(pathToFile, requestedSize);
 
-            ImageLoader loader = new ImageLoader(pathToFile, destinationSize, isRawDevelopApply, isVisible: true);
+            ImageLoader loader = new ImageLoader(pathToFile, destinationSize, isRawDevelopApply, isPreview: true);
 
             try
             {

@@ -16,6 +16,7 @@ using Nodes = PListNet.Nodes;
 
 namespace Common.Core.Models.Presets
 {
+    using Filters = Common.Infrastructure.Enums.Filters;
     /// <summary>
     /// Builds a FiltersGroupDTO from a parsed property-list preset. The state is static and per
     /// call, so calls must not overlap.

@@ -18,6 +18,7 @@ using CyraTo;
 
 namespace Common.Core.Models.Presets
 {
+    using Filters = Common.Infrastructure.Enums.Filters;
     //===============================================================================================================================================
     /// <summary>
     /// ’алтура€ модель-куча дл€ того, чтоб переправл€ть превьюшку пресета из processing .

@@ -16,6 +16,7 @@ using Common.Core.Interfaces;
 
 namespace Common.Core.Models.Presets
 {
+	using Filters = Common.Infrastructure.Enums.Filters;
 	/// <summary>
 	/// Builds the property-list form of a preset. Texture files it references are copied into a
 	/// resources folder under the user directory and recorded in ListResources.

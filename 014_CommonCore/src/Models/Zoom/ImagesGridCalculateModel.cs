@@ -1,5 +1,4 @@
 using Common.Core.Models.Image;
-using Common.Infrastructure.Models.Zoom;
 using System;
 using System.Windows;
 

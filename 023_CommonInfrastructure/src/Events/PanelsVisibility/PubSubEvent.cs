@@ -8,4 +8,5 @@ namespace Common.Infrastructure.Events.PanelsVisibility
     public class FiltersPanelVisibilityChanged : PubSubEvent<bool>{ } 
     public class PanelsVisibilityChanged : PubSubEvent<bool>{ } 
     public class RightPanelVisibilityChanged : PubSubEvent<bool> { }
+    public class PresetsPanelVisibilityChanged : PubSubEvent<bool> { }
 }

@@ -40,7 +40,7 @@ namespace Common.Infrastructure.Models.FlipRotate
         /// The diff arithmetic treats enum values as consecutive quarter-turn steps, so this count
         /// is its modulus.
         /// </summary>
-        private static readonly int ROTATION_ANGLE_LENGTH = Enum.GetNames(typeof(RotationAngle)).Length;
+        private static readonly int ROTATION_ANGLE_LENGTH = Enum.GetValues(typeof(RotationAngle)).Cast<RotationAngle>().Distinct().Count();
         public RotationAngle Angle { get; private set; }
 
         public bool FlipVertical { get; private set; }

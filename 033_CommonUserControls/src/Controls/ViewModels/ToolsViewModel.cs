@@ -165,7 +165,7 @@ namespace Common.UserControls.Controls.ViewModels
             // notification.
             ToolsModesPopupMenu = new ObservableCollection<CommonMenuItem>();
 
-            var cropIconImage = new BitmapImage(new Uri(@"pack://application:,,,/Luminar.TopToolbar;component/Resources/crop_tools@2x.png"));
+            var cropIconImage = new BitmapImage(new Uri(@"pack://application:,,,/Resources/crop_tools@2x.png"));
             cropMenuItem = new CommonMenuItem(NavigationToViewEnum.ImageCropTool, "Crop".Translate(), CropToolsModeCommand,
                 MenuItemTypeEnum.CheckBox, cropIconImage, 19, 19)
             {
@@ -177,13 +177,13 @@ namespace Common.UserControls.Controls.ViewModels
             // finds no item to check.
             if (ApplicationHelper.Instance.IsEnabled(PermissionEnum.ShowCloneStampOrTransformation))
             {
-                var transformIconImage = new BitmapImage(new Uri(@"pack://application:,,,/Luminar.TopToolbar;component/Resources/transform@2x.png"));
+                var transformIconImage = new BitmapImage(new Uri(@"pack://application:,,,/Resources/transform@2x.png"));
                 ToolsModesPopupMenu.Add(new CommonMenuItem(NavigationToViewEnum.Transform, "Free Transform".Translate(), TransformToolsModeCommand,
                     MenuItemTypeEnum.CheckBox, transformIconImage, 19, 19) { InputGestureText = "Ctrl+T" });
-                var cloneStampIconImage = new BitmapImage(new Uri(@"pack://application:,,,/Luminar.TopToolbar;component/Resources/clone@2x.png"));
+                var cloneStampIconImage = new BitmapImage(new Uri(@"pack://application:,,,/Resources/clone@2x.png"));
                 ToolsModesPopupMenu.Add(new CommonMenuItem(NavigationToViewEnum.Clone, "Clone & Stamp".Translate(), CloneToolsStampModeCommand,
                     MenuItemTypeEnum.CheckBox, cloneStampIconImage, 19, 19) { InputGestureText = "Ctrl+J" });
-                var eraseStampIconImage = new BitmapImage(new Uri(@"pack://application:,,,/Luminar.TopToolbar;component/Resources/erase@2x.png"));
+                var eraseStampIconImage = new BitmapImage(new Uri(@"pack://application:,,,/Resources/erase@2x.png"));
                 ToolsModesPopupMenu.Add(new CommonMenuItem(NavigationToViewEnum.MaskEraser, "Erase".Translate(), EraseToolsModeCommand,
                     MenuItemTypeEnum.CheckBox, eraseStampIconImage, 19, 19) { InputGestureText = "Ctrl+E" });
             }

@@ -21,6 +21,7 @@ using Common.Infrastructure.Enums;
 
 namespace Common.Core.Models.BatchProcessing.Base
 {
+    using Filters = Common.Infrastructure.Enums.Filters;
     /// <summary>
     /// Base model that provides basic methods for batch processing LUTs and Processing settings
     /// </summary>

@@ -10,6 +10,7 @@ namespace Common.Infrastructure.DataModels.Export.Enums
     public enum ColorDepths
     {
         Bpp8,
-        Bpp16
+        Bpp16,
+        Default = Bpp8,
     }
 }

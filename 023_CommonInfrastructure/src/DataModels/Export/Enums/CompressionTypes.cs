@@ -10,6 +10,7 @@ namespace Common.Infrastructure.DataModels.Export.Enums
     {
         None,
         LZW,
-        PackBits
+        PackBits,
+        Default = None,
     }
 }

@@ -13,6 +13,15 @@ namespace Common.Infrastructure.DataModels.Export.Enums
         PNG,
         TIFF,
         PSD,
-        PDF
+        PDF,
+        JPEG2000 = JPEG_2000,
+        Jpeg = JPEG,
+        Jpeg2000 = JPEG_2000,
+        Jpg = 6,
+        Mipl = 7,
+        Png = PNG,
+        Tif = 8,
+        Tiff = TIFF,
+        Webp = 9,
     }
 }

@@ -9,6 +9,10 @@ namespace Common.Infrastructure.DataModels.Export.Enums
         ActualSize,
         LongEdge,
         ShortEdge,
-        ExplicitDimensions
+        ExplicitDimensions,
+        Dimensions = ExplicitDimensions,
+        FitInside,
+        None,
+        Original = ActualSize,
     }
 }

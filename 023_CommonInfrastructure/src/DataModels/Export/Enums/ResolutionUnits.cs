@@ -9,6 +9,7 @@ namespace Common.Infrastructure.DataModels.Export.Enums
     public enum ResolutionUnits
     {
         PixelsPerInch,
-        PixelsPerCentimetre
+        PixelsPerCentimetre,
+        Inch = PixelsPerInch,
     }
 }

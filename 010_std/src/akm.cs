@@ -1,0 +1,25 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace std
+{
+	/// <summary>
+	/// Opaque native object that managed code only passes by address.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]
+	[NativeCppClass]
+	internal struct akm
+	{
+		private long data;
+
+		/// <summary>
+		/// Opaque native object that managed code only passes by address.
+		/// </summary>
+		[StructLayout(LayoutKind.Sequential)]
+		[NativeCppClass]
+		internal struct _Copy_tag
+		{
+			private long data;
+		}
+	}
+}

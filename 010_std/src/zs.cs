@@ -1,0 +1,15 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace std
+{
+	/// <summary>
+	/// Native smart pointer to mipl::BrushSetting; its first slot holds the object pointer.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, Size = 16)]
+	[NativeCppClass]
+	public struct zs
+	{
+		private long data;
+	}
+}

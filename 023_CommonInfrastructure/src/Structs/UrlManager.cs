@@ -1,0 +1,38 @@
+using System;
+using System.Diagnostics;
+using Common.Infrastructure.Consts;
+using Common.Infrastructure.Logics;
+
+namespace Common.Infrastructure.Structs
+{
+    /// <summary>
+    /// Web addresses for the running application, opened in the user's default browser.
+    /// </summary>
+    public class UrlManager
+    {
+        private static readonly Lazy<UrlManager> _instance = new Lazy<UrlManager>(() => new UrlManager());
+
+        public static UrlManager Instance => _instance.Value;
+
+        private UrlManager()
+        {
+        }
+
+        /// <summary>
+        /// The page with more presets for this application.
+        /// </summary>
+        public string UrlGetMorePresets => ApplicationHelper.Instance.IsLuminar
+            ? OnlineUrl.GetMorePresetsLuminar
+            : OnlineUrl.GetMorePresetsAurora;
+
+        public void OpenUrl(string url)
+        {
+            if (string.IsNullOrEmpty(url))
+            {
+                return;
+            }
+
+            Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
+        }
+    }
+}

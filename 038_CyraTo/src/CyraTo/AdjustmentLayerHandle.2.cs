@@ -1,0 +1,38 @@
+namespace CyraTo
+{
+	public sealed partial class AdjustmentLayerHandle
+	{
+		/// <summary>
+		/// Takes over the native object: the new shared pointer becomes its owner.
+		/// </summary>
+		internal unsafe AdjustmentLayerHandle(global::mipl.AdjustmentLayer* native)
+		{
+			pPtr = (global::std.AdjustmentLayerPtr*)Module1.CreateHolder(native);
+		}
+
+		/// <summary>
+		/// A handle nobody disposed releases its shared pointer when it is collected.
+		/// </summary>
+		~AdjustmentLayerHandle()
+		{
+			Dispose(false);
+		}
+
+		/// <summary>
+		/// Releases the shared pointer and with it the mipl::AdjustmentLayer; a second call does nothing.
+		/// </summary>
+		private unsafe void DestroyHandle()
+		{
+			Module1.ReleaseHolder(pPtr);
+			pPtr = null;
+		}
+
+		/// <summary>
+		/// The finalizer's path releases the same way as Dispose.
+		/// </summary>
+		private void FinalizeHandle()
+		{
+			DestroyHandle();
+		}
+	}
+}

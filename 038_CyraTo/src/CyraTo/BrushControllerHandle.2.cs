@@ -1,0 +1,46 @@
+namespace CyraTo
+{
+	public sealed partial class BrushControllerHandle
+	{
+		/// <summary>
+		/// Takes over the native object: the new shared pointer becomes its owner.
+		/// </summary>
+		internal unsafe BrushControllerHandle(global::mipl.BrushController* native)
+		{
+			pPtr = (global::std.adr*)Module1.CreateHolder(native);
+		}
+
+		/// <summary>
+		/// A handle nobody disposed releases its shared pointer when it is collected.
+		/// </summary>
+		~BrushControllerHandle()
+		{
+			Dispose(false);
+		}
+
+		/// <summary>
+		/// Releases the shared pointer and with it the mipl::BrushController; a second call does nothing.
+		/// </summary>
+		private unsafe void ofx()
+		{
+			Module1.ReleaseHolder(pPtr);
+			pPtr = null;
+		}
+
+		/// <summary>
+		/// The finalizer's path releases the same way as Dispose.
+		/// </summary>
+		private void ofw()
+		{
+			ofx();
+		}
+
+		/// <summary>
+		/// Makes the shared pointer own native instead, releasing what it held (null empties it).
+		/// </summary>
+		public unsafe void op_Assign(global::mipl.BrushController* native)
+		{
+			Module1.ResetHolder(pPtr, native);
+		}
+	}
+}

@@ -1,0 +1,46 @@
+namespace CyraTo
+{
+	public sealed partial class BrushSettingHandle
+	{
+		/// <summary>
+		/// Takes over the native object: the new shared pointer becomes its owner.
+		/// </summary>
+		internal unsafe BrushSettingHandle(global::mipl.BrushSetting* native)
+		{
+			pPtr = (global::std.zs*)Module1.CreateHolder(native);
+		}
+
+		/// <summary>
+		/// A handle nobody disposed releases its shared pointer when it is collected.
+		/// </summary>
+		~BrushSettingHandle()
+		{
+			Dispose(false);
+		}
+
+		/// <summary>
+		/// Releases the shared pointer and with it the mipl::BrushSetting; a second call does nothing.
+		/// </summary>
+		private unsafe void nzq()
+		{
+			Module1.ReleaseHolder(pPtr);
+			pPtr = null;
+		}
+
+		/// <summary>
+		/// The finalizer's path releases the same way as Dispose.
+		/// </summary>
+		private void nzp()
+		{
+			nzq();
+		}
+
+		/// <summary>
+		/// Makes the shared pointer own native instead, releasing what it held (null empties it).
+		/// </summary>
+		public unsafe void op_Assign(global::mipl.BrushSetting* native)
+		{
+			Module1.ResetHolder(pPtr, native);
+		}
+	}
+}

@@ -1,0 +1,9 @@
+// The wrapper's namespaces of engine entities and presets; the files of part 014 name them in
+// using directives, and nothing of them is called.
+namespace CyraTo.Entities
+{
+}
+
+namespace CyraTo.Entities.Presets
+{
+}

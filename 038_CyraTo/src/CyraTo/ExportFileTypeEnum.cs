@@ -1,0 +1,16 @@
+namespace CyraTo
+{
+	/// <summary>
+	/// File type of an export; mapped to mipl::ExportFileType by Module1.ToExportFileType.
+	/// </summary>
+	public enum ExportFileTypeEnum
+	{
+		GIF,
+		JPEG,
+		JPG,
+		JP2,
+		PDF,
+		PNG,
+		PSD
+	}
+}

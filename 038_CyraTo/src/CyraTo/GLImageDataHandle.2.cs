@@ -1,0 +1,38 @@
+namespace CyraTo
+{
+	public sealed partial class GLImageDataHandle
+	{
+		/// <summary>
+		/// Takes over the native object: the new shared pointer becomes its owner.
+		/// </summary>
+		internal unsafe GLImageDataHandle(global::mipl.co* native)
+		{
+			pPtr = (global::std.cn*)Module1.CreateHolder(native);
+		}
+
+		/// <summary>
+		/// A handle nobody disposed releases its shared pointer when it is collected.
+		/// </summary>
+		~GLImageDataHandle()
+		{
+			Dispose(false);
+		}
+
+		/// <summary>
+		/// Releases the shared pointer and with it the mipl::co; a second call does nothing.
+		/// </summary>
+		private unsafe void DestroyHandle()
+		{
+			Module1.ReleaseHolder(pPtr);
+			pPtr = null;
+		}
+
+		/// <summary>
+		/// The finalizer's path releases the same way as Dispose.
+		/// </summary>
+		private void FinalizeHandle()
+		{
+			DestroyHandle();
+		}
+	}
+}

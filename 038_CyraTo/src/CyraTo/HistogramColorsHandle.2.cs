@@ -1,0 +1,38 @@
+namespace CyraTo
+{
+	public sealed partial class HistogramColorsHandle
+	{
+		/// <summary>
+		/// Takes over the native object: the new shared pointer becomes its owner.
+		/// </summary>
+		internal unsafe HistogramColorsHandle(global::mipl.HistogramColors* native)
+		{
+			pPtr = (global::std.aww*)Module1.CreateHolder(native);
+		}
+
+		/// <summary>
+		/// A handle nobody disposed releases its shared pointer when it is collected.
+		/// </summary>
+		~HistogramColorsHandle()
+		{
+			Dispose(false);
+		}
+
+		/// <summary>
+		/// Releases the shared pointer and with it the mipl::HistogramColors; a second call does nothing.
+		/// </summary>
+		private unsafe void ovk()
+		{
+			Module1.ReleaseHolder(pPtr);
+			pPtr = null;
+		}
+
+		/// <summary>
+		/// The finalizer's path releases the same way as Dispose.
+		/// </summary>
+		private void ovj()
+		{
+			ovk();
+		}
+	}
+}

@@ -1,0 +1,38 @@
+namespace CyraTo
+{
+	public sealed partial class ImageProcessorHandle
+	{
+		/// <summary>
+		/// Takes over the native object: the new shared pointer becomes its owner.
+		/// </summary>
+		internal unsafe ImageProcessorHandle(global::mipl.ImageProcessor* native)
+		{
+			pPtr = (global::std.azn*)Module1.CreateHolder(native);
+		}
+
+		/// <summary>
+		/// A handle nobody disposed releases its shared pointer when it is collected.
+		/// </summary>
+		~ImageProcessorHandle()
+		{
+			Dispose(false);
+		}
+
+		/// <summary>
+		/// Releases the shared pointer and with it the mipl::ImageProcessor; a second call does nothing.
+		/// </summary>
+		private unsafe void oxq()
+		{
+			Module1.ReleaseHolder(pPtr);
+			pPtr = null;
+		}
+
+		/// <summary>
+		/// The finalizer's path releases the same way as Dispose.
+		/// </summary>
+		private void oxp()
+		{
+			oxq();
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace CyraTo
+{
+	/// <summary>
+	/// Describes a layer that has no painted mask.
+	/// </summary>
+	public class MiplMaskEmptyParameters
+	{
+	}
+}

@@ -1,0 +1,23 @@
+namespace CyraTo
+{
+	public partial class MiplParameter
+	{
+		internal MiplParameter(ParameterHandle parameter)
+		{
+			_parameter = parameter;
+		}
+
+		public unsafe string GetName()
+		{
+			return Module1.GetParameterName(_parameter.op_MemberSelection());
+		}
+
+		/// <summary>
+		/// The parameter's default optional data (see OptionalDataEnum), or null when it has none.
+		/// </summary>
+		public unsafe object GetOptionalData()
+		{
+			return Module1.GetParameterOptionalData(_parameter.op_MemberSelection());
+		}
+	}
+}

@@ -1,0 +1,13 @@
+namespace CyraTo
+{
+	/// <summary>
+	/// Kind of the optional data of an effect parameter (see Module1.ClassifyOptionalData).
+	/// </summary>
+	public enum OptionalDataEnum
+	{
+		Real,
+		ArrayReal,
+		String,
+		ArrayParameter
+	}
+}

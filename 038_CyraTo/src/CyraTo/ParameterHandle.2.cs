@@ -1,0 +1,38 @@
+namespace CyraTo
+{
+	public sealed partial class ParameterHandle
+	{
+		/// <summary>
+		/// Takes over the native object: the new shared pointer becomes its owner.
+		/// </summary>
+		internal unsafe ParameterHandle(global::mipl.Parameter* native)
+		{
+			pPtr = (global::std.ahd*)Module1.CreateHolder(native);
+		}
+
+		/// <summary>
+		/// A handle nobody disposed releases its shared pointer when it is collected.
+		/// </summary>
+		~ParameterHandle()
+		{
+			Dispose(false);
+		}
+
+		/// <summary>
+		/// Releases the shared pointer and with it the mipl::Parameter; a second call does nothing.
+		/// </summary>
+		private unsafe void oig()
+		{
+			Module1.ReleaseHolder(pPtr);
+			pPtr = null;
+		}
+
+		/// <summary>
+		/// The finalizer's path releases the same way as Dispose.
+		/// </summary>
+		private void oif()
+		{
+			oig();
+		}
+	}
+}

@@ -1,0 +1,38 @@
+namespace CyraTo
+{
+	public sealed partial class ProcessorOutputHandle
+	{
+		/// <summary>
+		/// Takes over the native object: the new shared pointer becomes its owner.
+		/// </summary>
+		internal unsafe ProcessorOutputHandle(void* native)
+		{
+			pPtr = (global::std.azo*)Module1.CreateHolder(native);
+		}
+
+		/// <summary>
+		/// A handle nobody disposed releases its shared pointer when it is collected.
+		/// </summary>
+		~ProcessorOutputHandle()
+		{
+			Dispose(false);
+		}
+
+		/// <summary>
+		/// Releases the shared pointer and with it the the processor output; a second call does nothing.
+		/// </summary>
+		private unsafe void oxs()
+		{
+			Module1.ReleaseHolder(pPtr);
+			pPtr = null;
+		}
+
+		/// <summary>
+		/// The finalizer's path releases the same way as Dispose.
+		/// </summary>
+		private void oxr()
+		{
+			oxs();
+		}
+	}
+}

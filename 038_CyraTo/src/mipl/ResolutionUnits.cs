@@ -1,0 +1,11 @@
+namespace mipl
+{
+	/// <summary>
+	/// Native unit of an exported resolution.
+	/// </summary>
+	internal enum ResolutionUnits
+	{
+		DotsPerInch,
+		DotsPerCentimeter
+	}
+}
