@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Aurora.Core.Documents;
 using Aurora.Filters.ViewModels;
+using Aurora.Filters.ViewModels.BaseEffects;
 using Aurora.HDRSelectDialog.Views;
 using Aurora.LoadDialog.Views;
 using Aurora.Models;
@@ -157,6 +160,15 @@ namespace Editor
             ((ModuleHost.Content as FrameworkElement)?.DataContext as INavigateAware)?.OnNavigateFrom();
             ModuleHost.Content = view;
             (view.DataContext as INavigateAware)?.OnNavigateTo(AuroraImageDocumentContainer.Instance.CurrentImageDocument);
+        }
+
+        /// <summary>
+        /// A slider's value is stored and committed to its filter once the drag ends.
+        /// </summary>
+        private void OnEffectSliderDragCompleted(object sender, DragCompletedEventArgs e)
+        {
+            var slider = (Slider)sender;
+            ((SliderViewModel)slider.DataContext).UpdateValueCommand.Execute(slider.Value);
         }
 
         private void OnNewDocumentCreated(IImageDocument document)
