@@ -6,6 +6,7 @@ using Aurora.Core.Documents;
 using Aurora.LoadDialog.Models;
 using Common.Infrastructure.Common;
 using Common.Localizer;
+using Common.Loupedeck.Managers;
 using Common.MVVM.Helper;
 using Common.Plugin;
 using CyraTo;
@@ -23,6 +24,7 @@ namespace Editor
 
             string[] arguments = Environment.GetCommandLineArgs();
             AppStart.InitializeHolders(arguments);
+            LoupedeckReceiver.Instance.Start();
 
             CultureInfo.DefaultThreadCurrentUICulture = Translator.Instance.GetCurrentCulture();
             MonitorInfo.PrimaryDpi = DpiMonitorHelper.GetPrimaryMonitorDPI();

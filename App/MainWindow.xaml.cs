@@ -17,7 +17,9 @@ using Common.Crop.Views;
 using Common.ImageView.Models;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.Navigation;
+using Common.Infrastructure.Events.PanelsVisibility;
 using Common.Infrastructure.Logics;
+using Common.Infrastructure.Settings;
 using Common.LinearGradient.Views;
 using Prism.Commands;
 using Prism.Events;
@@ -57,6 +59,13 @@ namespace Editor
             IEventAggregator eventAggregator = EventContainer.EventInstance.EventAggregator;
             eventAggregator.GetEvent<NavigationToModuleEvent>().Subscribe(ShowModule, ThreadOption.UIThread);
             eventAggregator.GetEvent<NewDocumentCreated>().Subscribe(OnNewDocumentCreated, ThreadOption.UIThread);
+
+            // The panels follow the stored visibility, and the menu's and toolbar's changes of it.
+            var visibility = CommonSettings.Instance.VisibilitySettings;
+            ShowPanel(PresetsPanel, visibility.PresetsPanelVisibility);
+            ShowPanel(FiltersPanel, visibility.RightPanelVisibility);
+            eventAggregator.GetEvent<PresetsPanelVisibilityChanged>().Subscribe(isVisible => ShowPanel(PresetsPanel, isVisible), ThreadOption.UIThread);
+            eventAggregator.GetEvent<RightPanelVisibilityChanged>().Subscribe(isVisible => ShowPanel(FiltersPanel, isVisible), ThreadOption.UIThread);
 
             ShowModule(NavigationToViewEnum.Landing);
         }
@@ -160,6 +169,11 @@ namespace Editor
             ((ModuleHost.Content as FrameworkElement)?.DataContext as INavigateAware)?.OnNavigateFrom();
             ModuleHost.Content = view;
             (view.DataContext as INavigateAware)?.OnNavigateTo(AuroraImageDocumentContainer.Instance.CurrentImageDocument);
+        }
+
+        private static void ShowPanel(UIElement panel, bool isVisible)
+        {
+            panel.Visibility = isVisible ? Visibility.Visible : Visibility.Collapsed;
         }
 
         /// <summary>

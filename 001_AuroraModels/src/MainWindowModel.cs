@@ -385,6 +385,8 @@ namespace Aurora.Models
                     break;
 
                 case NavigationToViewEnum.Crop:
+                case NavigationToViewEnum.CropView:
+                case NavigationToViewEnum.ImageCropTool:
                     _modesCommands.CropDone.Execute();
                     break;
 

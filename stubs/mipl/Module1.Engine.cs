@@ -299,7 +299,7 @@ internal partial class Module1
 			if (result == null)
 			{
 				result = layer.Image;
-				if (layer.Mask == null && layer.Opacity >= 1f)
+				if (layer.Mask == null && layer.Opacity >= 1f && layer.Enabled && layer.BlendMode != mipl.BlendModeType.BlendModeNone)
 				{
 					continue;
 				}

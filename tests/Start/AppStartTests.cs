@@ -1,27 +1,35 @@
 using Common.Core.Containers;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
-using Editor;
 using Xunit;
 
 namespace Tests.Start
 {
+    [Collection("Program")]
     public class AppStartTests
     {
         [Fact]
         public void HoldersAreSetSoThatPresetsLoadAndRegisteredCommandsRun()
         {
-            System.Windows.Application.ResourceAssembly = typeof(AppStart).Assembly;
-            AppStart.InitializeHolders(new[] { "App.exe" });
+            // Runs Editor.AppStart.InitializeHolders once for the whole run.
+            ProgramHolders.Ensure();
 
             Assert.NotNull(AppStorages.PresetsStorage);
+            Assert.NotNull(EventContainer.EventInstance.EventAggregator);
 
             var history = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().HistoryCommands;
+            var undo = history.Undo.ActionExecute;
             bool undone = false;
             history.Undo.ActionExecute = () => undone = true;
-            history.Undo.Execute();
+            try
+            {
+                history.Undo.Execute();
+            }
+            finally
+            {
+                history.Undo.ActionExecute = undo;
+            }
             Assert.True(undone);
-            Assert.NotNull(EventContainer.EventInstance.EventAggregator);
         }
     }
 }

@@ -539,11 +539,11 @@ namespace Aurora.Layers.ViewModels
 
         private void SetBlendModeCommandExecute(object mode)
         {
-            // Only menu items are accepted, and their ItemData must be a defined BlendModeEnum
-            // value. Anything else is ignored rather than cast.
-            if (!(mode is CommonMenuItem menuItem)) return;
-            if (!Enum.IsDefined(typeof(BlendModeEnum), menuItem.ItemData) ) return;
-            CurrentLayer.SetBlendMode((BlendModeEnum)menuItem.ItemData);
+            // Only blend mode menu items are accepted, and the mode their ItemData carries must be
+            // a defined BlendModeEnum value. Anything else is ignored rather than cast.
+            if (!(mode is CommonMenuItem menuItem) || !(menuItem.ItemData is MenuItemBlendModeCommandParameters blendItemData)) return;
+            if (!Enum.IsDefined(typeof(BlendModeEnum), blendItemData.BlendMode) ) return;
+            CurrentLayer.SetBlendMode(blendItemData.BlendMode);
         }
 
 

@@ -5,11 +5,13 @@ using Common.FileSaveDialog.ViewModels;
 using Common.FileSaveDialog.Views;
 using Common.Infrastructure.Common;
 using Common.Infrastructure.Enums;
+using Common.Infrastructure.Events.ExportEvents;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using Common.Localizer.Helpers;
 using Common.MVVM;
 using Prism.Commands;
+using Prism.Events;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -175,6 +177,8 @@ namespace Aurora.LoadDialog.ViewModels
             // Save gets no FunctionCanExecute, so the guard inside SaveDocument is its only check.
             commonCommandMediator.FilesCommands.Save.ActionExecute = SaveDocument;
             commonCommandMediator.FilesCommands.Close.ActionExecute = CloseApplication;
+            // The File menu's Export asks for the export dialog by event.
+            EventContainer.EventInstance.EventAggregator.GetEvent<OpenExportDialog>().Subscribe(commonCommandMediator.FilesCommands.Export.Execute, ThreadOption.UIThread, true);
 
             // The mediator delegates keep this instance alive; no other reference to it is held.
             NavigationModel navigationModel = new NavigationModel();

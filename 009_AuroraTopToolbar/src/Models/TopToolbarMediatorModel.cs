@@ -1,10 +1,12 @@
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events;
+using Common.Infrastructure.Events.PanelsVisibility;
 using Common.Infrastructure.Mediators;
 using Common.Infrastructure.Logics;
 using Prism.Events;
 using System;
 using Common.Infrastructure.Mediators.Abstract;
+using Common.Infrastructure.Settings;
 
 namespace Aurora.TopToolbar.Models
 {
@@ -109,11 +111,18 @@ namespace Aurora.TopToolbar.Models
                 // Presets panel first, then right panel. Both are toggled by one command.
                 _executeModel.PresetsPanelVisibilityChange();
                 _executeModel.RightPanelVisibilityChange();
+                _eventAggregator.GetEvent<PanelsVisibilityChanged>().Publish(CommonSettings.Instance.VisibilitySettings.PresetsPanelVisibility || CommonSettings.Instance.VisibilitySettings.RightPanelVisibility);
             };
 
             _mediatorContainer.ContentCommands.FitToScreen.ActionExecute = _executeModel.FitToScreen;
             _mediatorContainer.ContentCommands.Zoom100.ActionExecute = _executeModel.Zoom100;
             _mediatorContainer.ContentCommands.ChangeZoomMode.ActionExecute = _executeModel.ChangeZoomMode;
+
+            // The settings are read when a command runs, not at bind time. Each panel's flag is
+            // flipped and its new state published to whoever shows the panel.
+            _mediatorContainer.PanelsVisibilityCommands.ChangeBackground.ActionExecute = color => CommonSettings.Instance.SelectBackgroundColor(color);
+            _mediatorContainer.PanelsVisibilityCommands.PresetsPanelVisibilityChange.ActionExecute = () => _eventAggregator.GetEvent<PresetsPanelVisibilityChanged>().Publish(CommonSettings.Instance.VisibilitySettings.PresetsPanelVisibility = !CommonSettings.Instance.VisibilitySettings.PresetsPanelVisibility);
+            _mediatorContainer.PanelsVisibilityCommands.RightPanelVisibilityChange.ActionExecute = () => _eventAggregator.GetEvent<RightPanelVisibilityChanged>().Publish(CommonSettings.Instance.VisibilitySettings.RightPanelVisibility = !CommonSettings.Instance.VisibilitySettings.RightPanelVisibility);
         }
 
         private void BindCanExecute()

@@ -7,6 +7,7 @@ using Common.Crop.Views;
 using Common.Infrastructure.DataModels;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;
+using Common.Infrastructure.Mediators;
 using Common.MVVM;
 using Prism.Commands;
 
@@ -44,6 +45,11 @@ namespace Common.Crop.ViewModels
             _model.CropModeChanged = OnCropModeChanged;
             _model.CropIsGoldenRatioChanged = isGoldenRatio => SetIsGoldenRatio(isGoldenRatio);
             _model.PopupClosed = () => IsCropModesOpen = false;
+
+            // The Enter key's Done and the console's rotation dial act on the toolbar built last.
+            var modesCommands = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().ModesCommands;
+            modesCommands.CropDone.ActionExecute = _model.Crop;
+            modesCommands.CropRotate.ActionExecute = delta => Angle += delta;
         }
 
         #region Properties

@@ -29,5 +29,21 @@ namespace Common.ExportDialog.Views
             ShowDialog();
         }
         #endregion public Methods
+
+        /// <summary>
+        /// Typed text reaches the view model's PreviewTextInputCommand, which lets only digits in.
+        /// </summary>
+        private void NumericTextBox_OnPreviewTextInput(object sender, System.Windows.Input.TextCompositionEventArgs e)
+        {
+            (DataContext as ViewModels.ExportDialogViewModel)?.PreviewTextInputCommand.Execute(e);
+        }
+
+        /// <summary>
+        /// Leaving the resolution box runs CheckResolutionValueCommand, which clamps it to 1..10000.
+        /// </summary>
+        private void ResolutionTextBox_OnLostFocus(object sender, RoutedEventArgs e)
+        {
+            (DataContext as ViewModels.ExportDialogViewModel)?.CheckResolutionValueCommand.Execute();
+        }
     }
 }

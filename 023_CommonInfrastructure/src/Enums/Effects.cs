@@ -11,6 +11,7 @@ namespace Common.Infrastructure.Enums
         ToggleButton,
         OptionalData,
         ComboBox,
-        Texture,
+        // Texture and curve parameters carry their data as optional data.
+        Texture = OptionalData,
     }
 }

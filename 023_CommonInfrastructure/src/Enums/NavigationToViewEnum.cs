@@ -56,13 +56,11 @@ namespace Common.Infrastructure.Enums
         DevelopModule,
         Devolop,
         DisplayColorSpaceBinding,
-        DodgeAndBurn,
         DodgeBurnLayerModule,
         DodgeNBurnSettingsVM,
         Drawing,
         EXPORT,
         Edit,
-        EditingBatchEffect,
         Effects,
         Eraser,
         ExportView,
@@ -144,6 +142,9 @@ namespace Common.Infrastructure.Enums
         WhiteBalanceLayerModule,
         Workspace,
         ZoomViewer,
+        // Other names the code uses for the modules above.
+        DodgeAndBurn = DodgeBurnLayerModule,
+        EditingBatchEffect = Brush,
     }
 
     /// <summary>

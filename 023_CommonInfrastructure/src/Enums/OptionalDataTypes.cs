@@ -31,7 +31,7 @@ namespace Common.Infrastructure.Enums
         Level,
         LookupData,
         MaskFile,
-        NoOptional,
+        NoOptional = None,
         OptionalFileWithFileExtensionTxt,
         OptionalTexture,
         OriginalString,

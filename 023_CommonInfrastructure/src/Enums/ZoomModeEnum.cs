@@ -10,9 +10,9 @@ namespace Common.Infrastructure.Enums
         FitToScreen = Fit,
         MakeToFit = Fit,
         ZoomOfImageSize = Zoom100,
-        Manual,
+        Manual = Zoom100,
         NotSelected,
-        Scale,
+        Scale = Zoom100,
         ZoomIn,
     }
 }

@@ -79,7 +79,7 @@ namespace Common.Loupedeck.Managers
             if (dispatcher == null)
                 return;
 
-            dispatcher.BeginInvoke(new Action(() => Handle(data)));
+            dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() => Handle(data)));
         }
 
         private void Handle(LoupedeckRecievedData data)

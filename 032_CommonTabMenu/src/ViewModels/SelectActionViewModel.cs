@@ -1,5 +1,6 @@
 using Common.Core.Events.DocumentEvents;
 using Common.Core.Interfaces;
+using Common.Infrastructure.Events.ShareEvents;
 using Common.Infrastructure.Logics;
 using Common.MVVM;
 using Common.TabMenu.Models;
@@ -30,6 +31,10 @@ namespace Common.TabMenu.ViewModels
 			// Holds only a weak reference to the handler; the view keeps this view model alive as
 			// its DataContext.
 			EventContainer.EventInstance.EventAggregator.GetEvent<NewDocumentCreated>().Subscribe(OnNewDocumentCreated, ThreadOption.UIThread, false);
+			// The toolbar's share modes ask for the same shares by event.
+			EventContainer.EventInstance.EventAggregator.GetEvent<ShareByEmail>().Subscribe(_ => MailShareCommand.Execute(), ThreadOption.UIThread, false);
+			EventContainer.EventInstance.EventAggregator.GetEvent<ShareToTwitter>().Subscribe(_ => TwitterShareCommand.Execute(), ThreadOption.UIThread, false);
+			EventContainer.EventInstance.EventAggregator.GetEvent<ShareToFacebook>().Subscribe(_ => FacebookShareCommand.Execute(), ThreadOption.UIThread, false);
 		}
 
 		#endregion

@@ -9,8 +9,9 @@ namespace Common.FileSaveDialog.ViewModels
 {
     /// <summary>
     /// Asks whether to save a document with unsaved changes before the application closes. Save
-    /// runs the shared Save command and then the close callback, Don't Save runs only the callback,
-    /// Cancel keeps the application open.
+    /// runs the shared Save command and then the shared Close command again, which closes only once
+    /// nothing is left unsaved (a cancelled or failed save asks again); Don't Save runs the close
+    /// callback, Cancel keeps the application open.
     /// </summary>
     public class FileSaveDialogViewModel : ObservableItem
     {
@@ -56,7 +57,7 @@ namespace Common.FileSaveDialog.ViewModels
         {
             RequestClose?.Invoke();
             CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().FilesCommands.Save.Execute();
-            _close?.Invoke();
+            CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().FilesCommands.Close.Execute();
         }
 
         private void DontSaveCommandExecute()

@@ -1,7 +1,7 @@
 // Test helper: stands in for WPF's imaging types under Mono (see PresentationCore.csproj).
 namespace System.Windows.Media
 {
-    public abstract class ImageSource
+    public abstract class ImageSource : Freezable
     {
     }
 }
@@ -10,5 +10,31 @@ namespace System.Windows.Media.Imaging
 {
     public abstract class BitmapSource : ImageSource
     {
+        public abstract int PixelWidth { get; }
+
+        public abstract int PixelHeight { get; }
+
+        /// <summary>
+        /// Copies the pixels, row by row, into an array of bytes.
+        /// </summary>
+        public abstract void CopyPixels(Array pixels, int stride, int offset);
+
+        public new BitmapSource Clone()
+        {
+            return (BitmapSource)base.Clone();
+        }
+
+        public static BitmapSource Create(int pixelWidth, int pixelHeight, double dpiX, double dpiY, PixelFormat pixelFormat, BitmapPalette palette, IntPtr buffer, int bufferSize, int stride)
+        {
+            return new CachedBitmap(pixelWidth, pixelHeight, pixelFormat, buffer, bufferSize, stride);
+        }
+
+        /// <summary>
+        /// Mono's Freezable cannot freeze, so neither can a bitmap here.
+        /// </summary>
+        protected override bool FreezeCore(bool isChecking)
+        {
+            return false;
+        }
     }
 }

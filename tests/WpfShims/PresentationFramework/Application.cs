@@ -1,10 +1,34 @@
 // Test helper: stands in for WPF's Application under Mono (see PresentationFramework.csproj).
 using System.Reflection;
+using System.Windows.Threading;
 
 namespace System.Windows
 {
-    public class Application
+    public class Application : DispatcherObject
     {
+        // Runs before the base constructor: Mono's DispatcherObject only finds a dispatcher that
+        // already exists on the thread, while WPF's makes one.
+        private readonly Dispatcher _threadDispatcher = Dispatcher.CurrentDispatcher;
+
+        /// <summary>
+        /// As in WPF, using the application registers the pack scheme of resource addresses.
+        /// </summary>
+        static Application()
+        {
+            string scheme = System.IO.Packaging.PackUriHelper.UriSchemePack;
+        }
+
+        /// <summary>
+        /// As in WPF, the application made on a thread becomes the current one and runs on that
+        /// thread's dispatcher.
+        /// </summary>
+        public Application()
+        {
+            Current = this;
+        }
+
+        public Window MainWindow { get; set; }
+
         public static Application Current { get; private set; }
 
         /// <summary>

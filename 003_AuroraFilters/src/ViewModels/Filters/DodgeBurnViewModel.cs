@@ -8,6 +8,7 @@ namespace Aurora.Filters.ViewModels.Filters {
     using Common.Infrastructure.Enums;
     using Common.Infrastructure.Events.Navigation;
     using Common.Infrastructure.Logics;
+    using Common.Infrastructure.Mediators;
     using Prism.Events;
     using Prism.Commands;
 
@@ -82,6 +83,9 @@ namespace Aurora.Filters.ViewModels.Filters {
             // property.
             _eventAggregator.GetEvent<CurrentLayerChanged>().Subscribe(OnCurrentLayerChanged, ThreadOption.UIThread, false);
             _eventAggregator.GetEvent<NavigationToModuleEvent>().Subscribe(OnNavigationToModuleChanged, ThreadOption.UIThread, false);
+
+            // Done (the Enter key) only leaves painting; it never starts it.
+            CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().ModesCommands.DodgeAndBurnDone.ActionExecute = () => { if (_model.IsDodgeBurnMode) _model.TogglePainting(); };
         }
 
         private void StartPaintingCommandExecute() {

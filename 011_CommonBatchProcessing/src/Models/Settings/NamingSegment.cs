@@ -69,7 +69,10 @@ namespace Common.BatchProcessing.Models.Settings
                 if (_timestamp != value)
                 {
                     _timestamp = value;
-                    SetValue(_timestamp);
+                    // Only a timestamp segment shows the date; the format of another type is kept
+                    // for when it turns into one (it is read back after Type and Value).
+                    if (_type == NamingType.Timestamp)
+                        SetValue(_timestamp);
                 }
             }
         }

@@ -54,12 +54,12 @@ namespace Aurora.Infrastructure.Logics.Modes
         }
 
         /// <summary>
-        /// The three lens corrections are plain parametric mediators carrying a double, so the
-        /// value and its handling come from whoever subscribes to them.
+        /// The three lens corrections carry their amount as a double and set it on the current layer
+        /// of the Aurora document container's current document.
         /// </summary>
         public override ParametricCommandMediator<double> FixLensDistortion
         {
-            get { return _fixLensDistortion ?? (_fixLensDistortion = new ParametricCommandMediator<double>()); }
+            get { return _fixLensDistortion ?? (_fixLensDistortion = new AuroraFixLensDistortionModel()); }
             protected set { _fixLensDistortion = value; }
         }
 
@@ -68,14 +68,14 @@ namespace Aurora.Infrastructure.Logics.Modes
             get
             {
                 return _removeChromaticAberration ??
-                       (_removeChromaticAberration = new ParametricCommandMediator<double>());
+                       (_removeChromaticAberration = new AuroraRemoveChromaticAberrationModel());
             }
             protected set { _removeChromaticAberration = value; }
         }
 
         public override ParametricCommandMediator<double> Defringe
         {
-            get { return _defringe ?? (_defringe = new ParametricCommandMediator<double>()); }
+            get { return _defringe ?? (_defringe = new AuroraDefringeModel()); }
             protected set { _defringe = value; }
         }
         #endregion

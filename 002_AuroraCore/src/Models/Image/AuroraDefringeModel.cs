@@ -1,0 +1,14 @@
+using Aurora.Core.Documents;
+using Common.Core.Interfaces;
+using Common.Core.Models.Mediators.Image;
+
+namespace Aurora.Core.Models.Image
+{
+    /// <summary>
+    /// Sets the defringe amount on the current layer of the document that is current when the command runs.
+    /// </summary>
+    internal class AuroraDefringeModel : DefringeModel
+    {
+        protected override IImageDocument GetCurrentDocument() => AuroraImageDocumentContainer.Instance.CurrentImageDocument;
+    }
+}

@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Aurora.Core.Documents;
+using Common.Core.Interfaces.Filters;
+using Xunit;
+
+namespace Tests.Core
+{
+    [Collection("Program")]
+    public class PresetsTests : CoreProgram
+    {
+        private string _presetFile;
+
+        public override void Dispose()
+        {
+            if (_presetFile != null)
+            {
+                File.Delete(_presetFile);
+            }
+            base.Dispose();
+        }
+
+        [Fact]
+        public async Task UserPresetIsSavedAndLoadedAgainFromItsFile()
+        {
+            AuroraImageDocument document = await OpenImage();
+            document.FiltersService.UpdateEffect("Exposure", Effect(document, "Exposure", "Exposure"), 1.5);
+            document.FiltersService.UpdateEffect("Dehaze", Effect(document, "Dehaze", "Amount"), 40);
+            string name = "Warm " + Guid.NewGuid().ToString("N");
+
+            document.PresetsService.SavePreset(name);
+
+            IFiltersGroupDTO saved = document.PresetsService.GetGroupPreset(2).Single(p => p.Name == name);
+            _presetFile = saved.PresetFilePath;
+            Assert.True(File.Exists(_presetFile));
+            document.FiltersService.UpdateEffect("Exposure", Effect(document, "Exposure", "Exposure"), 0);
+            document.FiltersService.UpdateEffect("Dehaze", Effect(document, "Dehaze", "Amount"), 0);
+
+            IFiltersGroupDTO loaded = document.PresetsService.UpdatePresetFromFile(_presetFile, name, 2);
+            document.PresetsService.SetPreset(loaded);
+
+            Assert.Equal(saved.Uuid, loaded.Uuid);
+            Assert.Equal(1.5, Effect(document, "Exposure", "Exposure").Value);
+            Assert.Equal(40, Effect(document, "Dehaze", "Amount").Value, 4);
+            Assert.Equal(0, Effect(document, "Vignette", "Amount").Value);
+        }
+
+        [Fact]
+        public async Task MissingPresetFileLoadsNothing()
+        {
+            AuroraImageDocument document = await OpenImage();
+            int userPresets = document.PresetsService.GetGroupPreset(2).Count();
+
+            Assert.Null(document.PresetsService.UpdatePresetFromFile(Path.Combine(Folder, "missing.maup"), "missing", 2));
+            Assert.Equal(userPresets, document.PresetsService.GetGroupPreset(2).Count());
+        }
+    }
+}

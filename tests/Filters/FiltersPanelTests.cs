@@ -1,0 +1,79 @@
+using System;
+using System.Linq;
+using Aurora.Core.Documents;
+using Aurora.Filters.ViewModels;
+using Aurora.Filters.ViewModels.Filters;
+using Xunit;
+using FilterType = Common.Infrastructure.Enums.Filters;
+
+namespace Tests.Filters
+{
+    /// <summary>
+    /// The filters panel as the main window builds it: made before the document, filled when the
+    /// new document reaches it.
+    /// </summary>
+    [Collection("Program")]
+    public class FiltersPanelTests
+    {
+        private readonly FiltersGroupViewModel _panel;
+        private readonly AuroraImageDocument _document;
+
+        public FiltersPanelTests()
+        {
+            ProgramHolders.Ensure();
+            _panel = new FiltersGroupViewModel();
+            _document = ProgramSetup.NewDocument();
+            ProgramSetup.WaitFor(() => _panel.Filters != null && _panel.Filters.Count == _document.LayersManager.CurrentLayer.FiltersGroup.Filters.Count, "the panel shows the layer's filters");
+        }
+
+        private double EffectValue(FilterType filter, string parameter)
+        {
+            return _document.LayersManager.CurrentLayer.FiltersGroup.Filters.Single(f => f.FilterType == filter)
+                .Effects.Single(e => e.ParamName == parameter).Value;
+        }
+
+        [Fact]
+        public void SliderValueReachesTheDocumentsFilterParameters()
+        {
+            ExposureViewModel exposure = _panel.Filters.OfType<ExposureViewModel>().Single();
+
+            // As the slider does when its drag ends.
+            exposure.Exposure.UpdateValueCommand.Execute(1.5);
+
+            Assert.Equal(1.5, EffectValue(FilterType.Exposure, "Exposure"), 6);
+            Assert.True(exposure.IsFilterChanged);
+        }
+
+        [Fact]
+        public void ResetAllBringsEveryFilterBackToItsDefault()
+        {
+            _panel.Filters.OfType<ExposureViewModel>().Single().Exposure.UpdateValueCommand.Execute(-2.0);
+            _panel.Filters.OfType<DehazeViewModel>().Single().Amount.UpdateValueCommand.Execute(40.0);
+            Assert.Equal(-2.0, EffectValue(FilterType.Exposure, "Exposure"), 6);
+
+            _panel.ResetAllFiltersCommand.Execute();
+
+            ProgramSetup.WaitFor(() => _document.LayersManager.CurrentLayer.FiltersGroup.Filters
+                .All(f => f.Effects.All(e => Math.Abs(e.Value - e.Default) < 1e-6)), "every effect is at its default");
+            Assert.Equal(0.0, EffectValue(FilterType.Dehaze, "Amount"), 6);
+        }
+
+        /// <summary>
+        /// A filter added by its identifier in EffectsInfo.plist gets the panel of its filter type.
+        /// (Curves needs WPF geometry for its curve view and is left out under Mono.)
+        /// </summary>
+        [Theory]
+        [InlineData("ColorAdjustmentLayer", typeof(HSLViewModel))]
+        [InlineData("CrossProcessingAdjustmentLayer", typeof(CrossProcessingViewModel))]
+        [InlineData("TextureOverlayAdjustmentLayer", typeof(TextureOverlayViewModel))]
+        [InlineData("HDRBasicAdjustmentLayer", typeof(HDRBasicViewModel))]
+        [InlineData("DodgeBurnAdjustmentLayer", typeof(DodgeBurnViewModel))]
+        public void AddedFilterGetsThePanelOfItsType(string identifier, Type panelType)
+        {
+            _document.FiltersService.AddFilter(identifier, identifier);
+
+            ProgramSetup.WaitFor(() => _panel.Filters.Count == _document.LayersManager.CurrentLayer.FiltersGroup.Filters.Count, "the panel is rebuilt");
+            Assert.IsType(panelType, _panel.Filters.Last());
+        }
+    }
+}

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Aurora.Core.Documents;
+using Aurora.Layers.Commands;
+using Aurora.Layers.ViewModels;
+using Common.MVVM.DataModels;
+using CyraTo;
+using Prism.Commands;
+using Xunit;
+
+namespace Tests.Filters
+{
+    /// <summary>
+    /// The layers panel (an internal class, made as its view makes it) over a document opened
+    /// after it, as in the program.
+    /// </summary>
+    [Collection("Program")]
+    public class LayersPanelTests
+    {
+        private static readonly Type PanelType = typeof(LayerViewModel).Assembly.GetType("Aurora.Layers.ViewModels.LayersViewModel");
+
+        private readonly object _panel;
+        private readonly AuroraImageDocument _document;
+
+        public LayersPanelTests()
+        {
+            ProgramHolders.Ensure();
+            _panel = Activator.CreateInstance(PanelType, true);
+            _document = ProgramSetup.NewDocument();
+            ProgramSetup.WaitFor(() => Layers != null && Layers.Count == Shown && CurrentLayer?.Id == _document.LayersManager.CurrentLayer.ID, "the panel shows the document's layers");
+        }
+
+        private T Get<T>(string property)
+        {
+            return (T)PanelType.GetProperty(property).GetValue(_panel);
+        }
+
+        private ObservableCollection<LayerViewModel> Layers => Get<ObservableCollection<LayerViewModel>>("Layers");
+
+        private int Shown => _document.LayersManager.Layers.Count(l => !l.IsHidden);
+
+        private LayerViewModel CurrentLayer => Get<LayerViewModel>("CurrentLayer");
+
+        private CommonMenuItem BlendItem(BlendModeEnum mode)
+        {
+            return Get<CommonMenuItem[]>("BlendModeList").Single(i => ((MenuItemBlendModeCommandParameters)i.ItemData).BlendMode == mode);
+        }
+
+        [Fact]
+        public void AdjustmentLayerIsAddedTakesBlendModeAndOpacityAndIsDeleted()
+        {
+            int count = Shown;
+            CommonMenuItem add = Get<ObservableCollection<CommonMenuItem>>("LayersMainContextMenu").First();
+            add.Command.Execute(_panel);
+            ProgramSetup.WaitFor(() => Shown == count + 1 && Layers.Count == count + 1
+                && CurrentLayer.Id == _document.LayersManager.CurrentLayer.ID, "the adjustment layer is added and current");
+            var layer = _document.LayersManager.CurrentLayer;
+
+            CommonMenuItem blend = BlendItem(BlendModeEnum.SubtractSat);
+            blend.Command.Execute(blend);
+            Assert.Equal(BlendModeEnum.SubtractSat, layer.BlendMode);
+
+            CurrentLayer.Opacity = 40;
+            Get<DelegateCommand>("OpacityChangedCommand").Execute();
+            Assert.Equal(0.4, layer.Opacity, 6);
+
+            LayersMenuStaticCommands.DeleteLayerCommand.Execute(_panel);
+            ProgramSetup.WaitFor(() => Shown == count && Layers.Count == count, "the layer is deleted");
+            Assert.DoesNotContain(_document.LayersManager.Layers, l => l.ID == layer.ID);
+        }
+
+        /// <summary>
+        /// The panel's own blend command takes an entry of its blend list, whose item data carries
+        /// the mode.
+        /// </summary>
+        [Fact]
+        public void SetBlendModeCommandTakesAnEntryOfTheBlendList()
+        {
+            Get<DelegateCommand<object>>("SetBlendModeCommand").Execute(BlendItem(BlendModeEnum.SubtractSat));
+
+            Assert.Equal(BlendModeEnum.SubtractSat, _document.LayersManager.CurrentLayer.BlendMode);
+        }
+    }
+}

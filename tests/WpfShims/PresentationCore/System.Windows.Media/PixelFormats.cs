@@ -1,0 +1,11 @@
+// Test helper: stands in for WPF's PixelFormats under Mono.
+namespace System.Windows.Media
+{
+    public static class PixelFormats
+    {
+        public static PixelFormat Rgb24
+        {
+            get { return new PixelFormat(24); }
+        }
+    }
+}
