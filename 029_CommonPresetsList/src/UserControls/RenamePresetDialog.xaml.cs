@@ -2,7 +2,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
-using Common.PresetsList.Resources;
 
 namespace Common.PresetsList.UserControls
 {

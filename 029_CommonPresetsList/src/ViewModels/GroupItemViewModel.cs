@@ -10,7 +10,6 @@ using Common.Core.Containers;
 using Common.Infrastructure.Mediators;
 using Common.Infrastructure.Structs;
 using Common.PresetsList.UserControls;
-using Common.PresetsList.Resources;
 using System.Windows.Media.Imaging;
 
 using Prism.Commands;

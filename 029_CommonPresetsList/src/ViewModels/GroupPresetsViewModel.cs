@@ -13,7 +13,6 @@ using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using Common.Infrastructure.Structs;
 using Common.PresetsList.UserControls;
-using Common.PresetsList.Resources;
 
 using Prism.Commands;
 

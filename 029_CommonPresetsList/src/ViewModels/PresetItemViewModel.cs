@@ -8,7 +8,6 @@ using Common.Core.Containers;
 using Common.PresetsList.Models;
 using Common.PresetsList.UserControls;
 using System.Windows.Media;
-using Common.PresetsList.Resources;
 using System;
 
 using Prism.Commands;
