@@ -697,14 +697,12 @@ namespace CyraTo
 		}
 
 		/// <summary>
-		/// The image to export: all layers at full size, cut to the crop when the settings apply it.
+		/// The image to export: all layers, cut to the crop when the settings apply it, the part
+		/// ProcessingROI scaled to ProcessingSize (the export's width and height).
 		/// </summary>
 		public MiplImage GetExportImage(ImageProcessorSettingsWrapper settings)
 		{
-			ImageProcessorSettingsWrapper full = new ImageProcessorSettingsWrapper();
-			full.IsApplyCrop = settings != null && settings.IsApplyCrop;
-			full.IsExportMode = true;
-			return Render(_layers, full);
+			return Render(_layers, settings);
 		}
 
 		/// <summary>
