@@ -49,16 +49,18 @@ namespace Tests.Batch
 
                 ((ICommand)GetProperty(window, "InstallActionCommand")).Execute(lightroom);
 
-                // The scripts the plugin is made of ship in PluginData/PluginScripts/<name> beside
-                // the program; without them nothing can be installed.
-                bool scriptsShipped = Directory.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PluginData", "PluginScripts", "Lightroom"));
-                bool installed = hostFolderMade && scriptsShipped;
                 string pluginFolder = Path.Combine(appData, "Adobe", "Lightroom", "Modules",
                     ApplicationHelper.Instance.AppName.Replace(" ", string.Empty) + "Export.lrplugin");
-                Assert.Equal(installed, (bool)GetProperty(lightroom, "CanInstall"));
-                Assert.Equal(installed, (bool)GetProperty(lightroom, "IsInstalled"));
-                Assert.Equal(installed, Directory.Exists(pluginFolder));
-                if (!hostFolderMade)
+                Assert.Equal(hostFolderMade, (bool)GetProperty(lightroom, "CanInstall"));
+                Assert.Equal(hostFolderMade, (bool)GetProperty(lightroom, "IsInstalled"));
+                if (hostFolderMade)
+                {
+                    // The shipped scripts are copied with the masks filled in.
+                    string info = File.ReadAllText(Path.Combine(pluginFolder, "Info.lua"));
+                    Assert.Contains("LrPluginName = '" + ApplicationHelper.Instance.AppName + "'", info);
+                    Assert.DoesNotContain("<appName>", info);
+                }
+                else
                 {
                     Assert.Empty(Directory.GetFileSystemEntries(appData));
                 }

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Threading;
+using Aurora.WebView.Consts;
 using Aurora.WebView.DataModels;
+using Aurora.WebView.Helpers;
 using CefSharp;
 using Common.WebBrowser.Helpers;
 using Editor;
@@ -69,6 +71,17 @@ namespace Tests.Batch
                 served.Write(buffer, 0, read);
             }
             Assert.Equal(expected, served.ToArray());
+        }
+
+        [Fact]
+        public void ProgramsSchemeServesTheTutorialPage()
+        {
+            var factory = new EmbeddedResourceSchemeHandlerFactory(new SchemeHandler().GetEmbeddedResourceSchemeInfo());
+            var request = new Request { Url = OfflineUri.Tutorial };
+            var callback = new Callback();
+
+            Assert.True(factory.Create(null, null, "resource", request).ProcessRequest(request, callback));
+            Assert.True(callback.Continued.Wait(5000));
         }
 
         [Fact]

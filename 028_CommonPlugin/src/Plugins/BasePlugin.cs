@@ -32,7 +32,7 @@ namespace Common.Plugin.Plugins {
         /// </summary>
         protected abstract IEnumerable<string> GetTargetDirectories();
 
-        protected string SourceDirectory => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Pathes.PluginSource, DisplayName);
+        protected string SourceDirectory => Path.Combine(Path.GetDirectoryName(typeof(BasePlugin).Assembly.Location), Pathes.PluginSource, DisplayName);
 
         protected string AppName => ApplicationHelper.Instance.AppName;
 
