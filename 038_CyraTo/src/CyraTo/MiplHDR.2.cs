@@ -8,9 +8,9 @@ namespace CyraTo
 	{
 		/// <summary>
 		/// Merges the brackets into one image, the per-pixel mean of the images, and returns it with
-		/// the image data of the middle bracket. The images must have one size; a file that cannot
-		/// be read, or a size that differs, throws an exception whose message is the reader's
-		/// error code. The stand-in engine neither aligns nor deghosts, so it reports the loading
+		/// the image data of the middle bracket (of an even count the lower one, as ImageInfoModel
+		/// takes it). The images must have one size; a file that cannot be read, or a size that
+		/// differs, throws an exception whose message is the reader's error code. The stand-in engine neither aligns nor deghosts, so it reports the loading
 		/// and merging phases only.
 		/// </summary>
 		public unsafe Tuple<MiplImage, MiplImageData> MakeHDR(List<string> paths, HDRSettingWrapper settings, ConnectHDRMergingDelegate callback)
@@ -41,7 +41,7 @@ namespace CyraTo
 				{
 					throw new InvalidOperationException(MiplReaderErrorCode.ERROR_IMAGE_SIZE.ToString());
 				}
-				MiplImageData middle = images[images.Count / 2].GetImageData();
+				MiplImageData middle = images[(images.Count - 1) / 2].GetImageData();
 				return Tuple.Create(new MiplImage(new ImageHandle(merged)), middle);
 			}
 			finally
