@@ -5,6 +5,7 @@ using System.Linq;
 using Common.BatchProcessing.Enums;
 using Common.BatchProcessing.Models.Settings;
 using Common.Infrastructure.DataModels.Export.Enums;
+using Common.Infrastructure.DataModels.Export.Models;
 
 namespace Common.BatchProcessing.DataModels
 {
@@ -42,7 +43,7 @@ namespace Common.BatchProcessing.DataModels
         /// </summary>
         public string GetMaskedName(string fileName, FileFormats fileFormat)
         {
-            return GetName(fileName) + GetExtension(fileFormat);
+            return GetName(fileName) + ExportParameters.GetExtension(fileFormat);
         }
 
         /// <summary>
@@ -59,7 +60,7 @@ namespace Common.BatchProcessing.DataModels
         public string GetNewMaskedFullName(string fileName, FileFormats fileFormat)
         {
             string name = GetName(fileName);
-            string extension = GetExtension(fileFormat);
+            string extension = ExportParameters.GetExtension(fileFormat);
             string path;
             int index = 1;
             do
@@ -102,25 +103,6 @@ namespace Common.BatchProcessing.DataModels
                     return name.ToUpperInvariant();
                 default:
                     return name;
-            }
-        }
-
-        private static string GetExtension(FileFormats fileFormat)
-        {
-            string format = fileFormat.ToString().ToLowerInvariant();
-            switch (format)
-            {
-                case "jpeg":
-                case "jpg":
-                    return ".jpg";
-                case "tiff":
-                case "tif":
-                    return ".tif";
-                case "jpeg2000":
-                case "jpeg_2000":
-                    return ".jp2";
-                default:
-                    return "." + format;
             }
         }
     }

@@ -172,12 +172,14 @@ namespace Common.Infrastructure.DataModels.Export.Models
             return Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
         }
 
-        private static string GetExtension(FileFormats fileFormat)
+        /// <summary>
+        /// The file extension of a format, with its dot.
+        /// </summary>
+        public static string GetExtension(FileFormats fileFormat)
         {
             switch (fileFormat)
             {
                 case FileFormats.JPEG:
-                    return ".jpg";
                 case FileFormats.Jpg:
                     return ".jpg";
                 case FileFormats.JPEG_2000:
