@@ -14,6 +14,7 @@ using Aurora.TopToolbar.ViewModels;
 using Common.Core.Events.DocumentEvents;
 using Common.Core.Interfaces;
 using Common.Crop.Views;
+using Common.Hand.Views;
 using Common.ImageView.Models;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.Navigation;
@@ -67,7 +68,7 @@ namespace Editor
             eventAggregator.GetEvent<PresetsPanelVisibilityChanged>().Subscribe(isVisible => ShowPanel(PresetsPanel, isVisible), ThreadOption.UIThread);
             eventAggregator.GetEvent<RightPanelVisibilityChanged>().Subscribe(isVisible => ShowPanel(FiltersPanel, isVisible), ThreadOption.UIThread);
 
-            ShowModule(NavigationToViewEnum.Landing);
+            NavigationManager.Instance.NavigateToModule(NavigationToViewEnum.Landing);
         }
 
         /// <summary>
@@ -138,6 +139,9 @@ namespace Editor
                 case NavigationToViewEnum.Gradient:
                 case NavigationToViewEnum.GradientMask:
                     Show<LinearGradientView>();
+                    break;
+                case NavigationToViewEnum.Workspace:
+                    Show<HandView>();
                     break;
                 case NavigationToViewEnum.FullscreenView:
                 case NavigationToViewEnum.BatchView:

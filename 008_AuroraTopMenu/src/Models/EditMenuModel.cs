@@ -117,6 +117,7 @@ namespace Aurora.TopMenu.Models
             // document commands in the other menu models.
             switch (mode)
             {
+                case NavigationToViewEnum.Workspace:
                 case NavigationToViewEnum.Edit:
                 case NavigationToViewEnum.Presets:
                 case NavigationToViewEnum.ColorCasttingFx:
@@ -135,6 +136,7 @@ namespace Aurora.TopMenu.Models
             }
 
             CanUndoInHistoryChanged?.Invoke();
+            CanRedoInHistoryChanged?.Invoke();
         }
 
         /// <summary>

@@ -189,6 +189,7 @@ namespace Aurora.TopMenu.Models
 
             switch (mode)
             {
+                case NavigationToViewEnum.Workspace:
                 case NavigationToViewEnum.Edit:
                 case NavigationToViewEnum.Presets:
                 case NavigationToViewEnum.ColorCasttingFx:

@@ -103,6 +103,7 @@ namespace Aurora.TopMenu.Models
             _isCanExecuteFiltersCommand = false;
             switch (mode)
             {
+                case NavigationToViewEnum.Workspace:
                 case NavigationToViewEnum.Edit:
                 case NavigationToViewEnum.Presets:
                 case NavigationToViewEnum.ColorCasttingFx:

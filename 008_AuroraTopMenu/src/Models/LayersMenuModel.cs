@@ -116,6 +116,7 @@ namespace Aurora.TopMenu.Models
 
             switch (module)
             {
+                case NavigationToViewEnum.Workspace:
                 case NavigationToViewEnum.Edit:
                 case NavigationToViewEnum.Presets:
                 case NavigationToViewEnum.ColorCasttingFx:

@@ -125,6 +125,7 @@ namespace Aurora.TopMenu.Models
 
             switch (module)
             {
+                case NavigationToViewEnum.Workspace:
                 case NavigationToViewEnum.Edit:
                 case NavigationToViewEnum.Presets:
                 case NavigationToViewEnum.ColorCasttingFx:

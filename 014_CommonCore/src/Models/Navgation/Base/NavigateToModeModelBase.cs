@@ -34,6 +34,7 @@ namespace Common.Core.Models.Navgation.Base
             // until it is added.
             switch (currentModule)
             {
+                case NavigationToViewEnum.Workspace:
                 case NavigationToViewEnum.Move:
                 case NavigationToViewEnum.Brush:
                 case NavigationToViewEnum.Gradient:

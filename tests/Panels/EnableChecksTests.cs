@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Linq;
+using Aurora.LoadDialog.Models;
+using Aurora.Models;
+using Aurora.TopMenu.Models;
+using Aurora.TopToolbar.ViewModels;
+using Common.Hand.ViewModels;
+using Common.Infrastructure.Enums;
+using Common.Infrastructure.Logics;
+using Tests.Filters;
+using Xunit;
+
+namespace Tests.Panels
+{
+    /// <summary>
+    /// The menus', toolbar's and shortcuts' enable checks on the landing screen and in the editing
+    /// module that the program goes to once an image opens.
+    /// </summary>
+    [Collection("Program")]
+    public class EnableChecksTests
+    {
+        [Fact]
+        public void AfterAnImageOpensTheEditingCommandsAreEnabledAndOnTheLandingScreenTheyAreNot()
+        {
+            ProgramHolders.Ensure();
+            var application = new System.Windows.Application();
+            try
+            {
+                // What the main window's menu, toolbar and shortcuts read.
+                var file = new FileMenuModel();
+                var edit = new EditMenuModel();
+                var filters = new FiltersMenuModel();
+                var layers = new LayersMenuModel();
+                var tools = new ToolsMenuModel();
+                var image = new ImageMenuModel();
+                var toolbar = new TopToolbarViewModel();
+                var landing = new LoadDialogModel();
+                var shortcuts = new MainWindowModel();
+
+                var document = new (string, Func<bool>)[]
+                {
+                    ("save", landing.GetCanSaveDocument), ("export", file.GetCanExecuteDocumentCommand),
+                    ("export key", shortcuts.ExportCanExecute), ("print key", shortcuts.PrintCanExecute),
+                    ("create preset", filters.GetCanCreatePreset), ("reset all", filters.GetCanResetAll),
+                    ("expand all", filters.GetCanExpandeAll), ("collapse all", filters.GetCanCollapseAll),
+                    ("adjustment layer", layers.GetCanAddAdjustmentLayer), ("image layer", layers.GetCanAddImageLayer),
+                    ("rotate", image.GetCanRotateCW), ("flip", image.GetCanFlipHorizontal), ("rotate key", shortcuts.CanRotateRightExecute),
+                    ("crop tool", tools.GetCanNavigateOnCropMode), ("brush tool", tools.GetCanNavigateOnBrushMode),
+                    ("gradient tool", tools.GetCanNavigateOnGradientMode), ("radial tool", tools.GetCanNavigateOnRadialMode),
+                    ("crop key", shortcuts.CropCanExecute), ("toolbar zoom in", toolbar.ZoomInCommand.CanExecute),
+                    ("toolbar fit", toolbar.FitToScreenCommand.CanExecute), ("toolbar compare", toolbar.CompareCommand.CanExecute),
+                    ("toolbar crop", () => toolbar.CropCommand.CanExecute(true)), ("full screen key", shortcuts.GetFullScreenCanExecute),
+                };
+                Func<string[]> enabled = () => document.Where(c => c.Item2()).Select(c => c.Item1).ToArray();
+
+                NavigationManager.Instance.NavigateToModule(NavigationToViewEnum.Landing);
+                Assert.True(landing.CanLoadFile());
+                Assert.Empty(enabled());
+
+                var opened = ProgramSetup.NewDocument();
+                // The main window shows the editing module's view, as it does for Workspace.
+                new HandViewModel().OnNavigateTo(opened);
+                Assert.Equal(NavigationToViewEnum.Workspace, NavigationManager.Instance.GetCurrentModule());
+                Assert.True(landing.CanLoadFile());
+                Assert.True(toolbar.OpenCommand.CanExecute());
+                Assert.Equal(document.Select(c => c.Item1), enabled());
+
+                // A step to undo, then one to redo, from the menu and the toolbar alike.
+                Assert.False(edit.GetCanUndoInHistory());
+                var exposure = opened.LayersManager.CurrentLayer.FiltersGroup.Filters.First(f => f.Name == "Exposure").Effects.First();
+                opened.FiltersService.UpdateEffect("Exposure", exposure, 1.5);
+                Assert.True(edit.GetCanUndoInHistory());
+                Assert.True(toolbar.UndoCommand.CanExecute());
+                toolbar.UndoCommand.Execute();
+                Assert.True(edit.GetCanRedoInHistory());
+                Assert.True(shortcuts.RedoCanExecute());
+
+                // The toolbar's crop shows checked in the crop view; the brush tool takes the
+                // brush-size keys and leads on to the other tools.
+                toolbar.CropCommand.Execute(true);
+                Assert.True(toolbar.IsCropChecked);
+                toolbar.CropCommand.Execute(false);
+                Assert.Equal(NavigationToViewEnum.Workspace, NavigationManager.Instance.GetCurrentModule());
+                tools.NavigateOnBrushMode();
+                Assert.True(shortcuts.IncreaseBrushSizeCanExecute());
+                Assert.True(tools.GetCanNavigateOnGradientMode());
+            }
+            finally
+            {
+                typeof(System.Windows.Application).GetProperty("Current").SetValue(null, null);
+            }
+        }
+    }
+}
