@@ -1,8 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Windows;
 using Aurora.Core.Documents;
 using Aurora.Filters.ViewModels;
 using Aurora.Filters.ViewModels.Filters;
+using Common.Core.Interfaces.Filters;
+using CyraTo;
 using Xunit;
 using FilterType = Common.Infrastructure.Enums.Filters;
 
@@ -59,8 +64,41 @@ namespace Tests.Filters
         }
 
         /// <summary>
+        /// A click on the empty curve canvas (in unit coordinates, as CurveKnotsContainer sends
+        /// it) adds a knot; the curve, power first and then x, y per knot, reaches the document's
+        /// effect and the engine's.
+        /// </summary>
+        [Fact]
+        public void CurveKnotAddedInTheEditorReachesTheDocumentAndTheEngine()
+        {
+            _document.FiltersService.AddFilter("CurveLayer", "Curves");
+            ProgramSetup.WaitFor(() => _panel.Filters.OfType<CurvesViewModel>().Any(), "the curves panel is shown");
+
+            _panel.Filters.OfType<CurvesViewModel>().Single().RGB.ContainerMouseDownCommand.Execute(new Point(0.5, 0.7));
+
+            IEffectDTO rgb = _document.LayersManager.CurrentLayer.FiltersGroup.Filters.Single(f => f.FilterType == FilterType.Curves)
+                .Effects.Single(e => e.ParamName == "RGB");
+            List<float> curve = Assert.IsType<List<float>>(rgb.OptionalData);
+            Assert.Contains(Enumerable.Range(0, curve.Count / 2), knot => curve[2 * knot + 1] == 0.5f && curve[2 * knot + 2] == 0.7f);
+            ProgramSetup.WaitFor(() => curve.SequenceEqual(EngineOptionalData(rgb) as List<float> ?? new List<float>()), "the engine has the curve");
+        }
+
+        /// <summary>
+        /// The optional data of the effect in the document's main engine processor.
+        /// </summary>
+        private object EngineOptionalData(IEffectDTO effect)
+        {
+            const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+            object processing = _document.ProcessingManager.GetType().GetField("_processingMain", Private).GetValue(_document.ProcessingManager);
+            object wrapper = processing.GetType().GetProperty("ProcessorWrapper", Private).GetValue(processing);
+            object processor = wrapper.GetType().GetField("_processor", Private).GetValue(wrapper);
+            Func<string, object> id = name => effect.GetType().GetProperty(name).GetValue(effect);
+            var layer = (MiplAdjustmentLayer)processor.GetType().GetMethod("FindLayer", Private).Invoke(processor, new[] { id("FilterID") });
+            return layer?.GetOptionalData((uint)id("EffectID"), effect.ParamName);
+        }
+
+        /// <summary>
         /// A filter added by its identifier in EffectsInfo.plist gets the panel of its filter type.
-        /// (Curves needs WPF geometry for its curve view and is left out under Mono.)
         /// </summary>
         [Theory]
         [InlineData("ColorAdjustmentLayer", typeof(HSLViewModel))]

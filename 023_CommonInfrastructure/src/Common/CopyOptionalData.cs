@@ -17,6 +17,7 @@ namespace Common.Infrastructure.Common
             switch (optionalDataType)
             {
                 case OptionalDataTypes.ArrayReal:
+                case OptionalDataTypes.HistogramCurve:
                     // A mismatched value falls through to return null.
                     if (!(optionalData is List<float> list))
                         break;
