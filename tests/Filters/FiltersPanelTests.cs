@@ -84,6 +84,32 @@ namespace Tests.Filters
         }
 
         /// <summary>
+        /// The lens correction panel is enabled when the program reaches the editing module; its
+        /// toggle shows the filter, its slider's value reaches the document and its Reset takes the
+        /// value back.
+        /// </summary>
+        [Fact]
+        public void LensCorrectionValueIsAppliedAndResetFromItsPanel()
+        {
+            ExtraFiltersViewModel extra = _panel.ExtraFiltersViewModel;
+            extra.IsEnabledExtraFilters = false;
+            AuroraImageDocument document = ProgramSetup.NewDocument();
+            ProgramSetup.WaitFor(() => extra.IsEnabledExtraFilters && extra.IsCanShowExtraFilters, "the panel is enabled in the editing module");
+
+            // As the toggle does: its IsChecked binding, then its command.
+            extra.IsShowLensCorrection = true;
+            extra.LensCorrectionFilterCommand.Execute();
+            var lensCorrection = Assert.IsType<LensCorrectionViewModel>(extra.LensCorrectionViewModel);
+            lensCorrection.Distortion.UpdateValueCommand.Execute(30.0);
+            Func<double> distortion = () => document.LayersManager.Layers.SelectMany(l => l.FiltersGroup.Filters).Single(f => f.FilterType == FilterType.LensCorrection)
+                .Effects.Single(e => e.ParamName == "Distortion").Value;
+            Assert.Equal(30.0, distortion(), 6);
+
+            extra.ResetCommand.Execute();
+            ProgramSetup.WaitFor(() => Math.Abs(distortion()) < 1e-6, "the distortion is reset");
+        }
+
+        /// <summary>
         /// The optional data of the effect in the document's main engine processor.
         /// </summary>
         private object EngineOptionalData(IEffectDTO effect)

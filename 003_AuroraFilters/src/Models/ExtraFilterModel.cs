@@ -60,12 +60,12 @@ namespace Aurora.Filters.Models
 		}
 
 		/// <summary>
-		/// Any screen other than FiltersGraph closes the panel first; the enabled flag is raised on
-		/// every navigation.
+		/// Any screen other than FiltersGraph or the editing module (Workspace) closes the panel
+		/// first; the enabled flag is raised on every navigation.
 		/// </summary>
 		private void OnNavigationToModule(NavigationToViewEnum mode)
 		{
-			var isFilter = mode == NavigationToViewEnum.FiltersGraph;
+			var isFilter = mode == NavigationToViewEnum.FiltersGraph || mode == NavigationToViewEnum.Workspace;
 			if (!isFilter)
 			{
 				RaiseExtraFilterClose();
