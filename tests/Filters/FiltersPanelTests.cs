@@ -84,6 +84,24 @@ namespace Tests.Filters
         }
 
         /// <summary>
+        /// A filter dropped onto another, as the panel's reorder behaviour hands it to the move
+        /// command, takes that filter's place in the document's order.
+        /// </summary>
+        [Fact]
+        public void FilterDroppedOntoAnotherTakesItsPlace()
+        {
+            BaseFilterViewModel last = _panel.Filters.Last();
+            BaseFilterViewModel target = _panel.Filters[_panel.Filters.Count - 2];
+            string moved = last.Name;
+
+            _panel.MoveFilterCommand.Execute(new Aurora.Layers.DataModels.ItemsReorderCommandParameters(last, target));
+
+            var filters = _document.LayersManager.CurrentLayer.FiltersGroup.Filters.ToList();
+            Assert.Equal(filters.Count - 2, filters.FindIndex(f => f.Name == moved));
+            ProgramSetup.WaitFor(() => _panel.Filters[_panel.Filters.Count - 2].Name == moved, "the panel shows the new order");
+        }
+
+        /// <summary>
         /// The lens correction panel is enabled when the program reaches the editing module; its
         /// toggle shows the filter, its slider's value reaches the document and its Reset takes the
         /// value back.
