@@ -14,6 +14,7 @@ using Aurora.TopToolbar.ViewModels;
 using Common.Core.Events.DocumentEvents;
 using Common.Core.Interfaces;
 using Common.Crop.Views;
+using Common.GLImageView.Views;
 using Common.ImageView.Models;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.Navigation;
@@ -35,6 +36,7 @@ namespace Editor
     {
         private readonly Dictionary<Type, FrameworkElement> _moduleViews = new Dictionary<Type, FrameworkElement>();
         private readonly ImageViewControl _imageView;
+        private readonly GLImageView _pickerView;
         private MainWindowModel _model;
 
         public MainWindow()
@@ -55,6 +57,10 @@ namespace Editor
                 }
             };
             _moduleViews[typeof(ImageViewControl)] = _imageView;
+
+            // The white-balance picker: the image view that picks a pixel under the cursor.
+            _pickerView = new GLImageView { ControlSettings = new ControlSettings { ControlType = NavigationToViewEnum.PickerViewer } };
+            _moduleViews[typeof(GLImageView)] = _pickerView;
 
             IEventAggregator eventAggregator = EventContainer.EventInstance.EventAggregator;
             eventAggregator.GetEvent<NavigationToModuleEvent>().Subscribe(ShowModule, ThreadOption.UIThread);
@@ -139,6 +145,9 @@ namespace Editor
                 case NavigationToViewEnum.GradientMask:
                     Show<LinearGradientView>();
                     break;
+                case NavigationToViewEnum.WhiteBalanceLayerModule:
+                    Show<GLImageView>();
+                    break;
                 case NavigationToViewEnum.FullscreenView:
                 case NavigationToViewEnum.BatchView:
                     // The full-screen preview and the batch window are windows of their own.
@@ -188,6 +197,7 @@ namespace Editor
         private void OnNewDocumentCreated(IImageDocument document)
         {
             _imageView.ImageDocument = document;
+            _pickerView.ImageDocument = document;
         }
     }
 }
