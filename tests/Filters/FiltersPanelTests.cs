@@ -7,6 +7,7 @@ using Aurora.Core.Documents;
 using Aurora.Filters.ViewModels;
 using Aurora.Filters.ViewModels.Filters;
 using Common.Core.Interfaces.Filters;
+using Common.GLImageView.Models;
 using CyraTo;
 using Xunit;
 using FilterType = Common.Infrastructure.Enums.Filters;
@@ -125,6 +126,30 @@ namespace Tests.Filters
 
             extra.ResetCommand.Execute();
             ProgramSetup.WaitFor(() => Math.Abs(distortion()) < 1e-6, "the distortion is reset");
+        }
+
+        /// <summary>
+        /// The filter's white-balance toggle hands the filter to the picker (of the picker image
+        /// view); a pixel picked there, greener and warmer than grey, sets the filter's tint to
+        /// magenta and its temperature lower in the document.
+        /// </summary>
+        [Fact]
+        public void WhiteBalancePickedFromAPixelSetsTemperatureAndTint()
+        {
+            var picker = new PickerModel();
+            picker.SetDocument(_document);
+            _document.FiltersService.AddFilter("HDRBasicAdjustmentLayer", "HDRBasicAdjustmentLayer");
+            ProgramSetup.WaitFor(() => _panel.Filters.OfType<HDRBasicViewModel>().Any(), "the filter is shown");
+            HDRBasicViewModel whiteBalance = _panel.Filters.OfType<HDRBasicViewModel>().Single();
+            double temperature = whiteBalance.Temperature.Value;
+
+            whiteBalance.TogglePickerCommand.Execute();
+            ProgramSetup.WaitFor(() => typeof(PickerModel).GetField("_filter", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(picker) != null, "the picker has the filter");
+            picker.SelectPixel(new PixelRGBFloat { R = 0.6f, G = 0.66f, B = 0.5f });
+
+            IFilterDTO filter = _document.LayersManager.CurrentLayer.FiltersGroup.Filters.Single(f => f.FilterType == FilterType.HDRBasic);
+            Assert.Equal(20.0, filter.Effects.Single(e => e.ParamName == "Tint").Value, 1);
+            Assert.True(filter.Effects.Single(e => e.ParamName == "Temperature").Value < temperature);
         }
 
         /// <summary>
