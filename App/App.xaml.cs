@@ -1,15 +1,23 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Windows;
 using Aurora.Core.Documents;
 using Aurora.LoadDialog.Models;
+using Aurora.WebView.Helpers;
+using CefSharp;
 using Common.Infrastructure.Common;
+using Common.Infrastructure.Events.LicenseEvents;
+using Common.Infrastructure.Logics;
+using Common.Infrastructure.Structs;
 using Common.Localizer;
 using Common.Loupedeck.Managers;
 using Common.MVVM.Helper;
 using Common.Plugin;
+using Common.WebBrowser.Helpers;
 using CyraTo;
+using Prism.Events;
 
 namespace Editor
 {
@@ -18,6 +26,11 @@ namespace Editor
     /// </summary>
     public partial class App : Application
     {
+        /// <summary>
+        /// Subscribes weakly to the browser's events, so the program keeps it.
+        /// </summary>
+        private WebHelper _webHelper;
+
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
@@ -40,6 +53,14 @@ namespace Editor
                 return;
             }
 
+            PluginManager.Instance.CheckPluginsUpdate();
+
+            // The browser serves the program's pages through its resource scheme; purchase opens
+            // in the program's browser window.
+            Cef.Initialize(BrowserHelper.GetCefSettings(new SchemeHandler()));
+            _webHelper = new WebHelper();
+            EventContainer.EventInstance.EventAggregator.GetEvent<ShowPurchase>().Subscribe(OnShowPurchase, ThreadOption.UIThread);
+
             var window = new MainWindow();
             MainWindow = window;
             window.InitializeModel();
@@ -56,13 +77,32 @@ namespace Editor
             base.OnExit(e);
         }
 
+        private void OnShowPurchase()
+        {
+            _webHelper.ShowPurchase(UrlManager.Instance.UrlPurchase, new List<string>(), false);
+        }
+
         /// <summary>
-        /// Files named on the command line open as a project, or else as images.
+        /// Files named on the command line open as a project, or else as images. The plugin's
+        /// name and the values of its "-MP..." arguments, which PluginManager reads, are no
+        /// files.
         /// </summary>
         private static void OpenStartupFiles(string[] arguments)
         {
-            var files = arguments.Skip(1).ToArray();
-            if (files.Length == 0)
+            string pluginIdArgument = PluginHelper.Instance.GetPluginIdArgument(PluginHelper.Instance.CurrentPlugin);
+            var files = new List<string>();
+            for (int index = 1; index < arguments.Length; index++)
+            {
+                if (arguments[index].StartsWith("-MP"))
+                {
+                    index++;
+                }
+                else if (arguments[index] != pluginIdArgument)
+                {
+                    files.Add(arguments[index]);
+                }
+            }
+            if (files.Count == 0)
             {
                 return;
             }
@@ -70,11 +110,11 @@ namespace Editor
             var loadDialogModel = new LoadDialogModel();
             if (loadDialogModel.GetIsDocumentFile(files))
             {
-                loadDialogModel.OpenDocument(files);
+                loadDialogModel.OpenDocument(files.ToArray());
                 return;
             }
 
-            var images = ImageFileTypes.GetStartupCorrectImagesPathes(arguments.ToList()).ToArray();
+            var images = ImageFileTypes.GetCorrectImagePathes(files).ToArray();
             if (images.Length > 0)
             {
                 loadDialogModel.AddImage(images);

@@ -33,9 +33,11 @@ namespace Editor
             var loaderApp = new LoaderApp();
             AppStorages.LoaderApp = loaderApp;
             loaderApp.InitAppStorages(new AuroraGroupPresetDataProvider());
-            // The same processing settings as the presets list view, whose presets these are.
+            // The same processing settings as the presets list view, whose presets these are; the
+            // batch merges each bracket group into one image.
             AppStorages.AppSettings = new AppSettings
             {
+                IsRawDevelopApplyInLoadImage = true,
                 ProcessingSettings = new ProcessingSettings(Color.FromArgb(27, 27, 27), ".maup", ".maupack")
             };
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -112,6 +113,23 @@ namespace Editor
 
             PreviewKeyDown += (sender, e) => { if (e.Key == Key.Space && !e.IsRepeat) _model.SetSpacePressed(true); };
             PreviewKeyUp += (sender, e) => { if (e.Key == Key.Space) _model.SetSpacePressed(false); };
+            Closing += OnClosing;
+        }
+
+        /// <summary>
+        /// The close button takes the path of File > Exit, which asks to save unsaved changes and,
+        /// once the answer lets it, cleans the document and closes this window again.
+        /// </summary>
+        private void OnClosing(object sender, CancelEventArgs e)
+        {
+            if (AuroraImageDocumentContainer.Instance.CurrentImageDocument?.HistoryManager == null)
+            {
+                return;
+            }
+
+            e.Cancel = true;
+            // A window cannot be closed while it is closing, so the path runs after.
+            Dispatcher.BeginInvoke(new Action(_model.CloseCommand));
         }
 
         private void AddShortcut(Key key, ModifierKeys modifiers, Action execute, Func<bool> canExecute)

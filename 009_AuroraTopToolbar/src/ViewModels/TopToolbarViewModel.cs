@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -8,6 +9,7 @@ using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using Common.MVVM;
+using Common.Plugin;
 using Prism.Commands;
 
 namespace Aurora.TopToolbar.ViewModels
@@ -16,13 +18,15 @@ namespace Aurora.TopToolbar.ViewModels
     /// View model of the top toolbar. TopToolbarModel does the work, TopToolbarEnabledModel
     /// answers the can-execute checks, and TopToolbarMediatorModel hands both to the shared
     /// command mediators, so the menu and the keyboard reach the same undo, redo, zoom and
-    /// compare handlers as the toolbar buttons.
+    /// compare handlers as the toolbar buttons. The share popup's choices go through
+    /// ShareModesModel; in plugin mode the image goes back to the host through ExportToPlugin.
     /// </summary>
     public class TopToolbarViewModel : ObservableItem
     {
         private readonly TopToolbarModel _model;
         private readonly TopToolbarEnabledModel _enabledModel;
         private readonly TopToolbarMediatorModel _mediatorModel;
+        private readonly ShareModesModel _shareModesModel;
         private readonly ICommonCommandMediatorContainer _mediatorContainer;
 
         private bool _isCompareVisible;
@@ -31,6 +35,8 @@ namespace Aurora.TopToolbar.ViewModels
         private ObservableCollection<IHistoryStepInfo> _historySteps = new ObservableCollection<IHistoryStepInfo>();
         private IHistoryStepInfo _selectedHistoryStep;
         private bool _isHistoryStepUpdating;
+        private bool _isSharePopupOpen;
+        private bool _isShareVisible;
 
         private DelegateCommand _openCommand;
         private DelegateCommand _undoCommand;
@@ -43,6 +49,13 @@ namespace Aurora.TopToolbar.ViewModels
         private DelegateCommand _quickCompareCommand;
         private DelegateCommand<bool?> _cropCommand;
         private DelegateCommand<ZoomMenuItemModel> _zoomMenuItemCommand;
+        private DelegateCommand<bool?> _sharePopupCommand;
+        private DelegateCommand _exportImageCommand;
+        private DelegateCommand _shareMailCommand;
+        private DelegateCommand _shareTwitterCommand;
+        private DelegateCommand _shareFacebookCommand;
+        private DelegateCommand _purchaseCommand;
+        private DelegateCommand _exportToPluginCommand;
 
         public TopToolbarViewModel()
         {
@@ -52,6 +65,7 @@ namespace Aurora.TopToolbar.ViewModels
             _model = new TopToolbarModel();
             _enabledModel = new TopToolbarEnabledModel();
             _mediatorModel = new TopToolbarMediatorModel();
+            _shareModesModel = new ShareModesModel();
 
             _model.CompareIsStateChanged = isVisible => IsCompareVisible = isVisible;
             _model.ZoomModeChanged = zoomMode => ZoomMode = zoomMode;
@@ -59,6 +73,8 @@ namespace Aurora.TopToolbar.ViewModels
             _model.FitToScreenScaleChanged = ZoomMenuValues.SetFitToScreenValue;
             _model.HistoryStepsListChanged = OnHistoryStepsListChanged;
             _model.HistoryCurrentStepChanged = OnHistoryCurrentStepChanged;
+            _model.PopupShareClosed = () => IsSharePopupOpen = false;
+            _model.TrialChanged = () => RaisePropertyChanged(() => IsTrial);
 
             _enabledModel.OpenCanExecuteAction = () => OpenCommand.RaiseCanExecuteChanged();
             _enabledModel.ZoomCanExecuteAction = () =>
@@ -74,6 +90,12 @@ namespace Aurora.TopToolbar.ViewModels
             _enabledModel.RedoCanExecuteAction = () => RedoCommand.RaiseCanExecuteChanged();
             _enabledModel.CropEnabledChanged = () => CropCommand.RaiseCanExecuteChanged();
             _enabledModel.CropIsCheckedChanged = () => RaisePropertyChanged(() => IsCropChecked);
+            _enabledModel.ShareVisibilityChanged = isVisible => IsShareVisible = isVisible;
+            _enabledModel.SharePopupCanExecuteAction = () =>
+            {
+                SharePopupCommand.RaiseCanExecuteChanged();
+                ExportToPluginCommand.RaiseCanExecuteChanged();
+            };
 
             // The mediator copies these delegates when it binds, so they are set before
             // ExecuteModel and CanExecuteModel.
@@ -130,6 +152,52 @@ namespace Aurora.TopToolbar.ViewModels
         public bool IsCropChecked
         {
             get { return _enabledModel.GetCropIsChecked(); }
+        }
+
+        /// <summary>
+        /// Whether the share popup is open; a choice in it closes it.
+        /// </summary>
+        public bool IsSharePopupOpen
+        {
+            get { return _isSharePopupOpen; }
+            set
+            {
+                if (_isSharePopupOpen != value)
+                {
+                    _isSharePopupOpen = value;
+                    RaisePropertyChanged(() => IsSharePopupOpen);
+                }
+            }
+        }
+
+        public bool IsShareVisible
+        {
+            get { return _isShareVisible; }
+            set
+            {
+                if (_isShareVisible != value)
+                {
+                    _isShareVisible = value;
+                    RaisePropertyChanged(() => IsShareVisible);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Purchase is offered while the program runs as a trial.
+        /// </summary>
+        public bool IsTrial
+        {
+            get { return _model.IsTrial; }
+        }
+
+        /// <summary>
+        /// Started by a host editor's plugin, the image goes back to the host instead of being
+        /// shared.
+        /// </summary>
+        public bool IsPluginMode
+        {
+            get { return PluginManager.Instance.IsPluginMode; }
         }
 
         public ObservableCollection<IHistoryStepInfo> HistorySteps
@@ -252,9 +320,64 @@ namespace Aurora.TopToolbar.ViewModels
             }
         }
 
+        /// <summary>
+        /// The parameter is the share button's checked state: the popup opens or closes with it.
+        /// </summary>
+        public DelegateCommand<bool?> SharePopupCommand
+        {
+            get
+            {
+                return _sharePopupCommand ?? (_sharePopupCommand = new DelegateCommand<bool?>(isShow =>
+                {
+                    IsSharePopupOpen = isShow == true;
+                    _model.ShowPopup(IsSharePopupOpen);
+                }, isShow => _enabledModel.GetIsSharePopupCanExecute()));
+            }
+        }
+
+        public DelegateCommand ExportImageCommand
+        {
+            get { return _exportImageCommand ?? (_exportImageCommand = new DelegateCommand(() => SelectShareMode(_shareModesModel.ExportImage), _enabledModel.GetIsExportCanExecute)); }
+        }
+
+        public DelegateCommand ShareMailCommand
+        {
+            get { return _shareMailCommand ?? (_shareMailCommand = new DelegateCommand(() => SelectShareMode(_shareModesModel.ShareMail), _enabledModel.GetIsShareCanExecute)); }
+        }
+
+        public DelegateCommand ShareTwitterCommand
+        {
+            get { return _shareTwitterCommand ?? (_shareTwitterCommand = new DelegateCommand(() => SelectShareMode(_shareModesModel.ShareTwitter), _enabledModel.GetIsShareCanExecute)); }
+        }
+
+        public DelegateCommand ShareFacebookCommand
+        {
+            get { return _shareFacebookCommand ?? (_shareFacebookCommand = new DelegateCommand(() => SelectShareMode(_shareModesModel.ShareFacebook), _enabledModel.GetIsShareFacebookCanExecute)); }
+        }
+
+        public DelegateCommand PurchaseCommand
+        {
+            get { return _purchaseCommand ?? (_purchaseCommand = new DelegateCommand(_model.Purchase)); }
+        }
+
+        /// <summary>
+        /// Writes the edited image to the result file the host named, as the share popup's export
+        /// is gated.
+        /// </summary>
+        public DelegateCommand ExportToPluginCommand
+        {
+            get { return _exportToPluginCommand ?? (_exportToPluginCommand = new DelegateCommand(async () => await _model.ExportToPlugin(), _enabledModel.GetIsSharePopupCanExecute)); }
+        }
+
         #endregion
 
         #region Private Methods
+
+        private void SelectShareMode(Action shareMode)
+        {
+            IsSharePopupOpen = false;
+            shareMode();
+        }
 
         private bool GetIsUndoCanExecute()
         {

@@ -25,6 +25,13 @@ namespace Common.Infrastructure.Structs
             ? OnlineUrl.GetMorePresetsLuminar
             : OnlineUrl.GetMorePresetsAurora;
 
+        /// <summary>
+        /// The purchase page for this application, shown in the program's browser window.
+        /// </summary>
+        public string UrlPurchase => ApplicationHelper.Instance.IsLuminar
+            ? OnlineUrl.PurchaseLuminar
+            : OnlineUrl.PurchaseAurora;
+
         public void OpenUrl(string url)
         {
             if (string.IsNullOrEmpty(url))
