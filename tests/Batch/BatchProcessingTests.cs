@@ -16,7 +16,8 @@ namespace Tests.Batch
 {
     /// <summary>
     /// One image of a batch run (BatchProcessingProcessingModel, which ProcessingModel calls for
-    /// each group): opened, queued on its own processing and written at the export size.
+    /// each group): opened, queued on its own processing and written at the export size; a group
+    /// of brackets is merged into one image.
     /// </summary>
     [Collection("Program")]
     public class BatchProcessingTests
@@ -49,6 +50,54 @@ namespace Tests.Batch
                 using (var written = new Bitmap(output))
                 {
                     Assert.Equal(new Size(40, 30), written.Size);
+                }
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+    
+        /// <summary>
+        /// Two bracket groups, each run as ProcessingModel runs a group, with the settings the
+        /// start made: each output is its group's merged mean, not its first frame.
+        /// </summary>
+        [Fact]
+        public void BatchOfTwoBracketGroupsWritesOneMergedImagePerGroup()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "t-batch-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                var groups = new[] { new[] { 40, 120 }, new[] { 200, 100 } };
+                var model = new BatchProcessingProcessingModel(new Progress<int>());
+                for (int group = 0; group < groups.Length; group++)
+                {
+                    var frames = new string[groups[group].Length];
+                    for (int frame = 0; frame < frames.Length; frame++)
+                    {
+                        frames[frame] = Path.Combine(dir, $"IMG_{group}{frame}.png");
+                        using (var bitmap = new Bitmap(60, 50))
+                        using (var graphics = Graphics.FromImage(bitmap))
+                        {
+                            int level = groups[group][frame];
+                            graphics.Clear(Color.FromArgb(level, level, level));
+                            bitmap.Save(frames[frame], ImageFormat.Png);
+                        }
+                    }
+                    var parameters = new ExportParameters { FileFormat = FileFormats.Png, Width = 60, Height = 50, ExportFilePath = Path.Combine(dir, $"IMG_{group}-out.png"), FilePathOriginalMiddle = frames[0] };
+                    using (var processing = new Common.Core.Processing.Processing(ProcessingTypeEnum.Batch, AppStorages.AppSettings.ProcessingSettings, new FlipRotateInfo()))
+                    {
+                        model.ResetEvent.Reset();
+                        model.Process(frames, processing, null, parameters, false, new BatchHDRSettings(), CancellationToken.None);
+                    }
+                }
+
+                using (var first = new Bitmap(Path.Combine(dir, "IMG_0-out.png")))
+                using (var second = new Bitmap(Path.Combine(dir, "IMG_1-out.png")))
+                {
+                    Assert.Equal(Color.FromArgb(80, 80, 80).ToArgb(), first.GetPixel(5, 5).ToArgb());
+                    Assert.Equal(Color.FromArgb(150, 150, 150).ToArgb(), second.GetPixel(5, 5).ToArgb());
                 }
             }
             finally

@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Input;
+using Aurora.TopToolbar.ViewModels;
 using Common.Infrastructure.Logics;
 using Common.Plugin;
 using Common.Plugin.Enums;
@@ -81,6 +84,43 @@ namespace Tests.Batch
             var lightroom = PluginManager.Instance.GetPluginCollection().Single(p => p.Id == PluginEnum.Lightroom);
 
             Assert.Equal(expected, lightroom.GetResultPath(arguments.ToList()));
+        }
+    
+        /// <summary>
+        /// Started as "App.exe photoshop photo.png -MPResPath result.tif": the image opened, the
+        /// toolbar's apply in plugin mode writes it to the file the host's script reads back.
+        /// </summary>
+        [Fact]
+        public async System.Threading.Tasks.Task PhotoshopStartWritesTheImageToTheResultFile()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "t-plugin-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            // PluginHelper took the test runner's command line; the host's start names Photoshop.
+            FieldInfo currentPlugin = typeof(PluginHelper).GetField("_currentPlugin", BindingFlags.NonPublic | BindingFlags.Instance);
+            currentPlugin.SetValue(PluginHelper.Instance, PluginEnum.Photoshop);
+            try
+            {
+                string result = Path.Combine(folder, "result.tif");
+                PluginManager.Instance.Initialize(new[] { "App.exe", "photoshop", Path.Combine(folder, "photo.png"), "-MPResPath", result });
+                var toolbar = new TopToolbarViewModel();
+                await ProgramHolders.OpenImage(folder);
+                Assert.True(toolbar.IsPluginMode);
+
+                toolbar.ExportToPluginCommand.Execute();
+
+                Assert.True(SpinWait.SpinUntil(() => File.Exists(result), TimeSpan.FromSeconds(30)));
+                using (var written = new System.Drawing.Bitmap(result))
+                {
+                    Assert.Equal(new System.Drawing.Size(80, 60), written.Size);
+                }
+                GC.KeepAlive(toolbar);
+            }
+            finally
+            {
+                currentPlugin.SetValue(PluginHelper.Instance, PluginEnum.None);
+                PluginManager.Instance.Initialize(new[] { "App.exe" });
+                Directory.Delete(folder, true);
+            }
         }
     }
 }
