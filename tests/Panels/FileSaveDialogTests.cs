@@ -1,5 +1,13 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Threading.Tasks;
+using Aurora.LoadDialog.Models;
+using Aurora.LoadDialog.ViewModels;
+using Aurora.Models;
 using Common.FileSaveDialog.ViewModels;
+using Common.FileSaveDialog.Views;
 using Common.Infrastructure.Mediators;
 using Editor;
 using Xunit;
@@ -49,6 +57,56 @@ namespace Tests.Panels
             }
 
             Assert.Equal(expected, string.Join(",", steps));
+        }
+    
+        /// <summary>
+        /// The main window's close (MainWindowModel.CloseCommand, the path of File > Exit) with an
+        /// adjustment unsaved asks, over the main window, to save that document; Cancel leaves the
+        /// program and its document open.
+        /// </summary>
+        [Fact]
+        public async Task CloseWithUnsavedChangesAsksToSave()
+        {
+            ProgramHolders.Ensure();
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "t-close-" + System.Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            var document = await ProgramHolders.OpenImage(folder);
+            var exposure = document.LayersManager.CurrentLayer.FiltersGroup.Filters.First(f => f.Name == "Exposure").Effects.First(e => e.ParamName == "Exposure");
+            document.FiltersService.UpdateEffect("Exposure", exposure, 1.5);
+            // The start's first module handles File > Exit; its file dialogs need a display, so
+            // only its model is made, and its handler joined as its constructor joins it.
+            var loadDialog = (LoadDialogViewModel)FormatterServices.GetUninitializedObject(typeof(LoadDialogViewModel));
+            typeof(LoadDialogViewModel).GetField("_model", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(loadDialog, new LoadDialogModel());
+            var files = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().FilesCommands;
+            System.Action close = files.Close.ActionExecute;
+            files.Close.ActionExecute = (System.Action)System.Delegate.CreateDelegate(typeof(System.Action), loadDialog, "CloseApplication");
+            var application = new System.Windows.Application { MainWindow = new System.Windows.Window() };
+            var asked = new List<FileSaveDialogView>();
+            System.Action<System.Windows.Window> answer = dialog =>
+            {
+                asked.Add((FileSaveDialogView)dialog);
+                ((FileSaveDialogViewModel)dialog.DataContext).CancelCommand.Execute();
+            };
+            System.Windows.Window.DialogShown += answer;
+            try
+            {
+                new MainWindowModel().CloseCommand();
+            }
+            finally
+            {
+                System.Windows.Window.DialogShown -= answer;
+                files.Close.ActionExecute = close;
+                // WPF never drops its application; here later tests must not find one.
+                typeof(System.Windows.Application).GetProperty("Current").SetValue(null, null);
+                System.IO.Directory.Delete(folder, true);
+            }
+
+            var shown = Assert.Single(asked);
+            Assert.Same(application.MainWindow, shown.Owner);
+            Assert.Contains(document.Name, ((FileSaveDialogViewModel)shown.DataContext).Message);
+            Assert.True(shown.IsClosed);
+            Assert.False(application.MainWindow.IsClosed);
+            Assert.NotNull(document.HistoryManager);
         }
     }
 }

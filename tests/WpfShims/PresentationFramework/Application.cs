@@ -29,6 +29,13 @@ namespace System.Windows
 
         public Window MainWindow { get; set; }
 
+        /// <summary>
+        /// A view's markup is not loaded under Mono.
+        /// </summary>
+        public static void LoadComponent(object component, Uri resourceLocator)
+        {
+        }
+
         public static Application Current { get; private set; }
 
         /// <summary>

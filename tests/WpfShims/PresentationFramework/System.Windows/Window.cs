@@ -2,9 +2,29 @@
 namespace System.Windows
 {
     /// <summary>
-    /// Only named by the tested code (a command parameter type); no window opens under Mono.
+    /// No window opens under Mono: a dialog that the tested code shows is handed to the test,
+    /// which answers it as the user would.
     /// </summary>
-    public class Window
+    public class Window : FrameworkElement
     {
+        /// <summary>
+        /// Raised by ShowDialog with the dialog shown.
+        /// </summary>
+        public static event Action<Window> DialogShown;
+
+        public Window Owner { get; set; }
+
+        public bool IsClosed { get; private set; }
+
+        public bool? ShowDialog()
+        {
+            DialogShown?.Invoke(this);
+            return null;
+        }
+
+        public void Close()
+        {
+            IsClosed = true;
+        }
     }
 }
