@@ -94,6 +94,10 @@ namespace Aurora.TopToolbar.ViewModels
             _enabledModel.SharePopupCanExecuteAction = () =>
             {
                 SharePopupCommand.RaiseCanExecuteChanged();
+                ExportImageCommand.RaiseCanExecuteChanged();
+                ShareMailCommand.RaiseCanExecuteChanged();
+                ShareTwitterCommand.RaiseCanExecuteChanged();
+                ShareFacebookCommand.RaiseCanExecuteChanged();
                 ExportToPluginCommand.RaiseCanExecuteChanged();
             };
 
@@ -361,12 +365,11 @@ namespace Aurora.TopToolbar.ViewModels
         }
 
         /// <summary>
-        /// Writes the edited image to the result file the host named, as the share popup's export
-        /// is gated.
+        /// Writes the edited image to the result file the host named; enabled as the export is.
         /// </summary>
         public DelegateCommand ExportToPluginCommand
         {
-            get { return _exportToPluginCommand ?? (_exportToPluginCommand = new DelegateCommand(async () => await _model.ExportToPlugin(), _enabledModel.GetIsSharePopupCanExecute)); }
+            get { return _exportToPluginCommand ?? (_exportToPluginCommand = new DelegateCommand(async () => await _model.ExportToPlugin(), _enabledModel.GetIsExportCanExecute)); }
         }
 
         #endregion
