@@ -235,6 +235,7 @@ namespace Aurora.Core.Documents
             BrushManager = new BrushManager(ProcessingManager, ImageStorage);
             PickerManager = new PickerManager(ProcessingManager, ImageStorage, settings);
             PresetsManager = new PresetsManager(ProcessingManager, LayersManager, NumberGeneratorService, AppStorages.PresetsStorage, settings);
+            WorkspacesManager = new WorkspacesManager(uiController);
 
             // History takes the document itself, so the services below must be built after
             // History. They all record their steps through it.
@@ -247,6 +248,7 @@ namespace Aurora.Core.Documents
             PresetsService = new PresetsService(History, LayersManager, CacheManager, PresetsManager, AppStorages.PresetsStorage);
             PickerService = new PickerService(PickerManager, LayersManager);
             CropService = new CropService(History, CropManager);
+            WorkspacesService = new WorkspacesService(History, LayersManager, WorkspacesManager);
 
             DocumentInfo = new AuroraDocumentInfo();
             DocumentManager = new DocumentManager(this);

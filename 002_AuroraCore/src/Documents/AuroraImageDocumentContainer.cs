@@ -257,12 +257,14 @@ namespace Aurora.Core.Documents
         private void Init()
         {
             // Loads the embedded filter and workspace resources once, when the singleton is built,
-            // before any document exists.
+            // before any document exists; the saved workspaces follow the embedded default, which
+            // stays the first.
             var stream = GetStreamReader("EffectsInfo.plist", ".Resources.");
             AppStorages.FiltersInfo.Load(stream, null, true);
 
             stream = GetStreamReader("Aur_Default.plist", ".Resources.BundleWorkspaces.");
             AppStorages.WorkspacesList.Load(stream,false);
+            AppStorages.WorkspacesList.LoadWorkspaces();
             _hdrWrapper=new HdrWrapper();
         }
 

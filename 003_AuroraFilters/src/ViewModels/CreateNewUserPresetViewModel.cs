@@ -22,17 +22,29 @@ namespace Aurora.Filters.ViewModels
                 return;
             }
 
+            string name = AskName("Save Filters Preset".Translate());
+            if (name == null) return;
+
+            presetsService.SavePreset(name);
+        }
+
+        /// <summary>
+        /// Asks for a name in the name dialog under the given title; null when the dialog is
+        /// cancelled or the name is empty.
+        /// </summary>
+        internal static string AskName(string title)
+        {
             var dialog = new RenamePresetDialog();
-            dialog.Title = "Save Filters Preset".Translate();
+            dialog.Title = title;
             dialog.RenameButton.Content = "Save".Translate();
             dialog.SetPositionToCeterWindow(Application.Current.MainWindow);
             dialog.SetFocusToTextBox();
             dialog.ShowDialog();
 
             if (dialog.IsDiagResultOk == false ||
-                string.IsNullOrWhiteSpace(dialog.NamePreset)) return;
+                string.IsNullOrWhiteSpace(dialog.NamePreset)) return null;
 
-            presetsService.SavePreset(dialog.NamePreset);
+            return dialog.NamePreset;
         }
     }
 }

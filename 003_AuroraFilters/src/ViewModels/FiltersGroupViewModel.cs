@@ -24,6 +24,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Collections.Generic;
 using Common.Filters.Interfaces;
+using Common.Core.Containers;
 
 namespace Aurora.Filters.ViewModels
 {
@@ -42,6 +43,8 @@ namespace Aurora.Filters.ViewModels
         private DelegateCommand _createNewPresetCommand;
         private DelegateCommand _collapseAllFiltersCommand;
         private DelegateCommand _expandAllFiltersCommand;
+        private DelegateCommand _saveWorkspaceCommand;
+        private List<CommonMenuItem> _workspaceMenuItems = new List<CommonMenuItem>();
         private FiltersGroupModel _filtersGroupModel;
         private FiltersService _filterService;
         private PresetsService _presetsService;
@@ -139,6 +142,11 @@ namespace Aurora.Filters.ViewModels
                          (_expandAllFiltersCommand = new DelegateCommand(ExpandAllCommandExecute)); }
         }
 
+        public DelegateCommand SaveWorkspaceCommand
+        {
+            get { return _saveWorkspaceCommand ?? (_saveWorkspaceCommand = new DelegateCommand(SaveWorkspaceCommandExecute)); }
+        }
+
         public FiltersGroupViewModel()
         {
             Init();
@@ -191,6 +199,42 @@ namespace Aurora.Filters.ViewModels
             PopupMenuFilter.Add(new CommonMenuItem("Expand All".Translate(), ExpandAllFiltersCommand));
             PopupMenuFilter.Add(new CommonMenuItem("", MenuItemTypeEnum.Separator));
             PopupMenuFilter.Add(new CommonMenuItem("Save Filters Preset".Translate(), ShowCreateNewPresetWindowCommand));
+            PopupMenuFilter.Add(new CommonMenuItem("", MenuItemTypeEnum.Separator));
+            PopupMenuFilter.Add(new CommonMenuItem("Save Workspace".Translate(), SaveWorkspaceCommand));
+        }
+
+        /// <summary>
+        /// One entry per stored workspace after the menu's own entries; choosing one sets it on
+        /// the current layer, and the layer's own workspace is checked.
+        /// </summary>
+        private void UpdateWorkspacesMenu(ILayer currentLayer)
+        {
+            _workspaceMenuItems.ForEach(item => PopupMenuFilter.Remove(item));
+            _workspaceMenuItems = AppStorages.WorkspacesList.Workspaces.Select(workspace => new CommonMenuItem(workspace.Name,
+                new DelegateCommand(() => AuroraImageDocumentContainer.Instance.CurrentImageDocument?.WorkspacesService.SetWorkspace(workspace.Identifier)), MenuItemTypeEnum.CheckBox)
+            {
+                IsChecked = workspace.Identifier == currentLayer.WorkspaceIdentifier
+            }).ToList();
+            _workspaceMenuItems.ForEach(item => PopupMenuFilter.Add(item));
+        }
+
+        /// <summary>
+        /// Saves the current layer's filters as a new workspace under the name asked for; cancel or
+        /// an empty name save nothing.
+        /// </summary>
+        private void SaveWorkspaceCommandExecute()
+        {
+            var workspacesService = AuroraImageDocumentContainer.Instance.CurrentImageDocument?.WorkspacesService;
+            if (workspacesService == null)
+            {
+                return;
+            }
+
+            string name = CreateNewUserPresetViewModel.AskName("Save Workspace".Translate());
+            if (name != null)
+            {
+                workspacesService.SaveWorkspace(name);
+            }
         }
 
         private void CreateNewPresetCommandExecute()
@@ -253,6 +297,7 @@ namespace Aurora.Filters.ViewModels
 
             OnReinitFiltersGroup(filtersGroup);
             UpdateFiltersMask(filtersGroup);
+            UpdateWorkspacesMenu(currentLayer);
         }
 
         /// <summary>
