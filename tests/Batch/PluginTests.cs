@@ -108,11 +108,24 @@ namespace Tests.Batch
 
                 toolbar.ExportToPluginCommand.Execute();
 
-                Assert.True(SpinWait.SpinUntil(() => File.Exists(result), TimeSpan.FromSeconds(30)));
-                using (var written = new System.Drawing.Bitmap(result))
+                // The export runs on its own; the file is read once it is whole.
+                var size = System.Drawing.Size.Empty;
+                Assert.True(SpinWait.SpinUntil(() =>
                 {
-                    Assert.Equal(new System.Drawing.Size(80, 60), written.Size);
-                }
+                    try
+                    {
+                        using (var written = new System.Drawing.Bitmap(result))
+                        {
+                            size = written.Size;
+                        }
+                        return true;
+                    }
+                    catch (ArgumentException)
+                    {
+                        return false;
+                    }
+                }, TimeSpan.FromSeconds(30)));
+                Assert.Equal(new System.Drawing.Size(80, 60), size);
                 GC.KeepAlive(toolbar);
             }
             finally

@@ -7,7 +7,9 @@ using Aurora.TopMenu.Models;
 using Aurora.TopToolbar.ViewModels;
 using Common.Hand.ViewModels;
 using Common.Infrastructure.Enums;
+using Common.Infrastructure.Events.Navigation;
 using Common.Infrastructure.Logics;
+using Prism.Events;
 using Tests.Filters;
 using Xunit;
 
@@ -58,7 +60,13 @@ namespace Tests.Panels
                 Assert.True(landing.CanLoadFile());
                 Assert.Empty(enabled());
 
+                // The container announces the document, then goes to the editing module; the
+                // models read that navigation before this test's own handler does.
+                var workspace = new System.Threading.ManualResetEventSlim();
+                EventContainer.EventInstance.EventAggregator.GetEvent<NavigationToModuleEvent>()
+                    .Subscribe(module => { if (module == NavigationToViewEnum.Workspace) workspace.Set(); }, ThreadOption.PublisherThread, true);
                 var opened = ProgramSetup.NewDocument();
+                Assert.True(workspace.Wait(TimeSpan.FromSeconds(20)));
                 // The main window shows the editing module's view, as it does for Workspace.
                 new HandViewModel().OnNavigateTo(opened);
                 Assert.Equal(NavigationToViewEnum.Workspace, NavigationManager.Instance.GetCurrentModule());
