@@ -81,5 +81,29 @@ namespace Tests.Filters
 
             Assert.Equal(BlendModeEnum.SubtractSat, _document.LayersManager.CurrentLayer.BlendMode);
         }
+
+        /// <summary>
+        /// A blend mode chosen in one row's menu stays with that row: the other row keeps its own
+        /// and can then take the same mode.
+        /// </summary>
+        [Fact]
+        public void BlendModeOfOneRowLeavesTheOtherRows()
+        {
+            int count = Shown;
+            CommonMenuItem add = Get<ObservableCollection<CommonMenuItem>>("LayersMainContextMenu").First();
+            add.Command.Execute(_panel);
+            add.Command.Execute(_panel);
+            ProgramSetup.WaitFor(() => Layers.Count == count + 2, "two layers are added");
+            LayerViewModel first = Layers[0], second = Layers[1];
+
+            CommonMenuItem blend = first.BlendModeList.Single(i => ((MenuItemBlendModeCommandParameters)i.ItemData).BlendMode == BlendModeEnum.SubtractSat);
+            blend.Command.Execute(blend);
+            Assert.Equal(BlendModeEnum.SubtractSat, first.BlendMode);
+            Assert.Equal(BlendModeEnum.Normal, second.BlendMode);
+
+            blend = second.BlendModeList.Single(i => ((MenuItemBlendModeCommandParameters)i.ItemData).BlendMode == BlendModeEnum.SubtractSat);
+            blend.Command.Execute(blend);
+            Assert.Equal(BlendModeEnum.SubtractSat, _document.LayersManager.Layers.Single(l => l.ID == second.Id).BlendMode);
+        }
     }
 }

@@ -402,11 +402,10 @@ namespace Aurora.Layers.ViewModels
 
         private void OnBlendModeChanged(uint layerID, BlendModeEnum blendMode)
         {
-            // BlendMode is assigned before the id filter, so it is set by every raised event. The
-            // menu selection is only updated when the id matches this layer.
-            BlendMode = blendMode;
             if (Id != layerID)
                 return;
+
+            BlendMode = blendMode;
 
             CommonMenuItem menuItem = null;
 
