@@ -501,8 +501,9 @@ namespace Aurora.Layers.ViewModels
         private void RenameLayer(string newName)
         {
             // The name is changed through the model. The Name property is only updated from the
-            // LayerNameChanged event for this layer's id.
+            // LayerNameChanged event for this layer's id. The edit box closes once the name is sent.
             _layerModel.ChangeLayerName(newName);
+            IsEditing = false;
         }
 
         private void InitBlendModeMenuItems()

@@ -24,6 +24,16 @@ namespace Aurora.Layers.Views {
         }
 
         /// <summary>
+        /// A row the user picks becomes the current layer through the view model's command.
+        /// </summary>
+        private void LayersListSelectionChanged(object sender, SelectionChangedEventArgs e) {
+            LayersViewModel context = (LayersViewModel)DataContext;
+            if (LayersList.SelectedItem is LayerViewModel layer && layer != context.CurrentLayer) {
+                context.ChangeSelectCommand.Execute(layer);
+            }
+        }
+
+        /// <summary>
         /// Marking the press handled stops it bubbling, so elements above the image never see the
         /// click.
         /// </summary>
