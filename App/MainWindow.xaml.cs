@@ -12,8 +12,13 @@ using Aurora.LoadDialog.Views;
 using Aurora.Models;
 using Aurora.TopToolbar.ViewModels;
 using Common.Core.Events.DocumentEvents;
+using Common.Brush.Models;
+using Common.Brush.ViewModels;
+using Common.Brush.Views;
 using Common.Core.Interfaces;
 using Common.Crop.Views;
+using Common.DodgeBurn.Models;
+using Common.ImageView.Enums;
 using Common.ImageView.Models;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.Navigation;
@@ -21,6 +26,7 @@ using Common.Infrastructure.Events.PanelsVisibility;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Settings;
 using Common.LinearGradient.Views;
+using CyraTo;
 using Prism.Commands;
 using Prism.Events;
 using ImageViewControl = Common.ImageView.Views.ImageView;
@@ -33,8 +39,13 @@ namespace Editor
     /// </summary>
     public partial class MainWindow : Window
     {
-        private readonly Dictionary<Type, FrameworkElement> _moduleViews = new Dictionary<Type, FrameworkElement>();
+        private readonly Dictionary<object, FrameworkElement> _moduleViews = new Dictionary<object, FrameworkElement>();
+        private readonly List<ImageViewControl> _imageViews = new List<ImageViewControl>();
         private readonly ImageViewControl _imageView;
+        private readonly ToolBarBrushViewModel _brushToolBar = new ToolBarBrushViewModel();
+        private readonly BrushMaskModel _brushModel = new BrushMaskModel();
+        private readonly DodgeBurnModel _dodgeBurnModel = new DodgeBurnModel();
+        private Action _leaveModule;
         private MainWindowModel _model;
 
         public MainWindow()
@@ -55,6 +66,7 @@ namespace Editor
                 }
             };
             _moduleViews[typeof(ImageViewControl)] = _imageView;
+            _imageViews.Add(_imageView);
 
             IEventAggregator eventAggregator = EventContainer.EventInstance.EventAggregator;
             eventAggregator.GetEvent<NavigationToModuleEvent>().Subscribe(ShowModule, ThreadOption.UIThread);
@@ -139,6 +151,18 @@ namespace Editor
                 case NavigationToViewEnum.GradientMask:
                     Show<LinearGradientView>();
                     break;
+                case NavigationToViewEnum.Brush:
+                    ShowPainting(module, _brushModel.NavigateTo, _brushModel.NavigateFrom, _brushModel.SetBrushSettings,
+                        point => { _brushModel.StartStroke(); _brushModel.Stroke(point); }, _brushModel.Stroke, _brushModel.StopStroke);
+                    break;
+                case NavigationToViewEnum.DodgeBurnLayerModule:
+                    ShowPainting(module, _dodgeBurnModel.NavigateTo, _dodgeBurnModel.NavigateFrom, _dodgeBurnModel.SetBrushSettings,
+                        point => { _dodgeBurnModel.StartStroke(); _dodgeBurnModel.Stroke(point); }, _dodgeBurnModel.Stroke, _dodgeBurnModel.StopStroke);
+                    break;
+                case NavigationToViewEnum.Radial:
+                    ShowPainting(module, _brushModel.NavigateTo, _brushModel.NavigateFrom, null,
+                        _brushModel.StartRadial, _brushModel.DragRadial, _brushModel.StopRadial);
+                    break;
                 case NavigationToViewEnum.FullscreenView:
                 case NavigationToViewEnum.BatchView:
                     // The full-screen preview and the batch window are windows of their own.
@@ -166,9 +190,71 @@ namespace Editor
                 return;
             }
 
-            ((ModuleHost.Content as FrameworkElement)?.DataContext as INavigateAware)?.OnNavigateFrom();
+            LeaveModule();
             ModuleHost.Content = view;
             (view.DataContext as INavigateAware)?.OnNavigateTo(AuroraImageDocumentContainer.Instance.CurrentImageDocument);
+        }
+
+        /// <summary>
+        /// A painting module shows an image view whose drags, in image pixels, go to the module,
+        /// under the brush toolbar when the module takes brush settings; the toolbar's settings
+        /// go to the module while it is shown.
+        /// </summary>
+        private void ShowPainting(NavigationToViewEnum module, Action<IImageDocument> navigateTo, Action navigateFrom,
+            Action<BrushSettingWrapper> setBrushSettings, Action<Point> startDraw, Action<Point> drawing, Action stopDraw)
+        {
+            if (!_moduleViews.TryGetValue(module, out FrameworkElement view))
+            {
+                var imageView = new ImageViewControl
+                {
+                    ControlSettings = new ControlSettings
+                    {
+                        ControlType = NavigationToViewEnum.BrushViewer,
+                        CoordinateSystem = CoordinateSystemEnum.Image,
+                        StartDraw = startDraw,
+                        Drawing = drawing,
+                        StopDraw = stopDraw
+                    },
+                    ImageDocument = _imageView.ImageDocument
+                };
+                _imageViews.Add(imageView);
+                var panel = new DockPanel();
+                if (setBrushSettings != null)
+                {
+                    var toolBar = new ToolBarBrushAuroraView { DataContext = _brushToolBar };
+                    DockPanel.SetDock(toolBar, Dock.Top);
+                    panel.Children.Add(toolBar);
+                }
+                panel.Children.Add(imageView);
+                view = panel;
+                _moduleViews[module] = view;
+            }
+
+            if (ModuleHost.Content == view)
+            {
+                return;
+            }
+
+            LeaveModule();
+            ModuleHost.Content = view;
+            navigateTo(AuroraImageDocumentContainer.Instance.CurrentImageDocument);
+            if (setBrushSettings != null)
+            {
+                setBrushSettings(_brushToolBar.BrushSettings);
+                _brushToolBar.BrushSettingsChanged = setBrushSettings;
+            }
+            _leaveModule = () =>
+            {
+                _brushToolBar.BrushSettingsChanged = null;
+                navigateFrom();
+            };
+        }
+
+        private void LeaveModule()
+        {
+            _leaveModule?.Invoke();
+            _leaveModule = null;
+            ((ModuleHost.Content as FrameworkElement)?.DataContext as INavigateAware)?.OnNavigateFrom();
         }
 
         private static void ShowPanel(UIElement panel, bool isVisible)
@@ -187,7 +273,7 @@ namespace Editor
 
         private void OnNewDocumentCreated(IImageDocument document)
         {
-            _imageView.ImageDocument = document;
+            _imageViews.ForEach(imageView => imageView.ImageDocument = document);
         }
     }
 }

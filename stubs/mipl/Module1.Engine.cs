@@ -851,15 +851,18 @@ internal partial class Module1
 
 	/// <summary>
 	/// Sets the mask to a gradient across the line through (cx, cy) at the angle: 1 on the side
-	/// the angle's normal points away from, 0 on the other, blended over blendDistance pixels;
-	/// subtract takes the gradient out of the mask instead.
+	/// the angle's normal points away from, 0 on the other, blended over blendDistance; subtract
+	/// takes the gradient out of the mask instead. As the gradient tool hands them, the centre is
+	/// in fractions of the width and height and the blend distance in fractions of the diagonal.
 	/// </summary>
 	internal static unsafe void ApplyLinearGradient(mipl.BrushController* brush, double cx, double cy, double angle, double blendDistance, bool subtract)
 	{
 		MaskData mask = BrushMask(brush);
 		double nx = -Math.Sin(angle);
 		double ny = Math.Cos(angle);
-		double blend = Math.Max(blendDistance, 1.0);
+		double blend = Math.Max(blendDistance * Math.Sqrt((double)mask.Width * mask.Width + (double)mask.Height * mask.Height), 1.0);
+		cx *= mask.Width;
+		cy *= mask.Height;
 		for (int y = 0; y < mask.Height; y++)
 		{
 			for (int x = 0; x < mask.Width; x++)

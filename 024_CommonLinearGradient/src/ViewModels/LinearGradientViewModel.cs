@@ -219,6 +219,9 @@ namespace Common.LinearGradient.ViewModels {
 			if ( !isPreview.HasValue) {
 				return;
 			}
+
+			// The gradient tool draws over the image view, so its drag is the start of drawing.
+			OnStartDraw(_centerPoint);
 			
 			// All three values go to the model before preview or apply, so both use the latest
 			// center, angle and blend width.

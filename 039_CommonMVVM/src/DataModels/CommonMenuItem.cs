@@ -42,13 +42,15 @@ namespace Common.MVVM.DataModels
             : this(name, command, menuItemType)
         {
             View = view;
+            ItemData = view;
             Image = image;
             WidthImage = widthImage;
             HeightImage = heightImage;
         }
 
         /// <summary>
-        /// The view or tool this entry switches to, for entries made for one.
+        /// The view or tool this entry switches to, for entries made for one; it is their ItemData
+        /// too.
         /// </summary>
         public NavigationToViewEnum View { get; set; }
 
