@@ -19,14 +19,31 @@ namespace System.Windows.Media.Imaging
         /// </summary>
         public abstract void CopyPixels(Array pixels, int stride, int offset);
 
+        /// <summary>
+        /// Mono's Freezable cannot clone; the stand-in bitmaps never change, so a shallow copy
+        /// serves.
+        /// </summary>
         public new BitmapSource Clone()
         {
-            return (BitmapSource)base.Clone();
+            return (BitmapSource)MemberwiseClone();
         }
 
         public static BitmapSource Create(int pixelWidth, int pixelHeight, double dpiX, double dpiY, PixelFormat pixelFormat, BitmapPalette palette, IntPtr buffer, int bufferSize, int stride)
         {
             return new CachedBitmap(pixelWidth, pixelHeight, pixelFormat, buffer, bufferSize, stride);
+        }
+
+        public static BitmapSource Create(int pixelWidth, int pixelHeight, double dpiX, double dpiY, PixelFormat pixelFormat, BitmapPalette palette, Array pixels, int stride)
+        {
+            var handle = System.Runtime.InteropServices.GCHandle.Alloc(pixels, System.Runtime.InteropServices.GCHandleType.Pinned);
+            try
+            {
+                return Create(pixelWidth, pixelHeight, dpiX, dpiY, pixelFormat, palette, handle.AddrOfPinnedObject(), stride * pixelHeight, stride);
+            }
+            finally
+            {
+                handle.Free();
+            }
         }
 
         /// <summary>

@@ -7,5 +7,10 @@ namespace System.Windows.Media
         {
             get { return new PixelFormat(24); }
         }
+
+        public static PixelFormat Bgr32
+        {
+            get { return new PixelFormat(32); }
+        }
     }
 }
