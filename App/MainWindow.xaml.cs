@@ -71,6 +71,7 @@ namespace Editor
             IEventAggregator eventAggregator = EventContainer.EventInstance.EventAggregator;
             eventAggregator.GetEvent<NavigationToModuleEvent>().Subscribe(ShowModule, ThreadOption.UIThread);
             eventAggregator.GetEvent<NewDocumentCreated>().Subscribe(OnNewDocumentCreated, ThreadOption.UIThread);
+            eventAggregator.GetEvent<ShowMask>().Subscribe(OnShowMask, ThreadOption.UIThread);
 
             // The panels follow the stored visibility, and the menu's and toolbar's changes of it.
             var visibility = CommonSettings.Instance.VisibilitySettings;
@@ -269,6 +270,32 @@ namespace Editor
         {
             var slider = (Slider)sender;
             ((SliderViewModel)slider.DataContext).UpdateValueCommand.Execute(slider.Value);
+        }
+
+        /// <summary>
+        /// Mask > Show: the image shows the mask of the current layout, received through the
+        /// brush service as the tools receive it (the gradient tool follows the event itself). In
+        /// the editing screen no brush is made yet, so one is made on the current layout.
+        /// </summary>
+        private void OnShowMask(bool isShow)
+        {
+            IImageDocument document = AuroraImageDocumentContainer.Instance.CurrentImageDocument;
+            if (document == null || ModuleHost.Content is LinearGradientView)
+            {
+                return;
+            }
+
+            if (!isShow)
+            {
+                document.BrushService.StopReceiveMask();
+                return;
+            }
+
+            if (ModuleHost.Content == _imageView)
+            {
+                document.BrushService.CreateMiplBrushController(document.LayersManager.CurrentLayout);
+            }
+            document.BrushService.StartReceiveMask();
         }
 
         private void OnNewDocumentCreated(IImageDocument document)
