@@ -26,6 +26,7 @@ using Common.Infrastructure.Events.PanelsVisibility;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Settings;
 using Common.LinearGradient.Views;
+using Common.UserControls.Controls.Models;
 using CyraTo;
 using Prism.Commands;
 using Prism.Events;
@@ -45,6 +46,9 @@ namespace Editor
         private readonly ToolBarBrushViewModel _brushToolBar = new ToolBarBrushViewModel();
         private readonly BrushMaskModel _brushModel = new BrushMaskModel();
         private readonly DodgeBurnModel _dodgeBurnModel = new DodgeBurnModel();
+        private readonly CloneStampModel _cloneStampModel = new CloneStampModel();
+        private readonly EraseModel _eraseModel = new EraseModel();
+        private readonly TransformModel _transformModel = new TransformModel();
         private Action _leaveModule;
         private MainWindowModel _model;
 
@@ -163,6 +167,18 @@ namespace Editor
                 case NavigationToViewEnum.Radial:
                     ShowPainting(module, _brushModel.NavigateTo, _brushModel.NavigateFrom, null,
                         _brushModel.StartRadial, _brushModel.DragRadial, _brushModel.StopRadial);
+                    break;
+                case NavigationToViewEnum.Clone:
+                    ShowPainting(module, _cloneStampModel.NavigateTo, _cloneStampModel.NavigateFrom, _cloneStampModel.SetBrushSettings,
+                        _cloneStampModel.StartStroke, _cloneStampModel.Stroke, _cloneStampModel.StopStroke);
+                    break;
+                case NavigationToViewEnum.MaskEraser:
+                    ShowPainting(module, _eraseModel.NavigateTo, _eraseModel.NavigateFrom, _eraseModel.SetBrushSettings,
+                        point => { _eraseModel.StartStroke(); _eraseModel.Stroke(point); }, _eraseModel.Stroke, _eraseModel.StopStroke);
+                    break;
+                case NavigationToViewEnum.Transform:
+                    ShowPainting(module, _transformModel.NavigateTo, _transformModel.NavigateFrom, null,
+                        _transformModel.StartMove, _transformModel.Move, _transformModel.StopMove);
                     break;
                 case NavigationToViewEnum.FullscreenView:
                 case NavigationToViewEnum.BatchView:

@@ -233,6 +233,7 @@ namespace Aurora.Core.Documents
             MaskManager = new MaskManager(ProcessingManager, ImageStorage);
             CropManager = new CropManager(ProcessingManager, ImageStorage, uiController, settings);
             BrushManager = new BrushManager(ProcessingManager, ImageStorage);
+            CloneAndStampManager = new CloneAndStampManager(ProcessingManager, ImageStorage);
             PickerManager = new PickerManager(ProcessingManager, ImageStorage, settings);
             PresetsManager = new PresetsManager(ProcessingManager, LayersManager, NumberGeneratorService, AppStorages.PresetsStorage, settings);
 
@@ -244,6 +245,7 @@ namespace Aurora.Core.Documents
             LayersService = new LayersService(History, LayersManager, CacheManager);
             MasksService = new MasksService(History, MaskManager, LayersManager);
             BrushService = new BrushService(History, BrushManager);
+            CloneAndStampService = new CloneAndStampService(History, CloneAndStampManager);
             PresetsService = new PresetsService(History, LayersManager, CacheManager, PresetsManager, AppStorages.PresetsStorage);
             PickerService = new PickerService(PickerManager, LayersManager);
             CropService = new CropService(History, CropManager);
