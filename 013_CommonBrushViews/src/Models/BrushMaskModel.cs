@@ -11,10 +11,10 @@ namespace Common.Brush.Models
     /// </summary>
     public class BrushMaskModel
     {
-        private IImageDocument _imageDocument;
+        protected IImageDocument _imageDocument;
         private RadialGradientSettingWrapper _radialSetting;
 
-        public void NavigateTo(IImageDocument document)
+        public virtual void NavigateTo(IImageDocument document)
         {
             _imageDocument = document;
 
@@ -27,7 +27,7 @@ namespace Common.Brush.Models
         /// <summary>
         /// Frees the brush and saves its strokes as one history step.
         /// </summary>
-        public void NavigateFrom()
+        public virtual void NavigateFrom()
         {
             if (_imageDocument == null)
                 return;

@@ -1,21 +1,18 @@
-using System.Windows;
+using Common.Brush.Models;
 using Common.Core.Interfaces;
-using CyraTo;
 
 namespace Common.UserControls.Controls.Models
 {
     /// <summary>
-    /// The erase module: strokes paint the mask of an erase layer made over the current layer,
-    /// as the brush paints a layer's mask; leaving the module erases what the mask covers and
-    /// keeps the result as a layer.
+    /// The erase module: the brush strokes paint the mask of an erase layer made over the current
+    /// layer; leaving the module erases what the mask covers and keeps the result as a layer.
     /// </summary>
-    public class EraseModel
+    public class EraseModel : BrushMaskModel
     {
-        private IImageDocument _imageDocument;
         private uint _eraseLayerID;
         private string _layerName;
 
-        public void NavigateTo(IImageDocument document)
+        public override void NavigateTo(IImageDocument document)
         {
             _imageDocument = document;
 
@@ -31,7 +28,7 @@ namespace Common.UserControls.Controls.Models
         /// <summary>
         /// With nothing painted there is nothing to erase and the session is cancelled.
         /// </summary>
-        public void NavigateFrom()
+        public override void NavigateFrom()
         {
             if (_imageDocument == null)
                 return;
@@ -44,30 +41,6 @@ namespace Common.UserControls.Controls.Models
                 _imageDocument.LayersService.CompleteErase(erasedLayerID);
 
             _imageDocument = null;
-        }
-
-        public void SetBrushSettings(BrushSettingWrapper brushSetting)
-        {
-            _imageDocument.BrushService.SetBrushSetting(brushSetting);
-        }
-
-        public void StartStroke()
-        {
-            _imageDocument.BrushService.StartBrush();
-        }
-
-        public void Stroke(Point point)
-        {
-            _imageDocument.BrushService.Stroke(point);
-        }
-
-        /// <summary>
-        /// The erase layer's mask is stored once the stroke ends; the erase reads it.
-        /// </summary>
-        public void StopStroke()
-        {
-            _imageDocument.BrushService.FinishBrush();
-            _imageDocument.LayersManager.LayerMaskUpdate(_eraseLayerID, false);
         }
     }
 }
