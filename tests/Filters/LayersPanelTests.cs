@@ -3,7 +3,9 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Aurora.Core.Documents;
 using Aurora.Layers.Commands;
+using Aurora.Layers.DataModels;
 using Aurora.Layers.ViewModels;
+using Common.Infrastructure.Enums;
 using Common.MVVM.DataModels;
 using CyraTo;
 using Prism.Commands;
@@ -104,6 +106,37 @@ namespace Tests.Filters
             blend = second.BlendModeList.Single(i => ((MenuItemBlendModeCommandParameters)i.ItemData).BlendMode == BlendModeEnum.SubtractSat);
             blend.Command.Execute(blend);
             Assert.Equal(BlendModeEnum.SubtractSat, _document.LayersManager.Layers.Single(l => l.ID == second.Id).BlendMode);
+        }
+
+        /// <summary>
+        /// Rows dragged over one another, renamed in their name box and hidden by their button
+        /// change the document's layers.
+        /// </summary>
+        [Fact]
+        public void RowsAreReorderedRenamedAndHidden()
+        {
+            int count = Shown;
+            CommonMenuItem add = Get<ObservableCollection<CommonMenuItem>>("LayersMainContextMenu").First();
+            add.Command.Execute(_panel);
+            add.Command.Execute(_panel);
+            ProgramSetup.WaitFor(() => Layers.Count == count + 2, "two layers are added");
+            LayerViewModel top = Layers[0], below = Layers[1];
+
+            Get<DelegateCommand<ItemsReorderCommandParameters>>("MoveLayerCommand").Execute(new ItemsReorderCommandParameters(top, below));
+            ProgramSetup.WaitFor(() => Layers[1] == top, "the row moves down");
+            var layers = _document.LayersManager.Layers.ToList();
+            Assert.True(layers.FindIndex(l => l.ID == top.Id) < layers.FindIndex(l => l.ID == below.Id));
+
+            LayersMenuStaticCommands.RenameLayerCommand.Execute(top);
+            Assert.True(top.IsEditing);
+            top.LayerNameChangeCommand.Execute("Sky");
+            Assert.False(top.IsEditing);
+            ProgramSetup.WaitFor(() => top.Name == "Sky", "the row shows the new name");
+            Assert.Equal("Sky", _document.LayersManager.Layers.Single(l => l.ID == top.Id).Name);
+
+            LayersMenuStaticCommands.ChangeLayerEnabledCommand.Execute(below);
+            ProgramSetup.WaitFor(() => below.LayerEnabled != LayerEnabledEnum.Enabled, "the row is hidden");
+            Assert.NotEqual(LayerEnabledEnum.Enabled, _document.LayersManager.Layers.Single(l => l.ID == below.Id).LayerEnabled);
         }
     }
 }

@@ -72,6 +72,21 @@ namespace Tests.Tools
             ProgramSetup.WaitFor(() => layer.Mask != null, "the stroke reaches the layer's mask");
         }
 
+        [Fact]
+        public void RadialDragReachesTheLayersMask()
+        {
+            var radial = new BrushMaskModel();
+            ILayer layer = _document.LayersManager.CurrentLayer;
+
+            radial.NavigateTo(_document);
+            radial.StartRadial(new Point(40, 30));
+            radial.DragRadial(new Point(60, 30));
+            radial.StopRadial();
+            radial.NavigateFrom();
+
+            ProgramSetup.WaitFor(() => layer.Mask != null, "the gradient reaches the layer's mask");
+        }
+
         /// <summary>
         /// The gradient tool's drag sets the view model's centre, angle and width and runs its
         /// command; Apply keeps the gradient once the tool is left.
