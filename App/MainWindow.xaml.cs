@@ -13,10 +13,15 @@ using Aurora.LoadDialog.Views;
 using Aurora.Models;
 using Aurora.TopToolbar.ViewModels;
 using Common.Core.Events.DocumentEvents;
+using Common.Brush.Models;
+using Common.Brush.ViewModels;
+using Common.Brush.Views;
 using Common.Core.Interfaces;
 using Common.Crop.Views;
 using Common.GLImageView.Views;
 using Common.Hand.Views;
+using Common.DodgeBurn.Models;
+using Common.ImageView.Enums;
 using Common.ImageView.Models;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.Navigation;
@@ -24,6 +29,8 @@ using Common.Infrastructure.Events.PanelsVisibility;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Settings;
 using Common.LinearGradient.Views;
+using Common.UserControls.Controls.Models;
+using CyraTo;
 using Prism.Commands;
 using Prism.Events;
 using ImageViewControl = Common.ImageView.Views.ImageView;
@@ -36,9 +43,17 @@ namespace Editor
     /// </summary>
     public partial class MainWindow : Window
     {
-        private readonly Dictionary<Type, FrameworkElement> _moduleViews = new Dictionary<Type, FrameworkElement>();
+        private readonly Dictionary<object, FrameworkElement> _moduleViews = new Dictionary<object, FrameworkElement>();
+        private readonly List<ImageViewControl> _imageViews = new List<ImageViewControl>();
         private readonly ImageViewControl _imageView;
         private readonly GLImageView _pickerView;
+        private readonly ToolBarBrushViewModel _brushToolBar = new ToolBarBrushViewModel();
+        private readonly BrushMaskModel _brushModel = new BrushMaskModel();
+        private readonly DodgeBurnModel _dodgeBurnModel = new DodgeBurnModel();
+        private readonly CloneStampModel _cloneStampModel = new CloneStampModel();
+        private readonly EraseModel _eraseModel = new EraseModel();
+        private readonly TransformModel _transformModel = new TransformModel();
+        private Action _leaveModule;
         private MainWindowModel _model;
 
         public MainWindow()
@@ -59,6 +74,7 @@ namespace Editor
                 }
             };
             _moduleViews[typeof(ImageViewControl)] = _imageView;
+            _imageViews.Add(_imageView);
 
             // The white-balance picker: the image view that picks a pixel under the cursor.
             _pickerView = new GLImageView { ControlSettings = new ControlSettings { ControlType = NavigationToViewEnum.PickerViewer } };
@@ -67,6 +83,7 @@ namespace Editor
             IEventAggregator eventAggregator = EventContainer.EventInstance.EventAggregator;
             eventAggregator.GetEvent<NavigationToModuleEvent>().Subscribe(ShowModule, ThreadOption.UIThread);
             eventAggregator.GetEvent<NewDocumentCreated>().Subscribe(OnNewDocumentCreated, ThreadOption.UIThread);
+            eventAggregator.GetEvent<ShowMask>().Subscribe(OnShowMask, ThreadOption.UIThread);
 
             // The panels follow the stored visibility, and the menu's and toolbar's changes of it.
             var visibility = CommonSettings.Instance.VisibilitySettings;
@@ -170,6 +187,30 @@ namespace Editor
                 case NavigationToViewEnum.WhiteBalanceLayerModule:
                     Show<GLImageView>();
                     break;
+                case NavigationToViewEnum.Brush:
+                    ShowPainting(module, _brushModel.NavigateTo, _brushModel.NavigateFrom, _brushModel.SetBrushSettings,
+                        point => { _brushModel.StartStroke(); _brushModel.Stroke(point); }, _brushModel.Stroke, _brushModel.StopStroke);
+                    break;
+                case NavigationToViewEnum.DodgeBurnLayerModule:
+                    ShowPainting(module, _dodgeBurnModel.NavigateTo, _dodgeBurnModel.NavigateFrom, _dodgeBurnModel.SetBrushSettings,
+                        point => { _dodgeBurnModel.StartStroke(); _dodgeBurnModel.Stroke(point); }, _dodgeBurnModel.Stroke, _dodgeBurnModel.StopStroke);
+                    break;
+                case NavigationToViewEnum.Radial:
+                    ShowPainting(module, _brushModel.NavigateTo, _brushModel.NavigateFrom, null,
+                        _brushModel.StartRadial, _brushModel.DragRadial, _brushModel.StopRadial);
+                    break;
+                case NavigationToViewEnum.Clone:
+                    ShowPainting(module, _cloneStampModel.NavigateTo, _cloneStampModel.NavigateFrom, _cloneStampModel.SetBrushSettings,
+                        _cloneStampModel.StartStroke, _cloneStampModel.Stroke, _cloneStampModel.StopStroke);
+                    break;
+                case NavigationToViewEnum.MaskEraser:
+                    ShowPainting(module, _eraseModel.NavigateTo, _eraseModel.NavigateFrom, _eraseModel.SetBrushSettings,
+                        point => { _eraseModel.StartStroke(); _eraseModel.Stroke(point); }, _eraseModel.Stroke, _eraseModel.StopStroke);
+                    break;
+                case NavigationToViewEnum.Transform:
+                    ShowPainting(module, _transformModel.NavigateTo, _transformModel.NavigateFrom, null,
+                        _transformModel.StartMove, _transformModel.Move, _transformModel.StopMove);
+                    break;
                 case NavigationToViewEnum.FullscreenView:
                 case NavigationToViewEnum.BatchView:
                     // The full-screen preview and the batch window are windows of their own.
@@ -197,9 +238,71 @@ namespace Editor
                 return;
             }
 
-            ((ModuleHost.Content as FrameworkElement)?.DataContext as INavigateAware)?.OnNavigateFrom();
+            LeaveModule();
             ModuleHost.Content = view;
             (view.DataContext as INavigateAware)?.OnNavigateTo(AuroraImageDocumentContainer.Instance.CurrentImageDocument);
+        }
+
+        /// <summary>
+        /// A painting module shows an image view whose drags, in image pixels, go to the module,
+        /// under the brush toolbar when the module takes brush settings; the toolbar's settings
+        /// go to the module while it is shown.
+        /// </summary>
+        private void ShowPainting(NavigationToViewEnum module, Action<IImageDocument> navigateTo, Action navigateFrom,
+            Action<BrushSettingWrapper> setBrushSettings, Action<Point> startDraw, Action<Point> drawing, Action stopDraw)
+        {
+            if (!_moduleViews.TryGetValue(module, out FrameworkElement view))
+            {
+                var imageView = new ImageViewControl
+                {
+                    ControlSettings = new ControlSettings
+                    {
+                        ControlType = NavigationToViewEnum.BrushViewer,
+                        CoordinateSystem = CoordinateSystemEnum.Image,
+                        StartDraw = startDraw,
+                        Drawing = drawing,
+                        StopDraw = stopDraw
+                    },
+                    ImageDocument = _imageView.ImageDocument
+                };
+                _imageViews.Add(imageView);
+                var panel = new DockPanel();
+                if (setBrushSettings != null)
+                {
+                    var toolBar = new ToolBarBrushAuroraView { DataContext = _brushToolBar };
+                    DockPanel.SetDock(toolBar, Dock.Top);
+                    panel.Children.Add(toolBar);
+                }
+                panel.Children.Add(imageView);
+                view = panel;
+                _moduleViews[module] = view;
+            }
+
+            if (ModuleHost.Content == view)
+            {
+                return;
+            }
+
+            LeaveModule();
+            ModuleHost.Content = view;
+            navigateTo(AuroraImageDocumentContainer.Instance.CurrentImageDocument);
+            if (setBrushSettings != null)
+            {
+                setBrushSettings(_brushToolBar.BrushSettings);
+                _brushToolBar.BrushSettingsChanged = setBrushSettings;
+            }
+            _leaveModule = () =>
+            {
+                _brushToolBar.BrushSettingsChanged = null;
+                navigateFrom();
+            };
+        }
+
+        private void LeaveModule()
+        {
+            _leaveModule?.Invoke();
+            _leaveModule = null;
+            ((ModuleHost.Content as FrameworkElement)?.DataContext as INavigateAware)?.OnNavigateFrom();
         }
 
         private static void ShowPanel(UIElement panel, bool isVisible)
@@ -216,9 +319,35 @@ namespace Editor
             ((SliderViewModel)slider.DataContext).UpdateValueCommand.Execute(slider.Value);
         }
 
+        /// <summary>
+        /// Mask > Show: the image shows the mask of the current layout, received through the
+        /// brush service as the tools receive it (the gradient tool follows the event itself). In
+        /// the editing screen no brush is made yet, so one is made on the current layout.
+        /// </summary>
+        private void OnShowMask(bool isShow)
+        {
+            IImageDocument document = AuroraImageDocumentContainer.Instance.CurrentImageDocument;
+            if (document == null || ModuleHost.Content is LinearGradientView)
+            {
+                return;
+            }
+
+            if (!isShow)
+            {
+                document.BrushService.StopReceiveMask();
+                return;
+            }
+
+            if (ModuleHost.Content is HandView)
+            {
+                document.BrushService.CreateMiplBrushController(document.LayersManager.CurrentLayout);
+            }
+            document.BrushService.StartReceiveMask();
+        }
+
         private void OnNewDocumentCreated(IImageDocument document)
         {
-            _imageView.ImageDocument = document;
+            _imageViews.ForEach(imageView => imageView.ImageDocument = document);
             _pickerView.ImageDocument = document;
         }
     }

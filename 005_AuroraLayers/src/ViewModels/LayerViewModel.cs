@@ -402,11 +402,10 @@ namespace Aurora.Layers.ViewModels
 
         private void OnBlendModeChanged(uint layerID, BlendModeEnum blendMode)
         {
-            // BlendMode is assigned before the id filter, so it is set by every raised event. The
-            // menu selection is only updated when the id matches this layer.
-            BlendMode = blendMode;
             if (Id != layerID)
                 return;
+
+            BlendMode = blendMode;
 
             CommonMenuItem menuItem = null;
 
@@ -502,8 +501,9 @@ namespace Aurora.Layers.ViewModels
         private void RenameLayer(string newName)
         {
             // The name is changed through the model. The Name property is only updated from the
-            // LayerNameChanged event for this layer's id.
+            // LayerNameChanged event for this layer's id. The edit box closes once the name is sent.
             _layerModel.ChangeLayerName(newName);
+            IsEditing = false;
         }
 
         private void InitBlendModeMenuItems()
