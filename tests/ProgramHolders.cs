@@ -6,6 +6,8 @@ using System.Threading.Tasks;
 using Aurora.Core.Documents;
 using Common.Core.Events.DocumentEvents;
 using Common.Core.Interfaces;
+using Common.Infrastructure.Enums;
+using Common.Infrastructure.Events.Navigation;
 using Common.Infrastructure.Logics;
 using CyraTo;
 using Editor;
@@ -36,7 +38,23 @@ namespace Tests
 
                 System.Windows.Application.ResourceAssembly = typeof(AppStart).Assembly;
                 AppStart.InitializeHolders(new[] { "App.exe" });
+                // File > Open makes the new document, then navigates to Menu before it loads the
+                // image: its storage gets the caller-thread events there (see CallerThreadImageStorage).
+                EventContainer.EventInstance.EventAggregator.GetEvent<NavigationToModuleEvent>().Subscribe(
+                    module => WithCallerThreadEvents(AuroraImageDocumentContainer.Instance.CurrentImageDocument),
+                    ThreadOption.PublisherThread, true, module => module == NavigationToViewEnum.Menu);
                 _started = true;
+            }
+        }
+
+        /// <summary>
+        /// Gives a document made outside File > Open the caller-thread storage events.
+        /// </summary>
+        public static void WithCallerThreadEvents(IImageDocument document)
+        {
+            if (document?.ImageStorage is Common.Core.Models.Image.ImageStorage storage)
+            {
+                document.ImageStorage = new CallerThreadImageStorage(storage);
             }
         }
 

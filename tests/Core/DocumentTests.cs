@@ -48,6 +48,7 @@ namespace Tests.Core
             Assert.Equal("project.mpaur2", document.Name);
             WithPlatformSeparators(project);
             var reopened = new AuroraImageDocument();
+            ProgramHolders.WithCallerThreadEvents(reopened);
             Assert.True(reopened.DocumentManager.LoadDocument(project), reopened.DocumentManager.LastError + " " + reopened.DocumentManager.ErrorInfo);
             Assert.Equal(DocumentErrorsEnum.NoError, reopened.DocumentManager.LastError);
             Assert.Equal(1.5, Effect(reopened, "Exposure", "Exposure").Value);

@@ -685,7 +685,7 @@ namespace Common.Core.Processing
 
         public virtual void Render(ulong operationID, RenderSetting renderSettings)
         {
-            if(renderSettings.ProcessingRender.HasFlag(ProcessingRenderEnum.None))
+            if(renderSettings.ProcessingRender.HasFlag(ProcessingRenderEnum.NoRender))
             {
                 return;
             }

@@ -14,11 +14,11 @@ namespace Common.Infrastructure.Enums
         CloneAndStamp = 64,
         Batch = 128,
         DoPLA = 256,
-        LowProcessing = 512,
+        LowProcessing = Low,
         LowRes = 1024,
         Picker = 2048,
         Preview = 4096,
         ProcessingStackApplyLow = 8192,
-        ZoomProcessing = 16384,
+        ZoomProcessing = Zoom,
     }
 }

@@ -75,7 +75,7 @@ namespace Common.Core.Processing.RenderSettings
 
         /// <summary>
         /// Processes the whole image from the origin, scaled to fit the screen; the caller picks
-        /// the render type.
+        /// the render type. The editing screen's histogram and compare original come with it.
         /// </summary>
         public RenderSetting CreateRenderSettingForFitToScreen(IImageState imageState, ProcessingRenderEnum processingRender, Size imageSize)
         {
@@ -95,7 +95,7 @@ namespace Common.Core.Processing.RenderSettings
             {
                 ImageProcessorSettings = imageProcessorSettings,
                 ImageResultSize = Size.Empty,
-                ProcessingRender = processingRender
+                ProcessingRender = processingRender | ProcessingRenderEnum.RenderHistogram | ProcessingRenderEnum.RenderOriginal
             };
             return setting;
         }
