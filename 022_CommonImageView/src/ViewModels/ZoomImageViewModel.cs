@@ -1,13 +1,18 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
+using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Common.Core.Interfaces;
 using Common.ImageView.Interfaces;
 using Common.ImageView.Models;
 using Common.Infrastructure.Enums;
+using Common.Infrastructure.Events;
+using Common.Infrastructure.Logics;
+using Common.Infrastructure.Settings;
 using Common.MVVM;
 using Prism.Commands;
+using Prism.Events;
 
 namespace Common.ImageView.ViewModels
 {
@@ -31,6 +36,7 @@ namespace Common.ImageView.ViewModels
 
         private BitmapSource _partImage;
         private BitmapSource _partOriginalImage;
+        private SolidColorBrush _backgroundColor;
         private bool _isZoomImagesVisible;
         private double _partImageActualWidth;
         private double _partImageActualHeight;
@@ -86,6 +92,22 @@ namespace Common.ImageView.ViewModels
                 {
                     _partOriginalImage = value;
                     RaisePropertyChanged(() => PartOriginalImage);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Background of the view behind the images, as chosen under View > Background.
+        /// </summary>
+        public SolidColorBrush BackgroundColor
+        {
+            get => _backgroundColor;
+            set
+            {
+                if (_backgroundColor != value)
+                {
+                    _backgroundColor = value;
+                    RaisePropertyChanged(() => BackgroundColor);
                 }
             }
         }
@@ -204,6 +226,9 @@ namespace Common.ImageView.ViewModels
             Subscribe();
 
             _imageState = document.ImageStorage.ImageState;
+            // The image state learns the view's size and DPI scale before any resize reaches it.
+            _imageState.LoadMode(OnGetSizeView(), true);
+            BackgroundColor = CommonSettings.Instance.GetSelectedBackgroundColor();
             _partImageModel.LoadModel(document);
 
             _controlType = controlSettings.ControlType;
@@ -240,6 +265,7 @@ namespace Common.ImageView.ViewModels
             _partImageModel = new PartImageModel();
             _moveViewModel = new MoveViewModel();
             _brushViewModel = new BrushViewModel();
+            EventContainer.EventInstance.EventAggregator.GetEvent<BackgroundColorChangedEvent>().Subscribe(color => BackgroundColor = color, ThreadOption.UIThread);
         }
 
         private void Subscribe()

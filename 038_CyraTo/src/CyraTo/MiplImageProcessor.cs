@@ -799,25 +799,13 @@ namespace CyraTo
 		}
 
 		/// <summary>
-		/// Removes every layer and the results.
+		/// Drops the cached result, so that the next render is made anew; layers, transforms,
+		/// brushes and the original stay.
 		/// </summary>
 		public void fullClear()
 		{
-			foreach (LayerWrapper wrapper in _layers)
-			{
-				DisposeWrapper(wrapper);
-			}
-			_layers.Clear();
-			_transforms.Clear();
-			foreach (uint idLayer in new List<uint>(_brushes.Keys))
-			{
-				ForgetBrush(idLayer);
-			}
 			_lastResult?.Dispose();
 			_lastResult = null;
-			_original?.Dispose();
-			_original = null;
-			_copiedMask = null;
 		}
 
 		public void Dispose()

@@ -1,0 +1,67 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Media.Imaging;
+using Aurora.Core.Documents;
+using Common.Core.DataModels;
+using Common.Core.Interfaces;
+using Tests.Core;
+using Tests.Filters;
+using Xunit;
+
+namespace Tests.Render
+{
+    /// <summary>
+    /// What the editing screen shows after File > Open: the document's image storage filled by the
+    /// fit-to-screen render. Its images are read from the engine's pixels (MiplImage); turning them
+    /// into the view's bitmap (ImageVary.Image) needs WPF's transforms, which Mono lacks.
+    /// </summary>
+    [Collection("Program")]
+    public class RenderTests : CoreProgram
+    {
+        private static ImageVary NextRender(IImageStorage storage, ImageVary previous, Action change)
+        {
+            change();
+            ProgramSetup.WaitFor(() => storage.ImageCurrent != previous, "a new render reaches the storage");
+            return storage.ImageCurrent;
+        }
+
+        private static Size SizeOf(ImageVary image)
+        {
+            BitmapSource bitmap = image.MiplImage.GetImage(image.ResultSize);
+            return new Size(bitmap.PixelWidth, bitmap.PixelHeight);
+        }
+
+        [Fact]
+        public async Task OpenedImageReachesTheStorageWithItsOriginalAndHistogramAndRendersAgainOnEachEdit()
+        {
+            AuroraImageDocument document = await OpenImage();
+            IImageStorage storage = document.ImageStorage;
+            ProgramSetup.WaitFor(() => storage.ImageCurrent != null && storage.ImageOriginal != null && storage.HistogramImages != null, "the first render");
+
+            ImageVary current = storage.ImageCurrent;
+            Assert.Equal(new Size(80, 60), SizeOf(current));
+            var pixels = current.MiplImage.GetPixels(new Rectangle(2, 3, 2, 1)).Select(p => p.Color()).ToList();
+            Assert.Equal(new[] { System.Windows.Media.Color.FromRgb(0, 0, 0), System.Windows.Media.Color.FromRgb(255, 165, 0) }, pixels);
+            Assert.Equal(new Size(80, 60), SizeOf(storage.ImageOriginal));
+            // All but one of the 4800 pixels have red 0: the red histogram's column 0 is full,
+            // a middle level is empty.
+            BitmapSource red = storage.HistogramImages.HistogramRed;
+            int stride = red.PixelWidth * 3;
+            byte[] histogram = new byte[stride * red.PixelHeight];
+            red.CopyPixels(histogram, stride, 0);
+            Func<int, int> redRows = x => Enumerable.Range(0, red.PixelHeight).Count(y => histogram[y * stride + x * 3] == 255 && histogram[y * stride + x * 3 + 1] == 0);
+            Assert.Equal(red.PixelHeight, redRows(0));
+            Assert.Equal(0, redRows(128));
+
+            current = NextRender(storage, current, () => document.FiltersService.UpdateEffect("Exposure", Effect(document, "Exposure", "Exposure"), 1.5));
+            current = NextRender(storage, current, () => document.History.Undo());
+            current = NextRender(storage, current, () => document.CropService.CropImage(new CropAdjustment
+            {
+                CropSize = new Size(40, 30), CropLocation = new Point(10, 10), CropCenter = new Point(30, 25)
+            }));
+            Assert.Equal(new Size(40, 30), SizeOf(current));
+        }
+    }
+}
