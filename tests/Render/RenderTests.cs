@@ -63,5 +63,23 @@ namespace Tests.Render
             }));
             Assert.Equal(new Size(40, 30), SizeOf(current));
         }
+        /// <summary>
+        /// A lens-correction value clears the engine's cached results (Processing.ClearCache); the
+        /// layers stay, so later changes still render the image.
+        /// </summary>
+        [Fact]
+        public async Task LensCorrectionValueKeepsTheLayersThatLaterChangesRender()
+        {
+            AuroraImageDocument document = await OpenImage();
+            IImageStorage storage = document.ImageStorage;
+            ProgramSetup.WaitFor(() => storage.ImageCurrent != null, "the first render");
+
+            ImageVary current = NextRender(storage, storage.ImageCurrent, () => document.FiltersService.AddFilter("LensCorrectionAdjustmentLayer", "Lens Correction"));
+            current = NextRender(storage, current, () => document.FiltersService.UpdateEffect("Lens Correction", Effect(document, "Lens Correction", "Vertical"), 0.25));
+            current = NextRender(storage, current, () => document.FiltersService.UpdateEffect("Exposure", Effect(document, "Exposure", "Exposure"), 1.5));
+
+            Assert.Equal(new Size(80, 60), SizeOf(current));
+            Assert.Equal(System.Windows.Media.Color.FromRgb(255, 165, 0), current.MiplImage.GetPixels(new Rectangle(3, 3, 1, 1)).Single().Color());
+        }
     }
 }
