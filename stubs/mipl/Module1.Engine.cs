@@ -283,9 +283,11 @@ internal partial class Module1
 	/// Blends the image layers, bottom first, over the size of the first one: each by its
 	/// opacity, mask and blend mode; disabled layers and adjustment layers leave the result as it
 	/// is (no image effect is applied). The result is turned by the orientation, cut to crop when
-	/// it is not empty, and then its part roi is scaled to size (see PixelImage.Sample).
+	/// it is not empty, and then its part roi is scaled to size (see PixelImage.Sample); crop and
+	/// roi are of the turned image. Unless turned is asked (an export), the part is turned back,
+	/// as the program turns what it shows (ImageVary, the GL view) itself.
 	/// </summary>
-	internal static unsafe mipl.Image* RenderLayers(List<IntPtr> layers, int orientation, Rectangle crop, Rectangle roi, Size size)
+	internal static unsafe mipl.Image* RenderLayers(List<IntPtr> layers, int orientation, Rectangle crop, Rectangle roi, Size size, bool turned)
 	{
 		PixelImage result = null;
 		bool shared = true;
@@ -326,7 +328,8 @@ internal partial class Module1
 		{
 			result = result.Sample(crop, crop.Width, crop.Height);
 		}
-		return (mipl.Image*)NativeObjects.Allocate(result.Sample(roi, size.Width, size.Height));
+		result = result.Sample(roi, size.Width, size.Height);
+		return (mipl.Image*)NativeObjects.Allocate(turned ? result : Orient(result, (CyraTo.ImageOrientationEnum)orientation, true));
 	}
 
 	private static void Blend(PixelImage result, LayerData layer)
@@ -376,23 +379,35 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The image as it shows turned by the orientation (CyraTo.MiplFlipRotateHelper).
+	/// The image as it shows turned by the orientation (CyraTo.MiplFlipRotateHelper), or with
+	/// back, a turned image as it was before.
 	/// </summary>
-	private static PixelImage Orient(PixelImage image, CyraTo.ImageOrientationEnum orientation)
+	private static PixelImage Orient(PixelImage image, CyraTo.ImageOrientationEnum orientation, bool back = false)
 	{
 		if (orientation == CyraTo.ImageOrientationEnum.ROTATE_0)
 		{
 			return image;
 		}
 		Size size = CyraTo.MiplFlipRotateHelper.GetFlipRotateSize(new Size(image.Width, image.Height), orientation);
-		Size last = new Size(image.Width - 1, image.Height - 1);
 		PixelImage result = new PixelImage(size.Width, size.Height).CopyInfoFrom(image);
-		for (int y = 0; y < image.Height; y++)
+		PixelImage upright = back ? result : image;
+		PixelImage shown = back ? image : result;
+		Size last = new Size(upright.Width - 1, upright.Height - 1);
+		for (int y = 0; y < upright.Height; y++)
 		{
-			for (int x = 0; x < image.Width; x++)
+			for (int x = 0; x < upright.Width; x++)
 			{
 				Point p = CyraTo.MiplFlipRotateHelper.GetVisualPoint(new Point(x, y), last, orientation);
-				Array.Copy(image.Values, (y * image.Width + x) * 3, result.Values, (p.Y * result.Width + p.X) * 3, 3);
+				int uprightIndex = (y * upright.Width + x) * 3;
+				int shownIndex = (p.Y * shown.Width + p.X) * 3;
+				if (back)
+				{
+					Array.Copy(shown.Values, shownIndex, upright.Values, uprightIndex, 3);
+				}
+				else
+				{
+					Array.Copy(upright.Values, uprightIndex, shown.Values, shownIndex, 3);
+				}
 			}
 		}
 		return result;

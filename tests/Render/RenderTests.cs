@@ -81,5 +81,29 @@ namespace Tests.Render
             Assert.Equal(new Size(80, 60), SizeOf(current));
             Assert.Equal(System.Windows.Media.Color.FromRgb(255, 165, 0), current.MiplImage.GetPixels(new Rectangle(3, 3, 1, 1)).Single().Color());
         }
+        /// <summary>
+        /// Image > Rotate right (FlipRotateImageService.RotateCW) but for the turn of the layers'
+        /// previews and masks, which needs WPF's transforms: the next render is the upright image,
+        /// for the view to turn by the document's orientation, as it turns the renders before.
+        /// </summary>
+        [Fact]
+        public async Task RenderAfterARotationIsTheUprightImageThatTheViewTurns()
+        {
+            AuroraImageDocument document = await OpenImage();
+            IImageStorage storage = document.ImageStorage;
+            ProgramSetup.WaitFor(() => storage.ImageCurrent != null, "the first render");
+
+            var turns = document.FlipRotateImageManager;
+            turns.RotateCW();
+            document.LayersManager.SetImageOrientation(turns.FlipRotateInfo, false);
+            document.SetImageOrientation(turns.FlipRotateInfo);
+            turns.UpdateImageSize();
+            ImageVary current = NextRender(storage, storage.ImageCurrent, () => document.FiltersService.UpdateEffect("Exposure", Effect(document, "Exposure", "Exposure"), 1.5));
+
+            Assert.Equal(new Size(60, 80), document.ImageStorage.ImageState.GetImageSize());
+            Assert.Equal(new Size(80, 60), SizeOf(current));
+            Assert.Equal(System.Windows.Media.Color.FromRgb(255, 165, 0), current.MiplImage.GetPixels(new Rectangle(3, 3, 1, 1)).Single().Color());
+            Assert.Equal(Common.Infrastructure.Enums.FlipRotate.RotationAngle.Degrees90, current.GetRotationAngle());
+        }
     }
 }

@@ -833,7 +833,8 @@ namespace CyraTo
 		/// <summary>
 		/// Renders the layers (Module1.RenderLayers): turned by the orientation, cut to the crop
 		/// when the settings apply it, the part ProcessingROI scaled to ProcessingSize (empty
-		/// values: all of it at its own size). Null when there is no image layer.
+		/// values: all of it at its own size), and turned back unless it is an export. Null when
+		/// there is no image layer.
 		/// </summary>
 		private unsafe MiplImage Render(List<LayerWrapper> layers, ImageProcessorSettingsWrapper settings)
 		{
@@ -848,7 +849,7 @@ namespace CyraTo
 			{
 				crop = new Rectangle(_cropSetting.CropLocation, _cropSetting.CropSize);
 			}
-			global::mipl.Image* result = Module1.RenderLayers(pointers, (int)_imageOrientation, crop, settings.ProcessingROI, settings.ProcessingSize);
+			global::mipl.Image* result = Module1.RenderLayers(pointers, (int)_imageOrientation, crop, settings.ProcessingROI, settings.ProcessingSize, settings.IsExportMode);
 			return result == null ? null : new MiplImage(new ImageHandle(result));
 		}
 
