@@ -59,10 +59,13 @@ namespace Tests.Render
             state.ZoomScaleStepChange(true);
             Assert.Equal(2, state.ImageStateInfo.Scale, 6);
             Assert.Equal(new Rectangle(10, 0, 60, 60), state.GetVisibleImageRect());
-            ProgramSetup.WaitFor(() => document.ImageStorage.ImageCurrentZoom?.ProcessedRect == state.GetVisibleImageRect(), "the zoom render of the visible part");
-            ImageVary zoom = document.ImageStorage.ImageCurrentZoom;
-            BitmapSource part = zoom.MiplImage.GetImage(zoom.ResultSize);
-            Assert.Equal(new Size(60, 60), new Size(part.PixelWidth, part.PixelHeight));
+            // The zoomed view shows the part once its original comes (PartImageModel).
+            ProgramSetup.WaitFor(() => document.ImageStorage.ImageOriginalZoom?.ProcessedRect == state.GetVisibleImageRect(), "the zoom render of the visible part");
+            foreach (ImageVary zoom in new[] { document.ImageStorage.ImageCurrentZoom, document.ImageStorage.ImageOriginalZoom })
+            {
+                BitmapSource part = zoom.MiplImage.GetImage(zoom.ResultSize);
+                Assert.Equal(new Size(60, 60), new Size(part.PixelWidth, part.PixelHeight));
+            }
             state.ZoomScaleStepChange(false);
             Assert.Equal(1.5, state.ImageStateInfo.Scale, 6);
             state.ZoomScaleChange(1);

@@ -14,8 +14,8 @@ namespace Tests.Render
 {
     /// <summary>
     /// What the editing screen shows after File > Open: the document's image storage filled by the
-    /// fit-to-screen render. Its images are read from the engine's pixels (MiplImage); turning them
-    /// into the view's bitmap (ImageVary.Image) needs WPF's transforms, which Mono lacks.
+    /// fit-to-screen render. Its images are read from the engine's pixels (MiplImage), which the
+    /// view's bitmap (ImageVary.Image) turns by the document's orientation.
     /// </summary>
     [Collection("Program")]
     public class RenderTests : CoreProgram

@@ -35,6 +35,8 @@ namespace CyraTo
 
 		private MiplImageData _lastResult;
 
+		private MiplImageData _lastOriginalResult;
+
 		private List<byte> _copiedMask;
 
 		private Action _updateCallback;
@@ -684,14 +686,28 @@ namespace CyraTo
 			}
 		}
 
+		/// <summary>
+		/// The part imageRect of the original, as GetOriginalImage, kept as the last original
+		/// result that GetOriginalMiplImageData gives.
+		/// </summary>
 		public MiplGLImage GetOriginalGL(Rectangle imageRect, Size imageSize)
 		{
 			MiplImage original = RenderOriginal(imageRect, imageSize);
+			MiplImageData previous = _lastOriginalResult;
+			_lastOriginalResult = original?.GetImageData();
+			previous?.Dispose();
 			return original == null ? null : MiplCloneAndStampController.ToGLImage(original);
 		}
 
+		/// <summary>
+		/// The last original result (GetOriginalGL); before one, the whole original.
+		/// </summary>
 		public unsafe MiplImageData GetOriginalMiplImageData()
 		{
+			if (_lastOriginalResult != null)
+			{
+				return Share(_lastOriginalResult);
+			}
 			global::mipl.co* original = GetOriginalData();
 			return original == null ? null : new MiplImageData(new ImageDataHandle(original));
 		}
@@ -799,13 +815,15 @@ namespace CyraTo
 		}
 
 		/// <summary>
-		/// Drops the cached result, so that the next render is made anew; layers, transforms,
+		/// Drops the cached results, so that the next render is made anew; layers, transforms,
 		/// brushes and the original stay.
 		/// </summary>
 		public void fullClear()
 		{
 			_lastResult?.Dispose();
 			_lastResult = null;
+			_lastOriginalResult?.Dispose();
+			_lastOriginalResult = null;
 		}
 
 		public void Dispose()
@@ -820,6 +838,8 @@ namespace CyraTo
 			{
 				_lastResult?.Dispose();
 				_lastResult = null;
+				_lastOriginalResult?.Dispose();
+				_lastOriginalResult = null;
 				foreach (uint idLayer in new List<uint>(_brushes.Keys))
 				{
 					ForgetBrush(idLayer);

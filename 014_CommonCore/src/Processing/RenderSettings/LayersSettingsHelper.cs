@@ -47,7 +47,7 @@ namespace Common.Core.Processing.RenderSettings
 
         /// <summary>
         /// Renders only the visible part of the image at zoom resolution, as the main render, with
-        /// caching on.
+        /// caching on, and its original, which the zoomed view and compare show.
         /// </summary>
         public RenderSetting CreateRenderSettingForZoom(IImageState imageState)
         {
@@ -68,7 +68,7 @@ namespace Common.Core.Processing.RenderSettings
             {
                 ImageProcessorSettings = imageProcessorSettings,
                 ImageResultSize = Size.Empty,
-                ProcessingRender = ProcessingRenderEnum.ProcessingStackApply
+                ProcessingRender = ProcessingRenderEnum.ProcessingStackApply | ProcessingRenderEnum.RenderOriginal
             };
             return setting;
         }
