@@ -5,6 +5,7 @@ using System.Windows.Media.Imaging;
 using Aurora.Core.Documents;
 using Common.Core.DataModels;
 using Common.Core.Interfaces;
+using Common.Hand.ViewModels;
 using Common.ImageView.Models;
 using Common.ImageView.ViewModels;
 using Common.Infrastructure.Common;
@@ -48,6 +49,9 @@ namespace Tests.Render
             IImageState state = document.ImageStorage.ImageState;
             ZoomImageViewModel view = LoadView(document, 60, 125);
             Assert.Equal(0.75, state.ImageStateInfo.Scale, 6);
+            // The full-screen preview (HandWindow) on the same document.
+            var preview = new HandViewModel();
+            preview.OnFullScreenNavigateTo(document);
 
             view.AvailableWidth = 120;
             view.AvailableHeight = 170;
@@ -61,6 +65,7 @@ namespace Tests.Render
             Assert.Equal(new Rectangle(10, 0, 60, 60), state.GetVisibleImageRect());
             // The zoomed view shows the part once its original comes (PartImageModel).
             ProgramSetup.WaitFor(() => document.ImageStorage.ImageOriginalZoom?.ProcessedRect == state.GetVisibleImageRect(), "the zoom render of the visible part");
+            ProgramSetup.WaitFor(() => preview.Image == document.ImageStorage.ImageCurrentZoom.Image, "the full-screen preview shows the zoom render");
             foreach (ImageVary zoom in new[] { document.ImageStorage.ImageCurrentZoom, document.ImageStorage.ImageOriginalZoom })
             {
                 BitmapSource part = zoom.MiplImage.GetImage(zoom.ResultSize);

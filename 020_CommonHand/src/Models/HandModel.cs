@@ -98,6 +98,8 @@ namespace Common.Hand.Models
             {
                 return;
             }
+
+            RaiseImageCurrentChanged(imageVary.Image);
         }
 
         private void RaiseImageCurrentChanged(BitmapSource image)

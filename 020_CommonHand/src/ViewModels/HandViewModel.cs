@@ -102,7 +102,7 @@ namespace Common.Hand.ViewModels
 
         private void OnImageCurrentChanged(BitmapSource image)
         {
-            
+            Image = image;
         }
 
         /// <summary>
