@@ -62,6 +62,10 @@ namespace Tests.Render
                 CropSize = new Size(40, 30), CropLocation = new Point(10, 10), CropCenter = new Point(30, 25)
             }));
             Assert.Equal(new Size(40, 30), SizeOf(current));
+            // The crop view shows the whole image again, rendered without the crop.
+            Task<ImageVary> withoutCrop = document.CropService.GetFitToScreenWithoutCropAsync();
+            Assert.Same(withoutCrop, await Task.WhenAny(withoutCrop, Task.Delay(20000)));
+            Assert.Equal(new Size(80, 60), SizeOf(withoutCrop.Result));
         }
         /// <summary>
         /// A lens-correction value clears the engine's cached results (Processing.ClearCache); the
