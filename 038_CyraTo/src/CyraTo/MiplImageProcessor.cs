@@ -35,6 +35,8 @@ namespace CyraTo
 
 		private MiplImageData _lastResult;
 
+		private MiplImageData _lastOriginalResult;
+
 		private List<byte> _copiedMask;
 
 		private Action _updateCallback;
@@ -684,14 +686,28 @@ namespace CyraTo
 			}
 		}
 
+		/// <summary>
+		/// The part imageRect of the original, as GetOriginalImage, kept as the last original
+		/// result that GetOriginalMiplImageData gives.
+		/// </summary>
 		public MiplGLImage GetOriginalGL(Rectangle imageRect, Size imageSize)
 		{
 			MiplImage original = RenderOriginal(imageRect, imageSize);
+			MiplImageData previous = _lastOriginalResult;
+			_lastOriginalResult = original?.GetImageData();
+			previous?.Dispose();
 			return original == null ? null : MiplCloneAndStampController.ToGLImage(original);
 		}
 
+		/// <summary>
+		/// The last original result (GetOriginalGL); before one, the whole original.
+		/// </summary>
 		public unsafe MiplImageData GetOriginalMiplImageData()
 		{
+			if (_lastOriginalResult != null)
+			{
+				return Share(_lastOriginalResult);
+			}
 			global::mipl.co* original = GetOriginalData();
 			return original == null ? null : new MiplImageData(new ImageDataHandle(original));
 		}
@@ -799,25 +815,15 @@ namespace CyraTo
 		}
 
 		/// <summary>
-		/// Removes every layer and the results.
+		/// Drops the cached results, so that the next render is made anew; layers, transforms,
+		/// brushes and the original stay.
 		/// </summary>
 		public void fullClear()
 		{
-			foreach (LayerWrapper wrapper in _layers)
-			{
-				DisposeWrapper(wrapper);
-			}
-			_layers.Clear();
-			_transforms.Clear();
-			foreach (uint idLayer in new List<uint>(_brushes.Keys))
-			{
-				ForgetBrush(idLayer);
-			}
 			_lastResult?.Dispose();
 			_lastResult = null;
-			_original?.Dispose();
-			_original = null;
-			_copiedMask = null;
+			_lastOriginalResult?.Dispose();
+			_lastOriginalResult = null;
 		}
 
 		public void Dispose()
@@ -832,6 +838,8 @@ namespace CyraTo
 			{
 				_lastResult?.Dispose();
 				_lastResult = null;
+				_lastOriginalResult?.Dispose();
+				_lastOriginalResult = null;
 				foreach (uint idLayer in new List<uint>(_brushes.Keys))
 				{
 					ForgetBrush(idLayer);
@@ -845,7 +853,8 @@ namespace CyraTo
 		/// <summary>
 		/// Renders the layers (Module1.RenderLayers): turned by the orientation, cut to the crop
 		/// when the settings apply it, the part ProcessingROI scaled to ProcessingSize (empty
-		/// values: all of it at its own size). Null when there is no image layer.
+		/// values: all of it at its own size), and turned back unless it is an export. Null when
+		/// there is no image layer.
 		/// </summary>
 		private unsafe MiplImage Render(List<LayerWrapper> layers, ImageProcessorSettingsWrapper settings)
 		{
@@ -860,7 +869,7 @@ namespace CyraTo
 			{
 				crop = new Rectangle(_cropSetting.CropLocation, _cropSetting.CropSize);
 			}
-			global::mipl.Image* result = Module1.RenderLayers(pointers, (int)_imageOrientation, crop, settings.ProcessingROI, settings.ProcessingSize);
+			global::mipl.Image* result = Module1.RenderLayers(pointers, (int)_imageOrientation, crop, settings.ProcessingROI, settings.ProcessingSize, settings.IsExportMode);
 			return result == null ? null : new MiplImage(new ImageHandle(result));
 		}
 

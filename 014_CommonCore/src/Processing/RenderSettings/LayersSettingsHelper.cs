@@ -47,7 +47,7 @@ namespace Common.Core.Processing.RenderSettings
 
         /// <summary>
         /// Renders only the visible part of the image at zoom resolution, as the main render, with
-        /// caching on.
+        /// caching on, and its original, which the zoomed view and compare show.
         /// </summary>
         public RenderSetting CreateRenderSettingForZoom(IImageState imageState)
         {
@@ -68,14 +68,14 @@ namespace Common.Core.Processing.RenderSettings
             {
                 ImageProcessorSettings = imageProcessorSettings,
                 ImageResultSize = Size.Empty,
-                ProcessingRender = ProcessingRenderEnum.ProcessingStackApply
+                ProcessingRender = ProcessingRenderEnum.ProcessingStackApply | ProcessingRenderEnum.RenderOriginal
             };
             return setting;
         }
 
         /// <summary>
         /// Processes the whole image from the origin, scaled to fit the screen; the caller picks
-        /// the render type.
+        /// the render type. The editing screen's histogram and compare original come with it.
         /// </summary>
         public RenderSetting CreateRenderSettingForFitToScreen(IImageState imageState, ProcessingRenderEnum processingRender, Size imageSize)
         {
@@ -95,7 +95,7 @@ namespace Common.Core.Processing.RenderSettings
             {
                 ImageProcessorSettings = imageProcessorSettings,
                 ImageResultSize = Size.Empty,
-                ProcessingRender = processingRender
+                ProcessingRender = processingRender | ProcessingRenderEnum.RenderHistogram | ProcessingRenderEnum.RenderOriginal
             };
             return setting;
         }
