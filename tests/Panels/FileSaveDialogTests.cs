@@ -87,14 +87,17 @@ namespace Tests.Panels
                 asked.Add((FileSaveDialogView)dialog);
                 ((FileSaveDialogViewModel)dialog.DataContext).CancelCommand.Execute();
             };
-            System.Windows.Window.DialogShown += answer;
+            // The test-only window's event and state, which WPF's own window does not have.
+            EventInfo dialogShown = typeof(System.Windows.Window).GetEvent("DialogShown");
+            PropertyInfo isClosed = typeof(System.Windows.Window).GetProperty("IsClosed");
+            dialogShown.AddEventHandler(null, answer);
             try
             {
                 new MainWindowModel().CloseCommand();
             }
             finally
             {
-                System.Windows.Window.DialogShown -= answer;
+                dialogShown.RemoveEventHandler(null, answer);
                 files.Close.ActionExecute = close;
                 // WPF never drops its application; here later tests must not find one.
                 typeof(System.Windows.Application).GetProperty("Current").SetValue(null, null);
@@ -104,8 +107,8 @@ namespace Tests.Panels
             var shown = Assert.Single(asked);
             Assert.Same(application.MainWindow, shown.Owner);
             Assert.Contains(document.Name, ((FileSaveDialogViewModel)shown.DataContext).Message);
-            Assert.True(shown.IsClosed);
-            Assert.False(application.MainWindow.IsClosed);
+            Assert.True((bool)isClosed.GetValue(shown));
+            Assert.False((bool)isClosed.GetValue(application.MainWindow));
             Assert.NotNull(document.HistoryManager);
         }
     }
