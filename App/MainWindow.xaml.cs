@@ -19,6 +19,7 @@ using Common.Brush.Views;
 using Common.Core.Interfaces;
 using Common.Crop.Views;
 using Common.GLImageView.Views;
+using Common.Hand.Models;
 using Common.Hand.Views;
 using Common.DodgeBurn.Models;
 using Common.ImageView.Enums;
@@ -53,6 +54,7 @@ namespace Editor
         private readonly CloneStampModel _cloneStampModel = new CloneStampModel();
         private readonly EraseModel _eraseModel = new EraseModel();
         private readonly TransformModel _transformModel = new TransformModel();
+        private readonly Dictionary<NavigationToViewEnum, HandModel> _paintingImages = new Dictionary<NavigationToViewEnum, HandModel>();
         private Action _leaveModule;
         private MainWindowModel _model;
 
@@ -266,6 +268,10 @@ namespace Editor
                     ImageDocument = _imageView.ImageDocument
                 };
                 _imageViews.Add(imageView);
+                // The zoomed part of the edited image, as the hand view gets it.
+                var handModel = new HandModel();
+                handModel.ImageCurrentChanged += image => imageView.WritableImage = image;
+                _paintingImages[module] = handModel;
                 var panel = new DockPanel();
                 if (setBrushSettings != null)
                 {
@@ -286,6 +292,7 @@ namespace Editor
             LeaveModule();
             ModuleHost.Content = view;
             navigateTo(AuroraImageDocumentContainer.Instance.CurrentImageDocument);
+            _paintingImages[module].FromFullScreenNavigateTo(AuroraImageDocumentContainer.Instance.CurrentImageDocument);
             if (setBrushSettings != null)
             {
                 setBrushSettings(_brushToolBar.BrushSettings);
@@ -294,6 +301,7 @@ namespace Editor
             _leaveModule = () =>
             {
                 _brushToolBar.BrushSettingsChanged = null;
+                _paintingImages[module].NavigateFrom();
                 navigateFrom();
             };
         }
