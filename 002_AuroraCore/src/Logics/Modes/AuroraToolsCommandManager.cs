@@ -55,11 +55,11 @@ namespace Aurora.Core.Logics.Modes
         /// These three auto-properties are not created on read and stay null unless a derived class
         /// sets them.
         /// </summary>
-        public override CommandMediator CloneNStamp { get; protected set; } = new CommandMediator();
+        public override CommandMediator CloneNStamp { get; protected set; }
 
-        public override CommandMediator Erase { get; protected set; } = new CommandMediator();
+        public override CommandMediator Erase { get; protected set; }
 
-        public override CommandMediator Transform { get; protected set; } = new CommandMediator();
+        public override CommandMediator Transform { get; protected set; }
 
         private CommandMediator _showClipping;
         /// <summary>

@@ -4,8 +4,6 @@ using System.Runtime.CompilerServices;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.Navigation;
 using Common.Infrastructure.Logics;
-using Common.Infrastructure.Mediators;
-using Common.Infrastructure.Mediators.Abstract;
 using Common.MVVM.DataModels;
 using Common.MVVM.DataModels.Enums;
 using Common.UserControls.Controls.Models;
@@ -134,11 +132,6 @@ namespace Common.UserControls.Controls.ViewModels
             // bind to this model.
             _toolsModesModel = new ToolsModesModel();
             _toolsModesModel.CurrentToolModeIsChangedAction = OnCurrentToolModeIsChanged;
-
-            ToolsCommandManager toolsCommands = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().ToolsCommands;
-            toolsCommands.Transform.ActionExecute = _toolsModesModel.NavigateToTransform;
-            toolsCommands.CloneNStamp.ActionExecute = _toolsModesModel.NavigateToCloneStamp;
-            toolsCommands.Erase.ActionExecute = _toolsModesModel.NavigateToErase;
 
             InitToolsModesPopupMenu();
         }
