@@ -22,7 +22,6 @@ using Common.GLImageView.Views;
 using Common.Hand.Models;
 using Common.Hand.Views;
 using Common.DodgeBurn.Models;
-using Common.ImageView.Enums;
 using Common.ImageView.Models;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.Navigation;
@@ -257,14 +256,7 @@ namespace Editor
             {
                 var imageView = new ImageViewControl
                 {
-                    ControlSettings = new ControlSettings
-                    {
-                        ControlType = NavigationToViewEnum.BrushViewer,
-                        CoordinateSystem = CoordinateSystemEnum.Image,
-                        StartDraw = startDraw,
-                        Drawing = drawing,
-                        StopDraw = stopDraw
-                    },
+                    ControlSettings = PaintingViewSettings.Create(startDraw, drawing, stopDraw),
                     ImageDocument = _imageView.ImageDocument
                 };
                 _imageViews.Add(imageView);
@@ -291,9 +283,11 @@ namespace Editor
 
             LeaveModule();
             ModuleHost.Content = view;
-            navigateTo(AuroraImageDocumentContainer.Instance.CurrentImageDocument);
-            _paintingImages[module].FromFullScreenNavigateTo(AuroraImageDocumentContainer.Instance.CurrentImageDocument);
-            if (setBrushSettings != null)
+            IImageDocument document = AuroraImageDocumentContainer.Instance.CurrentImageDocument;
+            navigateTo(document);
+            _paintingImages[module].FromFullScreenNavigateTo(document);
+            // Without an image (the landing screen) there is no brush to set.
+            if (setBrushSettings != null && document != null)
             {
                 setBrushSettings(_brushToolBar.BrushSettings);
                 _brushToolBar.BrushSettingsChanged = setBrushSettings;

@@ -679,13 +679,14 @@ internal partial class Module1
 
 	/// <summary>
 	/// A brush that paints into the layer's mask, or, with a working image, a clone stamp that
-	/// paints into that image.
+	/// paints into that image. A layer without an image gets a mask of the document's size.
 	/// </summary>
-	internal static unsafe mipl.BaseBrushController* CreateBrushController(mipl.BaseLayer* layer, mipl.co* working)
+	internal static unsafe mipl.BaseBrushController* CreateBrushController(mipl.BaseLayer* layer, mipl.co* working, Size documentSize)
 	{
 		BrushData brush = new BrushData();
 		brush.Layer = NativeObjects.Get<LayerData>(layer);
 		brush.Working = NativeObjects.Get<PixelImage>(working);
+		brush.DocumentSize = documentSize;
 		return (mipl.BaseBrushController*)NativeObjects.Allocate(brush);
 	}
 
@@ -717,12 +718,7 @@ internal partial class Module1
 	private static unsafe MaskData BrushMask(mipl.BrushController* brush)
 	{
 		BrushData data = NativeObjects.Get<BrushData>(brush);
-		if (data.Layer.Mask == null)
-		{
-			PixelImage image = data.Layer.Image;
-			data.Layer.Mask = new MaskData(image != null ? image.Width : 1, image != null ? image.Height : 1, 1f);
-		}
-		return data.Layer.Mask;
+		return data.Layer.Mask ?? data.NewMask(1f);
 	}
 
 	/// <summary>
@@ -865,16 +861,17 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Sets the mask to a gradient across the line through (cx, cy) at the angle: 1 on the side
-	/// the angle's normal points away from, 0 on the other, blended over blendDistance; subtract
-	/// takes the gradient out of the mask instead. As the gradient tool hands them, the centre is
-	/// in fractions of the width and height and the blend distance in fractions of the diagonal.
+	/// Sets the mask to a gradient along the angle's direction through (cx, cy): 1 before the
+	/// centre, 0 after it, blended over blendDistance; subtract takes the gradient out of the mask
+	/// instead. As the gradient tool hands them, the centre is in fractions of the width and
+	/// height, the angle is the drag's direction and the blend distance, the drag's length, is in
+	/// fractions of the diagonal.
 	/// </summary>
 	internal static unsafe void ApplyLinearGradient(mipl.BrushController* brush, double cx, double cy, double angle, double blendDistance, bool subtract)
 	{
 		MaskData mask = BrushMask(brush);
-		double nx = -Math.Sin(angle);
-		double ny = Math.Cos(angle);
+		double nx = Math.Cos(angle);
+		double ny = Math.Sin(angle);
 		double blend = Math.Max(blendDistance * Math.Sqrt((double)mask.Width * mask.Width + (double)mask.Height * mask.Height), 1.0);
 		cx *= mask.Width;
 		cy *= mask.Height;

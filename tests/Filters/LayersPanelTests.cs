@@ -1,14 +1,19 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Aurora.Core.Documents;
 using Aurora.Layers.Commands;
 using Aurora.Layers.DataModels;
+using Aurora.Layers.Helpers;
 using Aurora.Layers.ViewModels;
+using Common.Core.Events.DocumentEvents;
 using Common.Infrastructure.Enums;
+using Common.Infrastructure.Logics;
 using Common.MVVM.DataModels;
 using CyraTo;
 using Prism.Commands;
+using Prism.Events;
 using Xunit;
 
 namespace Tests.Filters
@@ -137,6 +142,31 @@ namespace Tests.Filters
             LayersMenuStaticCommands.ChangeLayerEnabledCommand.Execute(below);
             ProgramSetup.WaitFor(() => below.LayerEnabled != LayerEnabledEnum.Enabled, "the row is hidden");
             Assert.NotEqual(LayerEnabledEnum.Enabled, _document.LayersManager.Layers.Single(l => l.ID == below.Id).LayerEnabled);
+        }
+
+        /// <summary>
+        /// A row's Mask > Show Mask, then the same entry again: the menu is told of the entry's
+        /// new command, which hides the mask.
+        /// </summary>
+        [Fact]
+        public void MaskMenuEntryShowsThenHidesTheMask()
+        {
+            CommonMenuItem entry = CurrentLayer.PopupMenuLayer.Single(i => i.Children != null && i.Children.Any(c => c.Command == LayersMenuHelper.LayerMenuCommands.FillMaskCommand)).Children[0];
+            var changed = new List<string>();
+            entry.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            var shown = new List<bool>();
+            SubscriptionToken token = EventContainer.EventInstance.EventAggregator.GetEvent<ShowMask>().Subscribe(shown.Add, ThreadOption.PublisherThread, true);
+            try
+            {
+                entry.Command.Execute(null);
+                Assert.Contains(nameof(CommonMenuItem.Command), changed);
+                entry.Command.Execute(null);
+                Assert.Equal(new[] { true, false }, shown);
+            }
+            finally
+            {
+                EventContainer.EventInstance.EventAggregator.GetEvent<ShowMask>().Unsubscribe(token);
+            }
         }
     }
 }

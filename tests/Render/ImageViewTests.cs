@@ -26,7 +26,7 @@ namespace Tests.Render
     [Collection("Program")]
     public class ImageViewTests : CoreProgram
     {
-        private static ZoomImageViewModel LoadView(IImageDocument document, double width, double height)
+        internal static ZoomImageViewModel LoadView(IImageDocument document, double width, double height)
         {
             if (MonitorInfo.PrimaryDpi == 0)
             {

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Windows;
 using Aurora.Core.Documents;
@@ -9,11 +12,15 @@ using Common.Brush.ViewModels;
 using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.DodgeBurn.Models;
+using Common.ImageView.Models;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
+using Aurora.Models;
+using Editor;
 using Prism.Commands;
 using Tests.Filters;
+using Tests.Render;
 using Xunit;
 
 namespace Tests.Tools
@@ -72,6 +79,61 @@ namespace Tests.Tools
             ProgramSetup.WaitFor(() => layer.Mask != null, "the stroke reaches the layer's mask");
         }
 
+        /// <summary>
+        /// A drag in the painting module's image view (022's BrushModel, loaded with the control
+        /// settings the main window gives it) over the 80x60 image shown at 1.5: the view points
+        /// (30..60, 30) reach the brush as the image pixels (20..40, 20).
+        /// </summary>
+        [Fact]
+        public void BrushDragInTheImageViewPaintsTheDraggedPixels()
+        {
+            var brush = new BrushMaskModel();
+            ILayer layer = _document.LayersManager.CurrentLayer;
+            ImageViewTests.LoadView(_document, 120, 170);
+            brush.NavigateTo(_document);
+            brush.SetBrushSettings(new ToolBarBrushViewModel { Size = 4 }.BrushSettings);
+            var view = new BrushModel();
+            view.LoadModel(PaintingViewSettings.Create(point => { brush.StartStroke(); brush.Stroke(point); }, brush.Stroke, brush.StopStroke), _document);
+
+            view.RaiseStartDraw(new Point(30, 30));
+            view.RaiseDrawing(new Point(45, 30));
+            view.RaiseDrawing(new Point(60, 30));
+            view.RaiseStopDraw();
+            brush.NavigateFrom();
+
+            ProgramSetup.WaitFor(() => layer.Mask != null, "the stroke reaches the layer's mask");
+            foreach (int x in new[] { 20, 30, 40 })
+            {
+                Assert.Equal(1f, MaskAt(layer.Mask, x, 20));
+            }
+            Assert.Equal(0f, MaskAt(layer.Mask, 2, 2));
+            Assert.Equal(0f, MaskAt(layer.Mask, 30, 40));
+        }
+
+        /// <summary>
+        /// Enter (the main window's CloseModeExecute) in Brush and in Radial goes back to the
+        /// editing module, which the main window shows after the module keeps its strokes.
+        /// </summary>
+        [Fact]
+        public void EnterInBrushAndRadialReturnsToTheEditingModule()
+        {
+            new BrushMaskModel();
+            var application = new System.Windows.Application();
+            try
+            {
+                foreach (NavigationToViewEnum module in new[] { NavigationToViewEnum.Brush, NavigationToViewEnum.Radial })
+                {
+                    NavigationManager.Instance.NavigateToModule(module);
+                    new MainWindowModel().CloseModeExecute();
+                    Assert.Equal(NavigationToViewEnum.Workspace, NavigationManager.Instance.GetCurrentModule());
+                }
+            }
+            finally
+            {
+                typeof(System.Windows.Application).GetProperty("Current").SetValue(null, null);
+            }
+        }
+
         [Fact]
         public void RadialDragReachesTheLayersMask()
         {
@@ -109,7 +171,7 @@ namespace Tests.Tools
 
             gradient.OnNavigateTo(_document);
             type.GetProperty("CenterPoint").SetValue(gradient, new Point(0.5, 0.5));
-            type.GetProperty("AngleRadians").SetValue(gradient, Math.PI / 2);
+            type.GetProperty("AngleRadians").SetValue(gradient, 0.0);
             type.GetProperty("BlendDistance").SetValue(gradient, 0.2);
             var changed = (DelegateCommand<bool?>)type.GetProperty("GradientChangedCommand").GetValue(gradient);
             changed.Execute(true);
@@ -119,6 +181,9 @@ namespace Tests.Tools
             gradient.OnNavigateFrom();
 
             ProgramSetup.WaitFor(() => !layer.Mask.SequenceEqual(filled), "the gradient stays in the layer's mask");
+            // A left-to-right drag over a fifth of the diagonal (20 px): it ramps along the drag.
+            Assert.Equal(new[] { 1, 1, 0.75, 0.5, 0.25, 0, 0 }, new[] { 20, 30, 35, 40, 45, 50, 60 }.Select(x => Math.Round(MaskAt(layer.Mask, x, 30), 3)));
+            Assert.Equal(MaskAt(layer.Mask, 35, 5), MaskAt(layer.Mask, 35, 55));
         }
 
         /// <summary>
@@ -147,6 +212,22 @@ namespace Tests.Tools
             IFilterDTO black = _document.LayersManager.GetFilterDodgeBurn(filter);
             ProgramSetup.WaitFor(() => black.Mask != null, "the stroke reaches the filter's mask");
             dodgeBurn.NavigateFrom();
+        }
+
+        /// <summary>
+        /// A value of a stored mask, as the engine stand-in keeps it: the width and height, then
+        /// the deflated floats row by row.
+        /// </summary>
+        private static float MaskAt(List<byte> mask, int x, int y)
+        {
+            byte[] data = mask.ToArray();
+            int width = BitConverter.ToInt32(data, 0);
+            var values = new MemoryStream();
+            using (var deflate = new DeflateStream(new MemoryStream(data, 8, data.Length - 8), CompressionMode.Decompress))
+            {
+                deflate.CopyTo(values);
+            }
+            return BitConverter.ToSingle(values.ToArray(), (y * width + x) * 4);
         }
     }
 }

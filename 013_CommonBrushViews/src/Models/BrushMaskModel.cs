@@ -1,5 +1,9 @@
 using System.Windows;
 using Common.Core.Interfaces;
+using Common.Infrastructure.Enums;
+using Common.Infrastructure.Logics;
+using Common.Infrastructure.Mediators;
+using Common.Infrastructure.Mediators.Abstract;
 using CyraTo;
 
 namespace Common.Brush.Models
@@ -13,6 +17,16 @@ namespace Common.Brush.Models
     {
         protected IImageDocument _imageDocument;
         private RadialGradientSettingWrapper _radialSetting;
+
+        /// <summary>
+        /// Enter in Brush and Radial (BrushDone, RadialDone) goes back to the editing module;
+        /// leaving this module keeps the strokes.
+        /// </summary>
+        public BrushMaskModel()
+        {
+            ModesCommandManager modesCommands = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().ModesCommands;
+            modesCommands.BrushDone.ActionExecute = modesCommands.RadialDone.ActionExecute = () => NavigationManager.Instance.NavigateToModule(NavigationToViewEnum.Workspace);
+        }
 
         public virtual void NavigateTo(IImageDocument document)
         {

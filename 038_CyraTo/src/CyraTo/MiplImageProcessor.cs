@@ -536,7 +536,7 @@ namespace CyraTo
 			{
 				return null;
 			}
-			global::mipl.BaseBrushController* controller = Module1.CreateBrushController(GetNativeLayer(layer), null);
+			global::mipl.BaseBrushController* controller = Module1.CreateBrushController(GetNativeLayer(layer), null, GetDocumentSize());
 			ForgetBrush(idLayer);
 			_brushes[idLayer] = (IntPtr)Module1.ShareObject(controller);
 			return new MiplBrushController(new BrushControllerHandle((global::mipl.BrushController*)controller), new BrushSettingHandle(Module1.GetBrushSetting(controller)));
@@ -560,7 +560,7 @@ namespace CyraTo
 					return null;
 				}
 				global::mipl.Image* copy = Module1.CopyImage(working.GetNativeData());
-				global::mipl.BaseBrushController* controller = Module1.CreateBrushController(GetNativeLayer(layer), (global::mipl.co*)copy);
+				global::mipl.BaseBrushController* controller = Module1.CreateBrushController(GetNativeLayer(layer), (global::mipl.co*)copy, GetDocumentSize());
 				Module1.ReleaseObject(copy);
 				return new MiplCloneAndStampController(new CloneControllerHandle((global::mipl.CloneAndStampController*)controller), new BrushSettingHandle(Module1.GetBrushSetting(controller)), _imageOrientation);
 			}

@@ -16,6 +16,7 @@ namespace Common.MVVM.DataModels
         private bool _isEnabled = true;
         private MenuItemTypeEnum _menuItemType;
         private CommonMenuItem[] _children;
+        private ICommand _command;
 
         public CommonMenuItem()
         {
@@ -64,7 +65,15 @@ namespace Common.MVVM.DataModels
             }
         }
 
-        public ICommand Command { get; set; }
+        public ICommand Command
+        {
+            get { return _command; }
+            set
+            {
+                _command = value;
+                RaisePropertyChanged();
+            }
+        }
 
         public MenuItemTypeEnum MenuItemType
         {
