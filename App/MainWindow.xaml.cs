@@ -213,8 +213,14 @@ namespace Editor
                         _transformModel.StartMove, _transformModel.Move, _transformModel.StopMove);
                     break;
                 case NavigationToViewEnum.FullscreenView:
+                    // The full-screen preview is a window of its own, which gives the shared zoom
+                    // state its size; the editing view is left, so that it gives its own size back
+                    // when it is shown again.
+                    LeaveModule();
+                    ModuleHost.Content = null;
+                    break;
                 case NavigationToViewEnum.BatchView:
-                    // The full-screen preview and the batch window are windows of their own.
+                    // The batch window is a window of its own.
                     break;
                 default:
                     Show<ImageViewControl>();

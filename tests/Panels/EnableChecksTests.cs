@@ -5,10 +5,14 @@ using Aurora.LoadDialog.Models;
 using Aurora.Models;
 using Aurora.TopMenu.Models;
 using Aurora.TopToolbar.ViewModels;
+using Common.Core.DataModels;
+using Common.Crop.Models;
+using Common.Crop.ViewModels;
 using Common.Hand.ViewModels;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events.Navigation;
 using Common.Infrastructure.Logics;
+using Common.Infrastructure.Mediators;
 using Prism.Events;
 using Tests.Filters;
 using Xunit;
@@ -68,7 +72,8 @@ namespace Tests.Panels
                 var opened = ProgramSetup.NewDocument();
                 Assert.True(workspace.Wait(TimeSpan.FromSeconds(20)));
                 // The main window shows the editing module's view, as it does for Workspace.
-                new HandViewModel().OnNavigateTo(opened);
+                var hand = new HandViewModel();
+                hand.OnNavigateTo(opened);
                 Assert.Equal(NavigationToViewEnum.Workspace, NavigationManager.Instance.GetCurrentModule());
                 Assert.True(landing.CanLoadFile());
                 Assert.True(toolbar.OpenCommand.CanExecute());
@@ -93,6 +98,28 @@ namespace Tests.Panels
                 tools.NavigateOnBrushMode();
                 Assert.True(shortcuts.IncreaseBrushSizeCanExecute());
                 Assert.True(tools.GetCanNavigateOnGradientMode());
+
+                // The crop's Done and Cancel, and the full-screen preview's close (HandWindow),
+                // lead back to the editing module, where the crop, rotation and preview are
+                // enabled again.
+                var cropToolbar = new CropToolbarViewModel();
+                var crop = new CropImageModel { GetActualCropAdjustment = () => new CropAdjustment { CropSize = new System.Drawing.Size(80, 60), CropCenter = new System.Drawing.Point(40, 30) } };
+                var modes = CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().ModesCommands;
+                foreach (Action leaveCrop in new Action[] { modes.CropDone.Execute, cropToolbar.CancelCommand.Execute })
+                {
+                    toolbar.CropCommand.Execute(true);
+                    hand.OnNavigateFrom();
+                    crop.NavigateTo(opened);
+                    leaveCrop();
+                    ProgramSetup.WaitFor(() => NavigationManager.Instance.GetCurrentModule() == NavigationToViewEnum.Workspace, "back in the editing module");
+                    hand.OnNavigateTo(opened);
+                    Assert.Equal(document.Select(c => c.Item1), enabled());
+                }
+                NavigationManager.Instance.NavigateToModule(NavigationToViewEnum.FullscreenView);
+                hand.OnNavigateFrom();
+                NavigationManager.Instance.NavigateToModule(NavigationToViewEnum.GraphicsView);
+                hand.OnNavigateTo(opened);
+                Assert.Equal(document.Select(c => c.Item1), enabled());
             }
             finally
             {

@@ -198,8 +198,8 @@ namespace Common.Crop.Models
                 return;
             }
 
-            // A false request cancels the crop and returns to the size-template view without
-            // changing the image.
+            // A false request cancels the crop and returns to the editing module (SizeTemplate)
+            // without changing the image.
             NavigationManager.Instance.NavigateToModule(NavigationToViewEnum.SizeTemplate);
         }
 
