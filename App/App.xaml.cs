@@ -55,13 +55,14 @@ namespace Editor
 
             PluginManager.Instance.CheckPluginsUpdate();
 
-            // The browser serves the program's pages through its resource scheme; purchase opens
-            // in the program's browser window.
+            // The browser serves the program's pages through its resource scheme: the tutorial,
+            // whose Skip leads on to the landing screen, and purchase, which opens in the
+            // program's browser window.
             Cef.Initialize(BrowserHelper.GetCefSettings(new SchemeHandler()));
-            _webHelper = new WebHelper();
+            _webHelper = new WebHelper(AppStart.SkipTutorial);
             EventContainer.EventInstance.EventAggregator.GetEvent<ShowPurchase>().Subscribe(OnShowPurchase, ThreadOption.UIThread);
 
-            var window = new MainWindow();
+            var window = new MainWindow(_webHelper);
             MainWindow = window;
             window.InitializeModel();
             window.Show();

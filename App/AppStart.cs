@@ -6,6 +6,7 @@ using Common.Core.DataModels;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
+using Common.Infrastructure.Settings;
 using Common.Plugin;
 
 namespace Editor
@@ -40,6 +41,22 @@ namespace Editor
                 IsRawDevelopApplyInLoadImage = true,
                 ProcessingSettings = new ProcessingSettings(Color.FromArgb(27, 27, 27), ".maup", ".maupack")
             };
+        }
+
+        /// <summary>
+        /// The main window's first module: the tutorial until its Skip is pressed once, then the
+        /// landing screen.
+        /// </summary>
+        public static NavigationToViewEnum FirstModule =>
+            CommonSettings.Instance.TutorialShowed ? NavigationToViewEnum.Landing : NavigationToViewEnum.Tutorial;
+
+        /// <summary>
+        /// The tutorial page's Skip: remembered in the settings, and the landing screen follows.
+        /// </summary>
+        public static void SkipTutorial(string parameter)
+        {
+            CommonSettings.Instance.TutorialShowed = true;
+            NavigationManager.Instance.NavigateToModule(NavigationToViewEnum.Landing);
         }
     }
 }

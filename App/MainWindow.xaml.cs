@@ -12,6 +12,7 @@ using Aurora.HDRSelectDialog.Views;
 using Aurora.LoadDialog.Views;
 using Aurora.Models;
 using Aurora.TopToolbar.ViewModels;
+using Aurora.WebView.Helpers;
 using Common.Core.Events.DocumentEvents;
 using Common.Brush.Models;
 using Common.Brush.ViewModels;
@@ -54,11 +55,14 @@ namespace Editor
         private readonly EraseModel _eraseModel = new EraseModel();
         private readonly TransformModel _transformModel = new TransformModel();
         private readonly Dictionary<NavigationToViewEnum, HandModel> _paintingImages = new Dictionary<NavigationToViewEnum, HandModel>();
+        private readonly WebHelper _webHelper;
         private Action _leaveModule;
         private MainWindowModel _model;
 
-        public MainWindow()
+        /// <param name="webHelper">The start's browser helper, which gives the tutorial view.</param>
+        public MainWindow(WebHelper webHelper)
         {
+            _webHelper = webHelper;
             InitializeComponent();
 
             TopToolbar.DataContext = new TopToolbarViewModel();
@@ -93,7 +97,7 @@ namespace Editor
             eventAggregator.GetEvent<PresetsPanelVisibilityChanged>().Subscribe(isVisible => ShowPanel(PresetsPanel, isVisible), ThreadOption.UIThread);
             eventAggregator.GetEvent<RightPanelVisibilityChanged>().Subscribe(isVisible => ShowPanel(FiltersPanel, isVisible), ThreadOption.UIThread);
 
-            NavigationManager.Instance.NavigateToModule(NavigationToViewEnum.Landing);
+            NavigationManager.Instance.NavigateToModule(AppStart.FirstModule);
         }
 
         /// <summary>
@@ -166,6 +170,10 @@ namespace Editor
         {
             switch (module)
             {
+                case NavigationToViewEnum.Tutorial:
+                    LeaveModule();
+                    ModuleHost.Content = _webHelper.GetTutorialView();
+                    break;
                 case NavigationToViewEnum.None:
                 case NavigationToViewEnum.Landing:
                     Show<LoadDialogView>();
