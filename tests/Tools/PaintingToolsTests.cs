@@ -147,6 +147,9 @@ namespace Tests.Tools
             radial.NavigateFrom();
 
             ProgramSetup.WaitFor(() => layer.Mask != null, "the gradient reaches the layer's mask");
+            // Round the press, out to the pointer's distance, on a mask of the image's size.
+            Assert.Equal(new[] { 1, 0.5, 0 }, new[] { 40, 50, 70 }.Select(x => Math.Round(MaskAt(layer.Mask, x, 30), 3)));
+            Assert.Equal(0.5, Math.Round(MaskAt(layer.Mask, 40, 40), 3));
         }
 
         /// <summary>
