@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Windows;
 using Aurora.Core.Documents;
@@ -218,19 +216,14 @@ namespace Tests.Tools
         }
 
         /// <summary>
-        /// A value of a stored mask, as the engine stand-in keeps it: the width and height, then
-        /// the deflated floats row by row.
+        /// A value of a stored mask, read back by the engine stand-in (MaskData.Decompress).
         /// </summary>
         private static float MaskAt(List<byte> mask, int x, int y)
         {
-            byte[] data = mask.ToArray();
-            int width = BitConverter.ToInt32(data, 0);
-            var values = new MemoryStream();
-            using (var deflate = new DeflateStream(new MemoryStream(data, 8, data.Length - 8), CompressionMode.Decompress))
-            {
-                deflate.CopyTo(values);
-            }
-            return BitConverter.ToSingle(values.ToArray(), (y * width + x) * 4);
+            Type type = typeof(AppStart).Assembly.GetType("mipl.Engine.MaskData");
+            object data = type.GetMethod("Decompress").Invoke(null, new object[] { mask });
+            int width = (int)type.GetField("Width").GetValue(data);
+            return ((float[])type.GetField("Values").GetValue(data))[y * width + x];
         }
     }
 }
