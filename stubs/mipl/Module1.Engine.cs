@@ -282,10 +282,11 @@ internal partial class Module1
 	/// <summary>
 	/// Blends the image layers, bottom first, over the size of the first one: each by its
 	/// opacity, mask and blend mode; disabled layers and adjustment layers leave the result as it
-	/// is (no image effect is applied). The result is turned by the orientation, cut to crop when
-	/// it is not empty, and then its part roi is scaled to size (see PixelImage.Sample); crop and
-	/// roi are of the turned image. Unless turned is asked (an export), the part is turned back,
-	/// as the program turns what it shows (ImageVary, the GL view) itself.
+	/// is (no image effect is applied). The result is cut to crop when it is not empty (crop is of
+	/// the stored image, as CropImageModel turns it back), turned by the orientation, and then its
+	/// part roi (of the turned image) is scaled to size (see PixelImage.Sample). Unless turned is
+	/// asked (an export), the part is turned back, as the program turns what it shows (ImageVary,
+	/// the GL view) itself.
 	/// </summary>
 	internal static unsafe mipl.Image* RenderLayers(List<IntPtr> layers, int orientation, Rectangle crop, Rectangle roi, Size size, bool turned)
 	{
@@ -323,11 +324,11 @@ internal partial class Module1
 		{
 			return null;
 		}
-		result = Orient(result, (CyraTo.ImageOrientationEnum)orientation);
 		if (crop.Width > 0 && crop.Height > 0)
 		{
 			result = result.Sample(crop, crop.Width, crop.Height);
 		}
+		result = Orient(result, (CyraTo.ImageOrientationEnum)orientation);
 		result = result.Sample(roi, size.Width, size.Height);
 		return (mipl.Image*)NativeObjects.Allocate(turned ? result : Orient(result, (CyraTo.ImageOrientationEnum)orientation, true));
 	}

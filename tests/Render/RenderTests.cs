@@ -1,11 +1,19 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Media.Imaging;
 using Aurora.Core.Documents;
 using Common.Core.DataModels;
 using Common.Core.Interfaces;
+using Common.Core.Models.Export;
+using Common.Crop.Models;
+using Common.Crop.ViewModels;
+using Common.Infrastructure.DataModels.Export.Enums;
+using Common.Infrastructure.DataModels.Export.Models;
+using Common.Infrastructure.Mediators;
 using Tests.Core;
 using Tests.Filters;
 using Xunit;
@@ -67,6 +75,41 @@ namespace Tests.Render
             Assert.Same(withoutCrop, await Task.WhenAny(withoutCrop, Task.Delay(20000)));
             Assert.Equal(new Size(80, 60), SizeOf(withoutCrop.Result));
         }
+        /// <summary>
+        /// Tools > Crop to the area round the orange pixel (3, 3), Done (CropImageModel with the
+        /// panel's crop), Image > Rotate Clockwise but for the layers' previews, then File > Export:
+        /// the file is that area turned, the orange pixel at (6, 3) of 10x20.
+        /// </summary>
+        [Fact]
+        public async Task CropThenRotateExportsTheChosenAreaTurned()
+        {
+            AuroraImageDocument document = await OpenImage();
+            IImageStorage storage = document.ImageStorage;
+            ProgramSetup.WaitFor(() => storage.ImageCurrent != null, "the first render");
+            var toolbar = new CropToolbarViewModel();
+            var crop = new CropImageModel { GetActualCropAdjustment = () => new CropAdjustment { CropSize = new Size(20, 10), CropCenter = new Point(10, 5), CropLocation = Point.Empty } };
+            crop.NavigateTo(document);
+            NextRender(storage, storage.ImageCurrent, CommandMediatorContainer.Instance.GetMediator<ICommonCommandMediatorContainer>().ModesCommands.CropDone.Execute);
+            GC.KeepAlive(toolbar);
+            GC.KeepAlive(crop);
+
+            var turns = document.FlipRotateImageManager;
+            turns.RotateCW();
+            document.LayersManager.SetImageOrientation(turns.FlipRotateInfo, false);
+            document.SetImageOrientation(turns.FlipRotateInfo);
+            turns.UpdateImageSize();
+            string file = Path.Combine(Folder, "export.tif");
+            var parameters = new ExportParameters { FileFormat = FileFormats.Tif, Width = 10, Height = 20, ExportFilePath = file, FilePathOriginalMiddle = document.ImagePath };
+            await new ImageExporter().Export(parameters, CancellationToken.None, document);
+
+            using (var written = new Bitmap(file))
+            {
+                Assert.Equal(new Size(10, 20), written.Size);
+                Assert.Equal(Color.Orange.ToArgb(), written.GetPixel(6, 3).ToArgb());
+                Assert.Equal(Color.Black.ToArgb(), written.GetPixel(3, 3).ToArgb());
+            }
+        }
+
         /// <summary>
         /// A lens-correction value clears the engine's cached results (Processing.ClearCache); the
         /// layers stay, so later changes still render the image.

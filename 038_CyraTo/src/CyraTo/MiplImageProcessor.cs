@@ -851,8 +851,8 @@ namespace CyraTo
 		// Helpers
 
 		/// <summary>
-		/// Renders the layers (Module1.RenderLayers): turned by the orientation, cut to the crop
-		/// when the settings apply it, the part ProcessingROI scaled to ProcessingSize (empty
+		/// Renders the layers (Module1.RenderLayers): cut to the crop when the settings apply it,
+		/// turned by the orientation, the part ProcessingROI scaled to ProcessingSize (empty
 		/// values: all of it at its own size), and turned back unless it is an export. Null when
 		/// there is no image layer.
 		/// </summary>
