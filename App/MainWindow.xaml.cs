@@ -97,6 +97,10 @@ namespace Editor
             eventAggregator.GetEvent<PresetsPanelVisibilityChanged>().Subscribe(isVisible => ShowPanel(PresetsPanel, isVisible), ThreadOption.UIThread);
             eventAggregator.GetEvent<RightPanelVisibilityChanged>().Subscribe(isVisible => ShowPanel(FiltersPanel, isVisible), ThreadOption.UIThread);
 
+            // The landing screen's view model joins the File commands (Open, Save, Close, the File
+            // > Export event, Batch); its view is made here, so that they work on the tutorial and
+            // for a file named on the command line, before the landing screen is first shown.
+            _moduleViews[typeof(LoadDialogView)] = new LoadDialogView();
             NavigationManager.Instance.NavigateToModule(AppStart.FirstModule);
         }
 

@@ -1,4 +1,9 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Reflection;
+using Aurora.Core.Documents;
 using Aurora.LoadDialog.Models;
 using Aurora.WebView.Helpers;
 using Common.Core.Containers;
@@ -66,6 +71,39 @@ namespace Tests.Start
             var stored = new LoaderSettings();
             Assert.True(stored.Load() && stored.TutorialShowed);
             Assert.Equal(NavigationToViewEnum.Landing, AppStart.FirstModule);
+        }
+
+        /// <summary>
+        /// A first start from a host (plugin mode's command line): the tutorial comes first, then
+        /// the start hands the image, not the host's name or the -MP argument's value, to the
+        /// loading module. (The main window makes the landing screen's view at its start, which
+        /// joins File > Exit; that view's file dialogs need a display and the exit path WPF's
+        /// dispatcher, so neither runs here.)
+        /// </summary>
+        [Fact]
+        public void FirstStartWithAnImageOnTheCommandLineLoadsItAfterTheTutorial()
+        {
+            ProgramHolders.Ensure();
+            CommonSettings.Instance.TutorialShowed = false;
+            string image = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N") + ".tif");
+            using (var bitmap = new Bitmap(8, 6))
+            {
+                bitmap.Save(image, ImageFormat.Tiff);
+            }
+            try
+            {
+                NavigationManager.Instance.NavigateToModule(AppStart.FirstModule);
+                Assert.Equal(NavigationToViewEnum.Tutorial, NavigationManager.Instance.GetCurrentModule());
+                var arguments = new[] { "App.exe", "photoshop", image, "-MPResPath", image + "-edit.tif" };
+                typeof(App).GetMethod("OpenStartupFiles", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { arguments });
+                Assert.Equal(NavigationToViewEnum.ImageLoadingView, NavigationManager.Instance.GetCurrentModule());
+                Assert.Equal(new[] { image }, AuroraImageDocumentContainer.Instance.CurrentImageDocument.ImagePathsToLoad);
+            }
+            finally
+            {
+                CommonSettings.Instance.TutorialShowed = true;
+                File.Delete(image);
+            }
         }
     }
 }

@@ -30,6 +30,17 @@ namespace System.Windows
         public Window MainWindow { get; set; }
 
         /// <summary>
+        /// The program's start and end, which its App overrides; no application runs under Mono.
+        /// </summary>
+        protected virtual void OnStartup(StartupEventArgs e)
+        {
+        }
+
+        protected virtual void OnExit(ExitEventArgs e)
+        {
+        }
+
+        /// <summary>
         /// A view's markup is not loaded under Mono.
         /// </summary>
         public static void LoadComponent(object component, Uri resourceLocator)
@@ -42,5 +53,13 @@ namespace System.Windows
         /// Set by the tests to the program's assembly, as WPF sets it to the entry assembly.
         /// </summary>
         public static Assembly ResourceAssembly { get; set; }
+    }
+
+    public class StartupEventArgs : EventArgs
+    {
+    }
+
+    public class ExitEventArgs : EventArgs
+    {
     }
 }
