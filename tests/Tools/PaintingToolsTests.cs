@@ -14,6 +14,7 @@ using Common.ImageView.Models;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
+using Common.UserControls.Controls;
 using Aurora.Models;
 using Editor;
 using Prism.Commands;
@@ -151,8 +152,11 @@ namespace Tests.Tools
         }
 
         /// <summary>
-        /// The gradient tool's drag sets the view model's centre, angle and width and runs its
-        /// command; Apply keeps the gradient once the tool is left.
+        /// The gradient tool's drag over the 80x60 image shown at 2 in a 200x200 view (20 units of
+        /// margin left and right), from image pixel (10, 30) to (30, 30), measured as the tool
+        /// measures it over the image view's ZoomViewbox, sets the view model's centre, angle and
+        /// width (the tool's bindings) and runs its command; Apply keeps the gradient once the
+        /// tool is left.
         /// </summary>
         [Fact]
         public void LinearGradientIsKeptAfterApply()
@@ -171,9 +175,11 @@ namespace Tests.Tools
             byte[] filled = layer.Mask.ToArray();
 
             gradient.OnNavigateTo(_document);
-            type.GetProperty("CenterPoint").SetValue(gradient, new Point(0.5, 0.5));
-            type.GetProperty("AngleRadians").SetValue(gradient, 0.0);
-            type.GetProperty("BlendDistance").SetValue(gradient, 0.2);
+            ImageViewTests.LoadView(_document, 200, 200);
+            var drag = GradientTool.Measure(_document.ImageStorage.ImageState, new Point(20, 60), new Point(60, 60));
+            type.GetProperty("CenterPoint").SetValue(gradient, drag.Center);
+            type.GetProperty("AngleRadians").SetValue(gradient, drag.Angle);
+            type.GetProperty("BlendDistance").SetValue(gradient, drag.BlendDistance);
             var changed = (DelegateCommand<bool?>)type.GetProperty("GradientChangedCommand").GetValue(gradient);
             changed.Execute(true);
             changed.Execute(false);
@@ -182,9 +188,9 @@ namespace Tests.Tools
             gradient.OnNavigateFrom();
 
             ProgramSetup.WaitFor(() => !layer.Mask.SequenceEqual(filled), "the gradient stays in the layer's mask");
-            // A left-to-right drag over a fifth of the diagonal (20 px): it ramps along the drag.
-            Assert.Equal(new[] { 1, 1, 0.75, 0.5, 0.25, 0, 0 }, new[] { 20, 30, 35, 40, 45, 50, 60 }.Select(x => Math.Round(MaskAt(layer.Mask, x, 30), 3)));
-            Assert.Equal(MaskAt(layer.Mask, 35, 5), MaskAt(layer.Mask, 35, 55));
+            // It ramps along the drag, from 1 at its first pixel to 0 at its last.
+            Assert.Equal(new[] { 1, 1, 0.75, 0.5, 0.25, 0, 0 }, new[] { 5, 10, 15, 20, 25, 30, 40 }.Select(x => Math.Round(MaskAt(layer.Mask, x, 30), 3)));
+            Assert.Equal(MaskAt(layer.Mask, 15, 5), MaskAt(layer.Mask, 15, 55));
         }
 
         /// <summary>

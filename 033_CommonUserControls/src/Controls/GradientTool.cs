@@ -4,15 +4,19 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
+using Common.Core.Interfaces;
+using Common.MVVM.Helper;
 
 namespace Common.UserControls.Controls
 {
     /// <summary>
     /// Overlay for drawing a linear gradient: the user drags from where the gradient starts to where
     /// it ends. The centre, the angle and the blend width of that line go to the DataContext's
-    /// CenterPoint, AngleRadians and BlendDistance (the centre and width as fractions of the
-    /// control's size, so they do not depend on the zoom), and GradientChangedCommand runs with true
-    /// while dragging (preview) and with false when the button is released (apply).
+    /// CenterPoint, AngleRadians and BlendDistance (the centre as a fraction of the image's size and
+    /// the width of its diagonal, measured over the image view's "ZoomViewbox" as the painting
+    /// modules' points are, so they do not depend on the zoom or the margins), and
+    /// GradientChangedCommand runs with true while dragging (preview) and with false when the button
+    /// is released (apply).
     /// </summary>
     public class GradientTool : Control
     {
@@ -33,6 +37,9 @@ namespace Common.UserControls.Controls
         public static readonly DependencyProperty GradientChangedCommandProperty =
             DependencyProperty.Register(nameof(GradientChangedCommand), typeof(ICommand), typeof(GradientTool));
 
+        public static readonly DependencyProperty ImageStateProperty =
+            DependencyProperty.Register(nameof(ImageState), typeof(IImageState), typeof(GradientTool));
+
         #endregion
 
         private static readonly Pen LinePen = new Pen(Brushes.White, 1);
@@ -48,6 +55,7 @@ namespace Common.UserControls.Controls
             SetBinding(AngleRadiansProperty, new Binding("AngleRadians") { Mode = BindingMode.TwoWay });
             SetBinding(BlendDistanceProperty, new Binding("BlendDistance") { Mode = BindingMode.TwoWay });
             SetBinding(GradientChangedCommandProperty, new Binding("GradientChangedCommand"));
+            SetBinding(ImageStateProperty, new Binding("ImageDocument.ImageStorage.ImageState"));
         }
 
         #region Properties
@@ -76,20 +84,29 @@ namespace Common.UserControls.Controls
             set => SetValue(GradientChangedCommandProperty, value);
         }
 
+        public IImageState ImageState
+        {
+            get => (IImageState)GetValue(ImageStateProperty);
+            set => SetValue(ImageStateProperty, value);
+        }
+
         #endregion
 
         #region Mouse handling
 
         private Point _startPoint;
 
+        private FrameworkElement _zoomElement;
+
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
         {
             base.OnMouseLeftButtonDown(e);
-            if (ActualWidth == 0 || ActualHeight == 0 || !CaptureMouse())
+            _zoomElement = UIHelper.FindChild(Parent, "ZoomViewbox");
+            if (ImageState == null || _zoomElement == null || !CaptureMouse())
                 return;
 
             _isDrawing = true;
-            _startPoint = e.GetPosition(this);
+            _startPoint = e.GetPosition(_zoomElement);
             e.Handled = true;
         }
 
@@ -99,7 +116,7 @@ namespace Common.UserControls.Controls
             if (!_isDrawing)
                 return;
 
-            SetGradient(_startPoint, e.GetPosition(this));
+            SetGradient(_startPoint, e.GetPosition(_zoomElement));
             ExecuteGradientChanged(true);
         }
 
@@ -111,7 +128,7 @@ namespace Common.UserControls.Controls
 
             _isDrawing = false;
             ReleaseMouseCapture();
-            SetGradient(_startPoint, e.GetPosition(this));
+            SetGradient(_startPoint, e.GetPosition(_zoomElement));
             ExecuteGradientChanged(false);
             e.Handled = true;
         }
@@ -126,24 +143,42 @@ namespace Common.UserControls.Controls
         {
             base.OnRender(drawingContext);
             drawingContext.DrawRectangle(Background, null, new Rect(RenderSize));
-            if (BlendDistance <= 0 || ActualWidth == 0 || ActualHeight == 0)
+            if (BlendDistance <= 0 || ImageState == null || _zoomElement == null)
                 return;
 
-            var center = new Point(CenterPoint.X * ActualWidth, CenterPoint.Y * ActualHeight);
-            var halfLength = BlendDistance * Diagonal / 2;
-            var offset = new Vector(Math.Cos(AngleRadians) * halfLength, Math.Sin(AngleRadians) * halfLength);
-            drawingContext.DrawLine(LinePen, center - offset, center + offset);
-            drawingContext.DrawEllipse(null, LinePen, center, 3, 3);
+            var size = ImageState.GetImageSize();
+            var halfLength = BlendDistance * Math.Sqrt(size.Width * size.Width + size.Height * size.Height) / 2;
+            var offset = new Vector(Math.Cos(AngleRadians) * halfLength / size.Width, Math.Sin(AngleRadians) * halfLength / size.Height);
+            drawingContext.DrawLine(LinePen, ToView(CenterPoint - offset), ToView(CenterPoint + offset));
+            drawingContext.DrawEllipse(null, LinePen, ToView(CenterPoint), 3, 3);
         }
 
-        private double Diagonal => Math.Sqrt(ActualWidth * ActualWidth + ActualHeight * ActualHeight);
+        /// <summary>
+        /// A point of the image (fractions of its size) where it shows in this control.
+        /// </summary>
+        private Point ToView(Point imagePoint)
+        {
+            return _zoomElement.TranslatePoint(ImageState.GetPixelPointFromImagePoint(imagePoint), this);
+        }
 
         private void SetGradient(Point start, Point end)
         {
-            var line = end - start;
-            CenterPoint = new Point((start.X + end.X) / 2 / ActualWidth, (start.Y + end.Y) / 2 / ActualHeight);
-            AngleRadians = Math.Atan2(line.Y, line.X);
-            BlendDistance = line.Length / Diagonal;
+            (CenterPoint, AngleRadians, BlendDistance) = Measure(ImageState, start, end);
+        }
+
+        /// <summary>
+        /// The gradient of a drag between two positions over the image view's ZoomViewbox: its
+        /// centre in fractions of the image, its direction, and its length in fractions of the
+        /// image's diagonal, as the engine takes them.
+        /// </summary>
+        public static (Point Center, double Angle, double BlendDistance) Measure(IImageState imageState, Point start, Point end)
+        {
+            var size = imageState.GetImageSize();
+            Point from = imageState.GetImagePoint(start);
+            Point to = imageState.GetImagePoint(end);
+            var line = new Vector((to.X - from.X) * size.Width, (to.Y - from.Y) * size.Height);
+            return (new Point((from.X + to.X) / 2, (from.Y + to.Y) / 2), Math.Atan2(line.Y, line.X),
+                line.Length / Math.Sqrt(size.Width * size.Width + size.Height * size.Height));
         }
 
         private void ExecuteGradientChanged(bool isPreview)
