@@ -86,15 +86,17 @@ namespace Tests.Start
             ProgramHolders.Ensure();
             CommonSettings.Instance.TutorialShowed = false;
             string image = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N") + ".tif");
+            string result = image + "-edit.tif";
             using (var bitmap = new Bitmap(8, 6))
             {
                 bitmap.Save(image, ImageFormat.Tiff);
+                bitmap.Save(result, ImageFormat.Tiff);
             }
             try
             {
                 NavigationManager.Instance.NavigateToModule(AppStart.FirstModule);
                 Assert.Equal(NavigationToViewEnum.Tutorial, NavigationManager.Instance.GetCurrentModule());
-                var arguments = new[] { "App.exe", "photoshop", image, "-MPResPath", image + "-edit.tif" };
+                var arguments = new[] { "App.exe", "photoshop", image, "-MPResPath", result };
                 typeof(App).GetMethod("OpenStartupFiles", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { arguments });
                 Assert.Equal(NavigationToViewEnum.ImageLoadingView, NavigationManager.Instance.GetCurrentModule());
                 Assert.Equal(new[] { image }, AuroraImageDocumentContainer.Instance.CurrentImageDocument.ImagePathsToLoad);
@@ -103,6 +105,7 @@ namespace Tests.Start
             {
                 CommonSettings.Instance.TutorialShowed = true;
                 File.Delete(image);
+                File.Delete(result);
             }
         }
     }
