@@ -147,7 +147,7 @@ namespace Common.UserControls.Controls
                 return;
 
             var size = ImageState.GetImageSize();
-            var halfLength = BlendDistance * Math.Sqrt(size.Width * size.Width + size.Height * size.Height) / 2;
+            var halfLength = BlendDistance * Diagonal(size) / 2;
             var offset = new Vector(Math.Cos(AngleRadians) * halfLength / size.Width, Math.Sin(AngleRadians) * halfLength / size.Height);
             drawingContext.DrawLine(LinePen, ToView(CenterPoint - offset), ToView(CenterPoint + offset));
             drawingContext.DrawEllipse(null, LinePen, ToView(CenterPoint), 3, 3);
@@ -177,9 +177,10 @@ namespace Common.UserControls.Controls
             Point from = imageState.GetImagePoint(start);
             Point to = imageState.GetImagePoint(end);
             var line = new Vector((to.X - from.X) * size.Width, (to.Y - from.Y) * size.Height);
-            return (new Point((from.X + to.X) / 2, (from.Y + to.Y) / 2), Math.Atan2(line.Y, line.X),
-                line.Length / Math.Sqrt(size.Width * size.Width + size.Height * size.Height));
+            return (new Point((from.X + to.X) / 2, (from.Y + to.Y) / 2), Math.Atan2(line.Y, line.X), line.Length / Diagonal(size));
         }
+
+        private static double Diagonal(System.Drawing.Size size) => Math.Sqrt(size.Width * size.Width + size.Height * size.Height);
 
         private void ExecuteGradientChanged(bool isPreview)
         {
