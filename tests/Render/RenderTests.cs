@@ -35,6 +35,19 @@ namespace Tests.Render
             return storage.ImageCurrent;
         }
 
+        /// <summary>
+        /// Image > Rotate right (FlipRotateImageService.RotateCW) but for the turn of the layers'
+        /// previews and masks, which needs WPF's transforms.
+        /// </summary>
+        private static void RotateClockwise(IImageDocument document)
+        {
+            var turns = document.FlipRotateImageManager;
+            turns.RotateCW();
+            document.LayersManager.SetImageOrientation(turns.FlipRotateInfo, false);
+            document.SetImageOrientation(turns.FlipRotateInfo);
+            turns.UpdateImageSize();
+        }
+
         private static Size SizeOf(ImageVary image)
         {
             BitmapSource bitmap = image.MiplImage.GetImage(image.ResultSize);
@@ -93,11 +106,7 @@ namespace Tests.Render
             GC.KeepAlive(toolbar);
             GC.KeepAlive(crop);
 
-            var turns = document.FlipRotateImageManager;
-            turns.RotateCW();
-            document.LayersManager.SetImageOrientation(turns.FlipRotateInfo, false);
-            document.SetImageOrientation(turns.FlipRotateInfo);
-            turns.UpdateImageSize();
+            RotateClockwise(document);
             string file = Path.Combine(Folder, "export.tif");
             var parameters = new ExportParameters { FileFormat = FileFormats.Tif, Width = 10, Height = 20, ExportFilePath = file, FilePathOriginalMiddle = document.ImagePath };
             await new ImageExporter().Export(parameters, CancellationToken.None, document);
@@ -140,11 +149,7 @@ namespace Tests.Render
             IImageStorage storage = document.ImageStorage;
             ProgramSetup.WaitFor(() => storage.ImageCurrent != null, "the first render");
 
-            var turns = document.FlipRotateImageManager;
-            turns.RotateCW();
-            document.LayersManager.SetImageOrientation(turns.FlipRotateInfo, false);
-            document.SetImageOrientation(turns.FlipRotateInfo);
-            turns.UpdateImageSize();
+            RotateClockwise(document);
             ImageVary current = NextRender(storage, storage.ImageCurrent, () => document.FiltersService.UpdateEffect("Exposure", Effect(document, "Exposure", "Exposure"), 1.5));
 
             Assert.Equal(new Size(60, 80), document.ImageStorage.ImageState.GetImageSize());
