@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using System.Windows.Media;
 
 namespace Common.ImageView.UserControls
 {
@@ -21,11 +22,12 @@ namespace Common.ImageView.UserControls
             imagesGrid.Children.Add(CreateImage("ZoomImageViewModel.PartOriginalImage"));
             imagesGrid.Children.Add(CreateImage("ZoomImageViewModel.PartImage"));
 
-            // Centred rather than stretched, so the viewbox's own size is the size of the image on
-            // screen.
+            // Centred and not scaled, so the part grid is shown at the image state's scale (a fit
+            // keeps its bands) and the viewbox's own size is the size of the image on screen.
             _zoomViewbox = new Viewbox
             {
                 Name = "ZoomViewbox",
+                Stretch = Stretch.None,
                 HorizontalAlignment = HorizontalAlignment.Center,
                 VerticalAlignment = VerticalAlignment.Center,
                 IsHitTestVisible = false,
