@@ -80,8 +80,9 @@ namespace Aurora.Core.Documents
             if (auroraDocument.LoadImageFromDocument(pairs, CreateMiplSettings(node)))
             {
                 SetFirstLayerName(node,document);
+                return validationError;
             }
-            return validationError;
+            return DocumentErrorsEnum.NoFiles;
         }
         
         public void UpdateCache(IImageDocument document)
