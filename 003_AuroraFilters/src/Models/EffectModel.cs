@@ -248,7 +248,7 @@ namespace Aurora.Filters.Models
         public void SetValueModel(double value)
         {
             if (EffectData == null ||
-                this.EffectData.ConverterToUI == null)
+                this.EffectData.ConverterFromUIToModel == null)
             {
                 this.ValueModel = value;
             }
