@@ -151,13 +151,14 @@ namespace Aurora.Filters.Models.Effects
             }
             if (nextKnotIndex == 0 || nextKnotIndex == _knots.Count - 1)
                 return knotIndex;
-            // The moving knot takes the slot of the knot it passed. Example: with X values 0, 0.3,
-            // 0.6, 1, moving index 2 to X 0.32 gives 0, 0.32, 0.3, 1 and returns 1.
+            // The moving knot is put back at its sorted position by X. Example: with X values 0, 0.3,
+            // 0.6, 1, moving index 2 to X 0.32 gives 0, 0.3, 0.32, 1 and returns 2.
             if (nextKnotIndex != -1)
             {
                 _knots.RemoveAt(knotIndex);
-                _knots.Insert(nextKnotIndex, point);
-                knotIndex = nextKnotIndex;
+                _knots.Add(point);
+                _knots.Sort(ComparePointsByX);
+                knotIndex = _knots.IndexOf(point);
             }
             else
                 _knots[knotIndex] = point;
