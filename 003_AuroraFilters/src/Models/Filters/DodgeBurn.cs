@@ -81,7 +81,7 @@ namespace Aurora.Filters.Models.Filters
             // Looks for the first brush-container sub-filter, then the first brush inside it.
             // Returns null when there are no sub-filters or no container.
             return GetDTO().SubFilters?.FirstOrDefault(x => x.FilterType == Common.Infrastructure.Enums.Filters.BrushContainer)?
-                            .SubFilters.FirstOrDefault(x => x.FilterType == Common.Infrastructure.Enums.Filters.Brush);
+                            .SubFilters?.FirstOrDefault(x => x.FilterType == Common.Infrastructure.Enums.Filters.Brush);
 
             
 
