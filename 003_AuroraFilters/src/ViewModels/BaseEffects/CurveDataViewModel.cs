@@ -436,6 +436,8 @@ namespace Aurora.Filters.ViewModels.BaseEffects
 
         private void KnotMouseUpCommandExecute(Point? point)
         {
+            _draggingKnotIndex = -1;
+
             if (!point.HasValue)
                 return;
 
