@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Windows.Media.Imaging;
@@ -108,11 +109,20 @@ namespace Aurora.Filters.ViewModels.BaseEffects
             {
                 IsShowProcessing = true;
 
-                _model.OptionalData = imagePath;
-                _model.UpdateValue();
-                Image = LoadingPreview(imagePath);
-
-                IsShowProcessing = false;
+                try
+                {
+                    _model.OptionalData = imagePath;
+                    _model.UpdateValue();
+                    Image = LoadingPreview(imagePath);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message);
+                }
+                finally
+                {
+                    IsShowProcessing = false;
+                }
             });
         }
     }
