@@ -392,11 +392,11 @@ namespace Aurora.Filters.ViewModels
 
     private void ResetTransform()
     {
-      (LensCorrectionViewModel as LensCorrectionViewModel).ResetTransform();
+      (LensCorrectionViewModel as LensCorrectionViewModel)?.ResetTransform();
     }
     private void ResetLensCorrection()
     {
-      (LensCorrectionViewModel as LensCorrectionViewModel).ResetLensCorrection();
+      (LensCorrectionViewModel as LensCorrectionViewModel)?.ResetLensCorrection();
     }
     #endregion
   }
