@@ -108,6 +108,10 @@ namespace Aurora.Filters.ViewModels.Filters {
 
                 _selectedCurve = value;
                 RaisePropertyChanged(() => SelectedCurve);
+
+                if(_selectedCurve != null) {
+                    this.SetHistogramImage(_model.HistogramImages);
+                }
             }
         }
 
