@@ -389,6 +389,11 @@ namespace Aurora.HDRSelectDialog.ViewModels
 
                 // The names read as file name plus EV, in EV order; setting them resets the
                 // reference image to the first.
+                if (token.IsCancellationRequested)
+                {
+                    return;
+                }
+
                 var imagesNames = this._model.GetImagesNames().ToList();
                 this.InitSettings(imagesNames);
             }).Start();
