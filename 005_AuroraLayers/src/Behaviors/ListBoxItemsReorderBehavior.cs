@@ -145,7 +145,7 @@ namespace Aurora.Layers.Behaviors
 
         /// <summary>
         /// The containing ListBoxItem exists only once the element is loaded, so the drop handler
-        /// is hooked then. Each reload adds it again.
+        /// is hooked then. A reload does not add it a second time.
         /// </summary>
         private static void DraggingElementLoaded(object sender, RoutedEventArgs e)
         {
@@ -159,6 +159,7 @@ namespace Aurora.Layers.Behaviors
             if (listBoxItem == null)
                 return;
 
+            listBoxItem.Drop -= Parent_Drop;
             listBoxItem.Drop += Parent_Drop;
         }
 
@@ -297,6 +298,7 @@ namespace Aurora.Layers.Behaviors
             // effect. Drops reach it through Parent_Drop instead.
             listBox.Drop -= EndDrop;
             _dragAdorner.RemoveSelf();
+            _drag = false;
         }
 
         /// <summary>
