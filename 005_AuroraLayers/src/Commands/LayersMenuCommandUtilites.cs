@@ -94,11 +94,15 @@ namespace Aurora.Layers.Commands
         }
 
         /// <summary>
-        /// Only a menu item's ItemData is searched; a mapping parameter passed directly gives the
-        /// enum default.
+        /// Looks for a mapping mode on the argument itself first, then on a menu item's ItemData;
+        /// when neither has one, the enum default is returned.
         /// </summary>
         public ImageMappingModes GetImageMappingModeFromArg(object arg)
         {
+            var directMode = GetImageMappingFromItemData(arg);
+            if (directMode.HasValue)
+                return directMode.Value;
+
             if (arg is CommonMenuItem commonMenuItem)
             {
                 var blendModeEnum = GetImageMappingFromItemData(commonMenuItem.ItemData);
