@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using Aurora.Core.Documents;
 using Common.Core.Events.DocumentEvents;
@@ -66,7 +67,9 @@ namespace Aurora.TopMenu.Models
             if (_isEnabledAddLayers && _layersService != null)
             {
                 // Loading runs on a thread-pool thread so the menu does not wait on file reads.
-                // The layer is added from that same background thread.
+                // The layer is added back on the caller's synchronization context when there is one.
+                ILayersService layersService = _layersService;
+                SynchronizationContext callerContext = SynchronizationContext.Current;
                 Task.Run(() =>
                 {
                     TextureLoader loader = new TextureLoader();
@@ -77,7 +80,11 @@ namespace Aurora.TopMenu.Models
 
                     // The file name without its folder becomes the layer name, for example
                     // "C:\photos\sky.png" gives "sky.png". The full path is passed as well.
-                    _layersService.AddImageLayerAfterCurrent(loader.Image, Path.GetFileName(pathToFile), pathToFile);
+                    var image = loader.Image;
+                    if (callerContext != null)
+                        callerContext.Post(_ => layersService.AddImageLayerAfterCurrent(image, Path.GetFileName(pathToFile), pathToFile), null);
+                    else
+                        layersService.AddImageLayerAfterCurrent(image, Path.GetFileName(pathToFile), pathToFile);
                 });
             }
         }
