@@ -110,7 +110,7 @@ namespace Common.BatchProcessing.Models
 							// When the export would overwrite its own source, the metadata is
 							// first saved to a side file, because processing replaces the original
 							// before it could be copied from.
-							if (string.Equals(exportParameters.FilePathOriginalMiddle, exportParameters.ExportFilePath))
+							if (string.Equals(exportParameters.FilePathOriginalMiddle, exportParameters.ExportFilePath, StringComparison.OrdinalIgnoreCase))
 							{
 								exit.ThrowIfCancellationRequested();
 								string text2 = Path.Combine(Path.GetDirectoryName(exportParameters.ExportFilePath), "tempExif.mie");
