@@ -224,6 +224,7 @@ namespace Common.BatchProcessing.ViewModels {
 		/// </summary>
 		private async void ProcessFiles(IEnumerable<string> FilePathes) {
 			IsProcessing = true;
+			try {
 				
 			// CheckPaths also receives the current previews.
 			var preparedPaths = await _model.CheckPaths(FilePathes, _previews);
@@ -240,7 +241,13 @@ namespace Common.BatchProcessing.ViewModels {
 				}
 				
 			}
-			IsProcessing = false;
+			}
+			catch (Exception ex) {
+				System.Diagnostics.Debug.WriteLine(ex);
+			}
+			finally {
+				IsProcessing = false;
+			}
 
 			// Set after IsProcessing is cleared, so the list scrolls to the top once loading is
 			// done.
