@@ -46,6 +46,7 @@ namespace Common.BatchProcessing.ViewModels.Settings
             {
                 _settings.IsBracketed = value;
                 RaisePropertyChanged(() => IsBracketedData);
+                RaisePropertyChanged(() => IsGhostReductionSettingsEnabled);
             }
         }
 
@@ -215,6 +216,7 @@ namespace Common.BatchProcessing.ViewModels.Settings
                 // so the view picks up the new object.
                 RaisePropertyChanged(() => UseAlingment);
                 RaisePropertyChanged(() => UseGhostReduction);
+                RaisePropertyChanged(() => IsGhostReductionSettingsEnabled);
             }
 
             // All other properties now read from a different object, so each is re-announced for
