@@ -57,7 +57,7 @@ namespace Common.BatchProcessing.ViewModels.Settings
             {
                 _selectedPresetGroup = value;
                 // The setter does no null check; a null group, such as from an empty group list or
-                // an unmatched GroupID, throws when the handler reads its Id.
+                // an unmatched GroupID, is handled like group Id 0 by the handler.
                 SelectedPresetGroupCanged();
             }
         }
@@ -125,7 +125,7 @@ namespace Common.BatchProcessing.ViewModels.Settings
             // preset.
             PresetAmount = _settings.Amount;
             // Falls back to null when no group has the stored GroupID, and the group handler then
-            // throws on the missing Id.
+            // treats it as no preset.
             SelectedPresetGroup = PresetGroups.FirstOrDefault(g => g.Id == _settings.GroupID);
             // Must run after the group is set so the stored Uuid is looked up in that group's
             // freshly loaded presets.
@@ -146,7 +146,7 @@ namespace Common.BatchProcessing.ViewModels.Settings
         {
             // Group Id 0 means no preset: the selection is cleared and the preset picker hidden,
             // but the old Presets list is left in place.
-            if (_selectedPresetGroup.Id == 0)
+            if (_selectedPresetGroup == null || _selectedPresetGroup.Id == 0)
             {
                 SelectedPreset = null;
                 IsPresetVisible = false;
@@ -175,7 +175,7 @@ namespace Common.BatchProcessing.ViewModels.Settings
                 return;
             }
 
-            _settings.GroupID = _selectedPresetGroup.Id;
+            _settings.GroupID = _selectedPresetGroup?.Id ?? 0;
 
             // With no preset selected the previously stored Uuid is kept, not cleared, so the
             // group Id and Uuid can disagree.
