@@ -65,6 +65,11 @@ namespace Common.Core.DataModels
               
             }
 
+            if (index > Count)
+            {
+                index = Count;
+            }
+
             base.Insert(index, newElement);
         }
 
