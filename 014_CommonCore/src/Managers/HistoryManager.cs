@@ -412,11 +412,12 @@ namespace Common.Core.Managers
 
         private void CheckSubFilters(uint layerID, List<IFilterDTO> historyFilters, List<IFilterDTO> currentFilters)
         {
-            if (currentFilters == null && historyFilters == null) return;
+            if (currentFilters == null || historyFilters == null) return;
 
             for (int i = 0; i < currentFilters.Count; i++)
             {
-                CheckFilterState(layerID, historyFilters[i], currentFilters[i], true);
+                IFilterDTO historyFilter = historyFilters.FirstOrDefault(y => y.ID == currentFilters[i].ID);
+                if (historyFilter != null) CheckFilterState(layerID, historyFilter, currentFilters[i], true);
             }
         }
 
@@ -598,7 +599,7 @@ namespace Common.Core.Managers
 
         private void SetActualFiltersListState(List<IFilterDTO> historyFilters, List<IFilterDTO> currentFilters)
         {
-            if (historyFilters == null && currentFilters == null) return;
+            if (historyFilters == null || currentFilters == null) return;
 
             historyFilters.ForEach(x =>
             {
