@@ -169,8 +169,8 @@ namespace Common.Core.Managers.Layers
             }
 
             // Only the removal of the last id is returned. When no non-base layer matches, the
-            // loop never runs, layer stays null and this line throws a NullReferenceException.
-            return layer.ID;
+            // loop never runs and the id of the current layer is returned.
+            return layer != null ? layer.ID : CurrentLayer.ID;
         }
 
         /// <summary>
