@@ -167,11 +167,11 @@ namespace Common.Core.Managers.Layers
             // The load state is read once here and used both for the checks and for the final
             // event.
             var currentLoadState = (ImageLoadState)GetCurrentLoadState();
-            // A failed load stage is turned into an exception; the load-state event below is then
-            // not raised.
+            // A failed load stage is reported to the UI as is, and no further handling is done.
             if (currentLoadState.Equals(ImageLoadState.Error))
             {
-                throw new InvalidOperationException("Image load stage failed");
+                _uiController.RaiseImageLoadStateChanged(currentLoadState);
+                return;
             }
             // The first update that arrives before a valid initial state fills in the image info
             // and resets the filters that depend on it.
