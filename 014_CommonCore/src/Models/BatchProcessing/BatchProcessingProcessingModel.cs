@@ -180,14 +180,14 @@ namespace Common.Core.Models.BatchProcessing
 
                     if (setting.Deghost)
                     {
-                        // Example: with 5 paths and a middle reference the index is 5 / 2 + 1 = 3;
+                        // Example: with 5 paths and a middle reference the index is (5 - 1) / 2 = 2;
                         // the last reference gives 4.
                         setting.DeghostReferenceImageIndex =
                             paths.Count() == 1 || settings.EVReference == EVReference.NoReference
                                 ? 0
                                 : settings.EVReference == EVReference.LastReference
                                     ? paths.Count() - 1
-                                    : (paths.Count() / 2) + 1;
+                                    : (paths.Count() - 1) / 2;
                     }
 
                     // Single-image HDR is kept only for one path and forced off for a bracket.
