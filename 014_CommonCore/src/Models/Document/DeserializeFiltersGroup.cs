@@ -201,6 +201,8 @@ namespace Common.Core.Models.Document
         {
             // Each known key is cast straight to its expected node type, so a key stored with
             // another type makes the cast yield null and reading Value throws.
+            if (filterNode == null)
+                return;
             foreach (KeyValuePair<string, PNode> node in filterNode)
             {
                 string nodeName = node.Key;
