@@ -41,9 +41,11 @@ namespace Common.Core.Models.Document
         internal DocumentErrorsEnum SetHistoryStep(string pathToStep)
         {
             ErrorInfo = string.Empty;
-            // An unreadable or non-dictionary file gives a null root node, which ParseState does
-            // not check for.
+            // An unreadable or non-dictionary file gives a null root node, which is reported as
+            // a history step error.
             DictionaryNode rootNode = GetRootNode(pathToStep);
+            if (rootNode == null)
+                return DocumentErrorsEnum.GetHistoryStepError;
             return ParseState(rootNode);
         }
 
@@ -121,8 +123,9 @@ namespace Common.Core.Models.Document
                 DocumentErrorsEnum layerError = ParseLayer(layerNode);
                 if (layerError != DocumentErrorsEnum.None)
                 {
-                    // Returns at once on a layer error, so the document stays in loading state
-                    // with rendering stopped.
+                    // Returns at once on a layer error, after the document is put back to normal
+                    // state with rendering restarted.
+                    SetDocumentToNormalState((int)activeLayerIndex);
                     return layerError;
                 }
             }
