@@ -230,7 +230,7 @@ namespace Common.Core.Models.Filters
       // With multiplier 1, model value 2 becomes 20 for the engine, and engine value 20 becomes
       // model value 2.
       var coefDiscreteValues = 10; // это коэффициент для расширение типа от байт до микр
-      effect.ConverterToMipl = effectDTO => (float)(effectDTO.Value * multiplier* coefDiscreteValues);
+      effect.ConverterToMipl = effectDTO => (float)(effectDTO.Value / multiplier * coefDiscreteValues);
       effect.ConverterToModel = (miplValue, effectDTO) => miplValue * multiplier / coefDiscreteValues;
 
       // The engine default is converted into model units before it is used as the fallback for a
