@@ -211,11 +211,11 @@ namespace Common.Core.Models.Filters
 				List<AdjustmentLayerInfo> subLayers = this.GetSubLayers(layerNode, pathToImageDirectory, enumType);
 				if (!string.IsNullOrEmpty(pathToImageDirectory))
 				{
-					// Both preview results are discarded and the image slots stay null. Both calls
+					// Both preview results go into the image slots. Both calls
 					// also pass imageAfterProcessing as the image name, which is the same
 					// InfoImageName value.
-					this.GetResourceImage(imageAfterProcessing, pathToImageDirectory, false);
-					this.GetResourceImage(imageAfterProcessing, pathToImageDirectory, true);
+					imageBeforeProcessing = this.GetResourceImage(imageAfterProcessing, pathToImageDirectory, false);
+					imageAfterProcessingSource = this.GetResourceImage(imageAfterProcessing, pathToImageDirectory, true);
 				}
 				result = new AdjustmentLayerInfo(infoImageName, infoDescription, identifier, name, nameRaw, enumType, imageBeforeProcessing, imageAfterProcessingSource, filterParserModel.EffectDTOList, filterParserModel.EffectImgDTOList, filterParserModel.EffectRawDTOList, subLayers);
 			}
@@ -229,7 +229,7 @@ namespace Common.Core.Models.Filters
 
 		/// <summary>
 		/// Returns null, not an empty list, when there is no "Sublayers" array. Sublayers that fail
-		/// to parse are added as null entries.
+		/// to parse are left out.
 		/// </summary>
 		private List<AdjustmentLayerInfo> GetSubLayers(DictionaryNode layerNode, string pathToImageDirectory, Common.Infrastructure.Enums.Filters filterType)
 		{
@@ -240,7 +240,11 @@ namespace Common.Core.Models.Filters
 				subLayers = new List<AdjustmentLayerInfo>();
 				foreach (PNode subNode in subLayerNodes)
 				{
-					subLayers.Add(this.GetAdjustmentLayer(subNode as DictionaryNode, pathToImageDirectory));
+					AdjustmentLayerInfo subLayer = this.GetAdjustmentLayer(subNode as DictionaryNode, pathToImageDirectory);
+					if (subLayer != null)
+					{
+						subLayers.Add(subLayer);
+					}
 				}
 			}
 			return subLayers;
