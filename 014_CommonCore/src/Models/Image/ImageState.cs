@@ -81,6 +81,7 @@ namespace Common.Core.Models.Image
             // Snapshot must be taken before any change, since RaiseEvents compares against it.
             ImageStateInfo prevImageStateInfo = ImageStateInfo;
             _imageStateInfo.ImagePixelSize = fullImageSize;
+            ReCalculateScale();
             // Resets to Fit mode, which also moves the position back to (0, 0).
             ZoomModeChange(GetDefaultZoomMode());
             RaiseEvents(prevImageStateInfo);
