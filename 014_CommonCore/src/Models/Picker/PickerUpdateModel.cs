@@ -100,6 +100,10 @@ namespace Common.Core.Models.Picker
             }
 
             ProcessPickerImage();
+            if (_pickerMatrixPart == null)
+            {
+                return;
+            }
             
             var matrix = GetPickerMatrix();
             RaisePreviewMatrixDataChaged(matrix);
@@ -179,20 +183,22 @@ namespace Common.Core.Models.Picker
         {
             // Waits for StartUpdate's copy to be ready before rendering.
             _resetEventCopyProcessing.Wait();
-            if (_copyProcessing == null)
+            _pickerMatrixPart = null;
+            var copyProcessing = _copyProcessing;
+            if (copyProcessing == null)
             {
                 return;
             }
 
             // Subscribes only for this render and unsubscribes afterwards, so handlers do not pile
             // up across calls.
-            _copyProcessing.RenderFinished += PickerRenderFinished;
+            copyProcessing.RenderFinished += PickerRenderFinished;
             _resetEventImageRender.Reset();
             AddRenderOperation();
             // Blocks until PickerRenderFinished sees a Picker result; any other result type leaves
             // this waiting.
             _resetEventImageRender.Wait();
-            _copyProcessing.RenderFinished -= PickerRenderFinished;
+            copyProcessing.RenderFinished -= PickerRenderFinished;
         }
 
         private void PickerRenderFinished(IRenderResult result)
