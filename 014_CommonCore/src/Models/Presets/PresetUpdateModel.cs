@@ -218,7 +218,7 @@ namespace Common.Core.Models.Presets
                 var effectName = effectGroup.Key;
                 var effectID   = _presetUpdateData.NumberGenerator.GetNextID();
 
-                _presetUpdateData.CopyProcessing.EnqueueOperation(new AddEffectOperation(((Layer)layer).ImageSource, filterID, effectID, effectName, null));
+                _presetUpdateData.CopyProcessing.EnqueueOperation(new AddEffectOperation(((Layer)layer)?.ImageSource, filterID, effectID, effectName, null));
 
                 effectGroup.ToList().ForEach(parameter =>
                 {
