@@ -77,7 +77,10 @@ namespace Common.Core.Models.Presets
 			DictionaryNode dictionary = new DictionaryNode();
 			ListResources.ForEach(delegate(Tuple<string, string> x)
 			{
-				dictionary.Add(x.Item1, new StringNode(x.Item2));
+				if (!dictionary.ContainsKey(x.Item1))
+				{
+					dictionary.Add(x.Item1, new StringNode(x.Item2));
+				}
 			});
 			return dictionary;
 		}
