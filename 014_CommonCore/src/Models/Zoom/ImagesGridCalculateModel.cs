@@ -28,7 +28,7 @@ namespace Common.Core.Models.Zoom
         public Size GetFitToScreenGridSize(Size parentGridSize)
         {
             // Only a size with both sides zero gives Empty. One zero side still gets a size,
-            // possibly negative.
+            // with each side clamped at zero.
             if (parentGridSize.Width == 0 && parentGridSize.Height == 0)
             {
                 return Size.Empty;
@@ -37,7 +37,7 @@ namespace Common.Core.Models.Zoom
             // For example, a 1000x700 area at DpiScale 1.5 gives 1500 by (1050 - 80) = 1500x970 in
             // device pixels.
             return new Size(parentGridSize.Width * _imageStateInfo.DpiScale - _fitToScreenHorizontalMargin,
-                parentGridSize.Height * _imageStateInfo.DpiScale - _fitToScreenVerticalMargin * 2);
+                Math.Max(0, parentGridSize.Height * _imageStateInfo.DpiScale - _fitToScreenVerticalMargin * 2));
         }
 
         /// <param name="parentGrid">Размер видимой области зума</param>
@@ -56,7 +56,7 @@ namespace Common.Core.Models.Zoom
             // When the scaled image is smaller than the area on at least one axis, each smaller
             // axis shrinks to the image size. Otherwise the whole area is used.
             if (scale * _imageStateInfo.ImagePixelSize.Width <= parentGrid.Width * _imageStateInfo.DpiScale - _partImageHorizontalMargin ||
-                scale * _imageStateInfo.ImagePixelSize.Height <= parentGrid.Height * _imageStateInfo.DpiScale - _fitToScreenVerticalMargin * 2)
+                scale * _imageStateInfo.ImagePixelSize.Height <= parentGrid.Height * _imageStateInfo.DpiScale - _partImageVerticalMargin)
             {
                 if (scale * _imageStateInfo.ImagePixelSize.Width < x)
                 {
