@@ -505,11 +505,17 @@ namespace Common.Core.Processing
         /// </summary>
         private bool CheckAllProcessingsAreStopped()
         {
-            if ((_processingCloneAndStamp == null || _processingCloneAndStamp.IsProcessingStopped) &&
-                (_processingLow == null || _processingLow.IsProcessingStopped) &&
-                (_processingFitToScreen == null || _processingFitToScreen.IsProcessingStopped) &&
-                (_processingMain == null || _processingMain.IsProcessingStopped) &&
-                (_processingZoom == null || _processingZoom.IsProcessingStopped))
+            IProcessing cloneAndStamp = _processingCloneAndStamp;
+            IProcessing low = _processingLow;
+            IProcessing fitToScreen = _processingFitToScreen;
+            IProcessing main = _processingMain;
+            IProcessing zoom = _processingZoom;
+
+            if ((cloneAndStamp == null || cloneAndStamp.IsProcessingStopped) &&
+                (low == null || low.IsProcessingStopped) &&
+                (fitToScreen == null || fitToScreen.IsProcessingStopped) &&
+                (main == null || main.IsProcessingStopped) &&
+                (zoom == null || zoom.IsProcessingStopped))
             {
                 return true;
             }
