@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -119,7 +121,14 @@ namespace Common.Core.Processing
 
             foreach (Operation<T> operation in operations)
             {
-                operation.Execute(ProcessingManager);
+                try
+                {
+                    operation.Execute(ProcessingManager);
+                }
+                catch (Exception ex)
+                {
+                    Debug.WriteLine(ex);
+                }
             }
         }
 
