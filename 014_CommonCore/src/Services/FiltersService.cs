@@ -216,10 +216,10 @@ namespace Common.Core.Services
 
             if (tempFilter.IsFilterUnchangeable)
             {
-                // The first SkipWhile drops leading entries whose ID matches the target, and the
+                // The first SkipWhile and Skip drop entries up to and including the target, and the
                 // second drops the unchangeable run after it; if nothing movable follows, the
                 // result is null.
-                tempFilter = filters.SkipWhile(x => x.ID == moveOverFilter.ID)
+                tempFilter = filters.SkipWhile(x => x.ID != moveOverFilter.ID).Skip(1)
                                     .SkipWhile(x => x.IsFilterUnchangeable)
                                     .FirstOrDefault();
             }
