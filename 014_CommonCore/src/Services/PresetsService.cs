@@ -82,9 +82,9 @@ namespace Common.Core.Services
                 if (layer == null)
                     return;
 
-                // Reapplying the active, unmodified preset is skipped; this reads presetData.Uuid,
-                // so presetData must not be null here.
-                if (layer.FiltersGroup.Uuid == presetData.Uuid && !layer.IsPresetChanged)
+                // Reapplying the active, unmodified preset is skipped; a null preset is not
+                // compared here.
+                if (presetData != null && layer.FiltersGroup.Uuid == presetData.Uuid && !layer.IsPresetChanged)
                     return;
 
                 // The update runs before the null check, so a null preset is still handed to the
