@@ -645,7 +645,7 @@ namespace Common.Core.Services
             // taken.
             if (Directory.Exists(Path.Combine(userPresetsPath, fileName + _presetFileExtension)))
                 return true;
-            return filesPath.Any(path => Path.GetFileNameWithoutExtension(path).Equals(fileName));
+            return filesPath.Any(path => Path.GetFileNameWithoutExtension(path).Equals(fileName, StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>
@@ -664,9 +664,10 @@ namespace Common.Core.Services
         {
             if (preset is null || !Directory.Exists(presetDirectory))
                 return false;
-            // Any preset outside the user folder whose directory exists counts as composite; its
-            // file sits in a Contents folder, so the preset's root is one level up.
-            return presetDirectory != _userPresetsPath;
+            // A preset outside the user folder whose file sits in an existing Contents folder
+            // counts as composite, so the preset's root is one level up.
+            return presetDirectory != _userPresetsPath
+                && string.Equals(Path.GetFileName(presetDirectory), _contentPresetDirectory.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase);
         }
 
     }
