@@ -123,12 +123,11 @@ namespace Common.Core.Storages
 
             if (newGroup != null)
             {
-                // FirstOrDefault yields a default pair with key 0 when nothing matches, so the
-                // ContainsKey check below only rejects a miss if no user preset is stored under
-                // key 0.
+                // FirstOrDefault yields a default pair with key 0 and a null value when nothing
+                // matches, so the null value check below rejects a miss.
                 var keyPair = _userPresets.FirstOrDefault(pair => pair.Value.Uuid == preset.Uuid);
 
-                if (_userPresets.ContainsKey(keyPair.Key))
+                if (keyPair.Value != null)
                 {
                     _userPresets[keyPair.Key] = newGroup;
                     return _userPresets[keyPair.Key].Clone() as IFiltersGroupDTO;
