@@ -183,9 +183,9 @@ namespace Common.Core.Storages
         public IFiltersGroupDTO GetWorkspaceFiltersGroup(WorkspaceInfo workspace, LayerTypeEnum layerTypeEnum, bool isRaw)
         {
             List<IFilterDTO> filters = new List<IFilterDTO>();
-            // Names unknown to the filter info catalogue add null entries, which the Segmentation
-            // filter below would dereference.
+            // Names unknown to the filter info catalogue are skipped.
             workspace.IdentifierLayers.ForEach(x => filters.Add(AddFilter(x, layerTypeEnum, isRaw)));
+            filters.RemoveAll(f => f == null);
 
             // Without the workspace settings permission the segmentation filter is dropped from
             // every workspace.
