@@ -108,33 +108,37 @@ namespace Common.ExportDialog.Models
         public async Task ExportImage(ExportParameters parameters)
         {
             RaiseShowProgress(TranslatorExtension.Translate("Exporting image..."));
-
-            _cancellationTokenSource = new CancellationTokenSource();
-
-            string directory = Path.GetDirectoryName(parameters.ExportFilePath);
-
-            // The exporter writes into this folder, so it must exist before the export starts.
-            if (!Directory.Exists(directory))
+            try
             {
-                Directory.CreateDirectory(directory);
+                _cancellationTokenSource = new CancellationTokenSource();
+
+                string directory = Path.GetDirectoryName(parameters.ExportFilePath);
+
+                // The exporter writes into this folder, so it must exist before the export starts.
+                if (!Directory.Exists(directory))
+                {
+                    Directory.CreateDirectory(directory);
+                }
+
+                await new ImageExporter().Export(parameters, _cancellationTokenSource.Token, _document);
+
+                if (_pluginManager.IsPluginMode)
+                {
+                    // The exported file is handed back to the host application.
+                    _pluginManager.ImportImage(parameters.ExportFilePath);
+                }
+                else
+                {
+                    // save export parameters, when export is inside main app. It's not saved in plugin app
+                    CommonSettings.Instance.SaveExportParameters(parameters);
+                }
             }
-
-            await new ImageExporter().Export(parameters, _cancellationTokenSource.Token, _document);
-
-            if (_pluginManager.IsPluginMode)
+            finally
             {
-                // The exported file is handed back to the host application.
-                _pluginManager.ImportImage(parameters.ExportFilePath);
+                // ExportFinished is published before the progress notice is hidden.
+                RaiseExportFinished();
+                RaiseHideProgress();
             }
-            else
-            {
-                // save export parameters, when export is inside main app. It's not saved in plugin app
-                CommonSettings.Instance.SaveExportParameters(parameters);
-            }
-
-            // ExportFinished is published before the progress notice is hidden.
-            RaiseExportFinished();
-            RaiseHideProgress();
         }
 
         public async Task ExportImagePlugin()
