@@ -27,10 +27,10 @@ namespace Common.Filters.Behaviors
         }
 
         /// <summary>
-        /// The null default is not a Color.
+        /// The default is the zero Color.
         /// </summary>
         public static DependencyProperty CurrentColorProperty =
-            DependencyProperty.Register("CurrentColor", typeof(Color), typeof(EffectSliderCurrentColorBehavior), new PropertyMetadata(null));
+            DependencyProperty.Register("CurrentColor", typeof(Color), typeof(EffectSliderCurrentColorBehavior), new PropertyMetadata(default(Color)));
 
         public static DependencyProperty CurrentBrushProperty =
             DependencyProperty.Register("CurrentBrush", typeof(Brush), typeof(EffectSliderCurrentColorBehavior), new PropertyMetadata(null));
