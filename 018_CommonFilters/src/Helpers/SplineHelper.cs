@@ -93,9 +93,9 @@ namespace Common.Filters.Helpers
              * Y'' is taken to be zero. */
 
             double[] y2 = SecondDerivative(points);
-            // SecondDerivative returns null for fewer than two points, so this dereference fails
-            // first and the length check is never reached.
-            int n = y2.Length;
+            // SecondDerivative returns null for fewer than two points, which the length check
+            // below treats as empty.
+            int n = y2 == null ? 0 : y2.Length;
             if (n < 1)
                 return null;
             double[] secondDiff = new double[n];
@@ -163,7 +163,7 @@ namespace Common.Filters.Helpers
         }
         /// <summary>
         /// Knot coordinates are clamped to 0-1, and X is warped by the 1/power root before the
-        /// spline is built. Sampling reverses the warp. Returns null when there are no knots.
+        /// spline is built. Sampling reverses the warp. Returns null when there are fewer than two knots.
         /// </summary>
         public static List<Point> CreatePreparedSplineCurve(List<Point> knots, int numElements, double power)
         {
@@ -182,6 +182,8 @@ namespace Common.Filters.Helpers
                 points.Add(new Point(xx, yy));
             }
             var curve = CreateSplineCurve(points, numElements);
+            if (curve == null)
+                return null;
 
             List<Point> points2 = new List<Point>(numElements + 1);
             for (int i = 0; i < numElements + 1; ++i)
