@@ -64,15 +64,16 @@ namespace Common.GLImageView.ViewModels
             var mainGrid = args.Source as Control;
             if (mainGrid == null)
                 return;
-            _zoomElement = GetZoomElement(mainGrid);
+            var zoomElement = GetZoomElement(mainGrid);
             // An Image with zero width or height is not laid out yet, so positions relative to it
             // would be meaningless and no stroke starts.
-            if (_zoomElement == null || _zoomElement.ActualHeight == 0 || _zoomElement.ActualWidth == 0)
+            if (zoomElement == null || zoomElement.ActualHeight == 0 || zoomElement.ActualWidth == 0)
                 return;
             // The stroke starts only if this control takes mouse capture, so moves and the release
             // keep reaching it even outside its bounds.
-            if (_zoomElement != null && mainGrid.CaptureMouse())
+            if (zoomElement != null && mainGrid.CaptureMouse())
             {
+                _zoomElement = zoomElement;
                 var mousePosition = args.GetPosition(_zoomElement);
                 _brushModel.RaiseStartDraw(mousePosition);
             }
