@@ -154,12 +154,11 @@ namespace Common.GLImageView.ViewModels
 
         private void UpdateCurrentPixel()
         {
-            // Index is Count / 2 + 1, one past the middle: for 9 entries it is 5, for 2 entries it
-            // is 2 and out of range. A hidden popup or fewer than two entries gives -1, which
-            // clears the current pixel.
+            // Index is Count / 2, the middle: for 9 entries it is 4, for 2 entries it is 1.
+            // A hidden popup or fewer than two entries gives -1, which clears the current pixel.
             var index = !IsPopupVisible || _pixelsData == null || _pixelsData.Count < 2
                 ? -1
-                : _pixelsData.Count / 2 + 1;
+                : _pixelsData.Count / 2;
             // Index 0 can never occur here, so the check only separates the -1 case.
             _currentPixel = index > 0 ? _pixelsData[index] : null;
             RaisePropertyChanged(() => CurrentColor);
