@@ -741,6 +741,7 @@ namespace Common.GLImageView.ViewModels
         private void Unsubscribe()
         {
             // привязка обновления модели состояний и вида 
+            _zoomImageModel.ImageStateInfoChanged -= OnImageStateInfoChanged;
             _zoomImageModel.BackgroundColorChanged -= BackgroundColorChanged;
             _zoomImageModel.SpacePressedChanged -= OnSpacePressedChanged;
             _zoomImageModel.GetSizeView = null;
@@ -877,6 +878,7 @@ namespace Common.GLImageView.ViewModels
                     {
                         // In pixel viewers, holding space on the press starts a pan instead of a
                         // brush stroke; the custom click action still takes priority over either.
+                        _isPanning = _isSpacePressed;
                         if (_isSpacePressed)
                         {
                             ExecuteStartMove(action, args);
@@ -961,10 +963,11 @@ namespace Common.GLImageView.ViewModels
                 case NavigationToViewEnum.PixelViewerQuarter:
                 case NavigationToViewEnum.PixelViewerDrag:
                     {
-                        // On release, the space state at that moment decides whether the pan or
-                        // the brush is stopped.
-                        if (_isSpacePressed)
+                        // On release, whether a pan was started during this press decides whether
+                        // the pan or the brush is stopped.
+                        if (_isPanning)
                         {
+                            _isPanning = false;
                             _moveViewModel.StopMove(ImageStateInfo.ZoomMode, args);
                         }
                         else
@@ -1025,6 +1028,7 @@ namespace Common.GLImageView.ViewModels
                             //сброс переместителя кисти
 
                             _forceStartMove = false;
+                            _isPanning = true;
 
                             // This builds a left-button-down argument from the move event so the
                             // move model gets the same kind of argument as on a real press. Source
@@ -1268,6 +1272,11 @@ namespace Common.GLImageView.ViewModels
         /// Set in OnSpacePressedChanged and consumed by the next mouse move in the pixel viewers.
         /// </summary>
         private bool _forceStartMove;
+
+        /// <summary>
+        /// Set when a pan is started in the pixel viewers and cleared when it is stopped on release.
+        /// </summary>
+        private bool _isPanning;
 
 
         #endregion Methods
