@@ -152,9 +152,6 @@ namespace Common.ImageView.UserControls
             {
                 return;
             }
-            // SetCurrentValue resets the text to the default without removing a binding on the
-            // property.
-            SetCurrentValue(ProcessingInfoTextProperty, ImageProcessingText);
             SetValue(ActualIsProcessingInfoVisibleProperty, true);
         }
 
