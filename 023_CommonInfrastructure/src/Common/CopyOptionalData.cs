@@ -33,6 +33,8 @@ namespace Common.Infrastructure.Common
                     return string.Empty;
                 case OptionalDataTypes.ArrayParameter:
                     var listData1 = optionalData as List<Tuple<string, Dictionary<string, float>>>;
+                    if (listData1 == null)
+                        break;
                     var updatedData = new List<Tuple<string, Dictionary<string, float>>>();
                     foreach (var item in listData1)
                     {
