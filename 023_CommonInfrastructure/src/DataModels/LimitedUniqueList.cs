@@ -62,6 +62,7 @@ namespace Common.Infrastructure.DataModels
         /// </summary>
         public new void Insert(int index, T newElement)
         {
+            bool atEnd = index == this.Count;
             if (this.Contains(newElement))
                 this.Remove(newElement);
 
@@ -70,7 +71,7 @@ namespace Common.Infrastructure.DataModels
             if (this.Count == maxCapacity)
                 this.RemoveAt(this.Count - 1);
 
-            base.Insert(index, newElement);
+            base.Insert(atEnd ? this.Count : index, newElement);
         }
 
         /// <summary>
