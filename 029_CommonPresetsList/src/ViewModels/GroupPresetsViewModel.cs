@@ -214,13 +214,14 @@ namespace Common.PresetsList.ViewModels
             if (idGroup == 4)
             {
                 MoreGroupCommand();
-                if (_previousSelected != null)
+                if (_previousSelected != null && _previousSelected.IdGroup != 4)
                 {
                     SelecteGroupInUI(_previousSelected.IdGroup);
+
+                    // Re-running the command raises SelectedGroupChanged for the restored group.
+                    GroupChangeCommandExecute();
                 }
 
-                // Re-running the command raises SelectedGroupChanged for the restored group.
-                GroupChangeCommandExecute();
                 return;
             }
 
