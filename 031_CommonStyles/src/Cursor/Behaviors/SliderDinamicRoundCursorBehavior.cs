@@ -17,12 +17,14 @@ namespace Common.Styles.Cursor.Behaviors
         protected override void OnAttached()
         {
             base.OnAttached();
-            // The thumb is looked up once, when the behavior is attached, by the name "Thumb".
+            // The thumb is looked up by the name "Thumb", and again later while it has not been found.
             _thumb = UIHelper.FindChild(AssociatedObject, "Thumb") as Thumb;
         }
         protected override void SetCursor(bool isEnabled, double radius, double softness, HotspotType hotspotIcon)
         {
             // The arguments are ignored. The current property values are read instead.
+            if (_thumb == null)
+                _thumb = UIHelper.FindChild(AssociatedObject, "Thumb") as Thumb;
             SetCursor(_thumb, CursorRadius, Softness, HotspotIcon);
         }
     }
