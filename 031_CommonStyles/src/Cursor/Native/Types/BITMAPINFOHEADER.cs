@@ -42,7 +42,7 @@ namespace Common.Styles.Cursor.Native.Types
 
         private static uint Init()
         {
-            return (uint)Marshal.SizeOf(typeof(BITMAPINFO));
+            return (uint)Marshal.SizeOf(typeof(BITMAPINFOHEADER));
         }
     }
 #pragma warning restore 0169
