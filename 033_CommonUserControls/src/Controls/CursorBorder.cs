@@ -25,21 +25,21 @@ namespace Common.UserControls.Controls
                 "ArrowStartPosition",
                 typeof(double),
                 typeof(CursorBorder),
-                new PropertyMetadata(0.0));
+                new FrameworkPropertyMetadata(0.0, FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static DependencyProperty CornerRadiusProperty =
             DependencyProperty.Register(
                 "CornerRadius",
                 typeof(double),
                 typeof(CursorBorder),
-                new PropertyMetadata(0.0));
+                new FrameworkPropertyMetadata(0.0, FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static DependencyProperty IsTopArrowProperty =
             DependencyProperty.Register(
                 "IsTopArrow",
                 typeof(bool),
                 typeof(CursorBorder),
-                new PropertyMetadata(true));
+                new FrameworkPropertyMetadata(true, FrameworkPropertyMetadataOptions.AffectsRender));
         #endregion
 
         #region Dependency Properies
