@@ -150,7 +150,7 @@ namespace Common.UserControls.Controls
         /// </summary>
         private void OnModeComboBoxSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (_isChangedByCurrentModeProperty)
+            if (_isChangedByCurrentModeProperty && (sender as ComboBox).SelectedItem is MaskModeComboboxItem)
             {
                 var newMode = (sender as ComboBox).SelectedItem as MaskModeComboboxItem;
 
