@@ -393,10 +393,10 @@ namespace Cropping
             var mousePoint = Mouse.GetPosition(RootCanvas);
             Vector _nextVector = Point.Subtract(mousePoint, controlCenterPoint);
 
-            // The mouse angle is tripled, so turning the pointer 10 degrees around the control
-            // center rotates the image 30 degrees. Vector.AngleBetween is signed, so the direction
+            // The mouse angle is applied as is, so turning the pointer 10 degrees around the control
+            // center rotates the image 10 degrees. Vector.AngleBetween is signed, so the direction
             // follows the drag.
-            double angle = 3 * Vector.AngleBetween(_rotationImageInfo.NextVector, _nextVector);
+            double angle = Vector.AngleBetween(_rotationImageInfo.NextVector, _nextVector);
             // Only the change since the previous DragDelta is applied; storing the latest vector
             // keeps each step incremental.
             _rotationImageInfo.NextVector = _nextVector;
@@ -887,9 +887,9 @@ namespace Cropping
         private void RotateImage(double deltaAngle)
         {
             // While rotating, the crop size from the start of the rotation is passed as the
-            // maximum, so a crop that shrank to fit can grow back toward it. This requires
-            // _rotationImageInfo to be set whenever IsRotating is true.
-            var cropSize = this.IsRotating ? _rotationImageInfo.InitialRotatingCropSize : CropSize;
+            // maximum, so a crop that shrank to fit can grow back toward it. Without rotation
+            // info, the current crop size is used.
+            var cropSize = this.IsRotating && _rotationImageInfo != null ? _rotationImageInfo.InitialRotatingCropSize : CropSize;
             Point newImageLocation = ImageLocation;
             Size newCropSize = CropSize;
             double oldAngle = Angle;
