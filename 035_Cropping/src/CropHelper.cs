@@ -416,11 +416,17 @@ namespace Cropping
 
 			var boundingBox = GetBoundingBox(cropLocationPx, cropWidthPx, cropHeightPx, angle);
 			// The rotated crop may still be larger than the image in pixels. It is scaled down
-			// repeatedly until its bounding box fits, and ScaleSizeToFit keeps at least 100 units
-			// per side. The box is rebuilt from the original pixel location with the new size.
+			// repeatedly until its bounding box fits or the size stops changing, and ScaleSizeToFit
+			// keeps at least 100 units per side. The box is rebuilt from the original pixel
+			// location with the new size.
 			while (NeedScaleToFit(imagePixelSize, boundingBox))
 			{
-				newCropSize = ScaleSizeToFit(imagePixelSize, boundingBox, newCropSize);
+				var scaledCropSize = ScaleSizeToFit(imagePixelSize, boundingBox, newCropSize);
+				if (scaledCropSize == newCropSize)
+				{
+					break;
+				}
+				newCropSize = scaledCropSize;
 				boundingBox = GetBoundingBox(cropLocationPx,
 					ConvertScreenUnitsToPixelsForIntersected(newCropSize.Width, pixelToUnitRatio),
 					ConvertScreenUnitsToPixelsForIntersected(newCropSize.Height, pixelToUnitRatio), angle);
@@ -706,7 +712,12 @@ namespace Cropping
 			var boundingBox = GetBoundingBox(cropLocationPx, cropWidthPx, cropHeightPx, angle);
 			while (NeedScaleToFit(imagePixelSize, boundingBox))
 			{
-				newCropSize = ScaleSizeToFit(imagePixelSize, boundingBox, newCropSize);
+				var scaledCropSize = ScaleSizeToFit(imagePixelSize, boundingBox, newCropSize);
+				if (scaledCropSize == newCropSize)
+				{
+					break;
+				}
+				newCropSize = scaledCropSize;
 				boundingBox = GetBoundingBox(cropLocationPx,
 												ConvertScreenUnitsToPixelsForIntersected(newCropSize.Width, pixelToUnitRatio),
 												ConvertScreenUnitsToPixelsForIntersected(newCropSize.Height, pixelToUnitRatio), angle);
@@ -755,7 +766,12 @@ namespace Cropping
 			var boundingBox = GetBoundingBox(cropLocationPx, cropWidthPx, cropHeightPx, angle);
 			while (NeedScaleToFit(imagePixelSize, boundingBox))
 			{
-				cropSize = ScaleSizeToFit(imagePixelSize, boundingBox, cropSize);
+				var scaledCropSize = ScaleSizeToFit(imagePixelSize, boundingBox, cropSize);
+				if (scaledCropSize == cropSize)
+				{
+					break;
+				}
+				cropSize = scaledCropSize;
 				boundingBox = GetBoundingBox(cropLocationPx,
 					ConvertScreenUnitsToPixelsForIntersected(cropSize.Width, cropData.PixelToUnitRatio),
 					ConvertScreenUnitsToPixelsForIntersected(cropSize.Height, cropData.PixelToUnitRatio), angle);
@@ -1238,9 +1254,8 @@ namespace Cropping
 
 		private Size ScaleSizeToFit(System.Drawing.Size imageSizePx, Rect boundingBox, Size cropUISize)
 		{
-			// The smaller of the two fit ratios shrinks both sides evenly. Floor together with the
-			// 100-unit minimum means the loop that calls this always ends, even when the fit
-			// cannot be exact.
+			// The smaller of the two fit ratios shrinks both sides evenly, down to the 100-unit
+			// minimum; the loops that call this stop when the size no longer changes.
 			var ratio2 = imageSizePx.Width / boundingBox.Width;
 			var ratio3 = imageSizePx.Height / boundingBox.Height;
 			var ratio = ratio2 > ratio3 ? ratio3 : ratio2;
