@@ -72,9 +72,8 @@ namespace Common.Core.Models.Export
 
         private static bool GetOriginalIsOverwritten(ExportParameters parameters)
         {
-            // An exact ordinal match: paths that differ only in case or form count as different
-            // files.
-            return string.Equals(parameters.FilePathOriginalMiddle, parameters.ExportFilePath);
+            // Paths that differ only in case name the same file.
+            return string.Equals(parameters.FilePathOriginalMiddle, parameters.ExportFilePath, StringComparison.OrdinalIgnoreCase);
         }
 
         private void Init()
