@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using Common.Core.Interfaces;
 using Common.Core.Operations;
 using Common.Core.Processing;
@@ -114,7 +116,14 @@ namespace Common.Core
             // render.
             foreach (var op in ops)
             {
-                op.Execute(ProcessingManager);
+                try
+                {
+                    op.Execute(ProcessingManager);
+                }
+                catch (Exception ex)
+                {
+                    Debug.WriteLine(ex);
+                }
             }
         }
     }
