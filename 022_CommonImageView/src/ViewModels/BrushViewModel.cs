@@ -61,14 +61,15 @@ namespace Common.ImageView.ViewModels
       if (args.ClickCount == 2) return;
       if (!(args.Source is Control grid)) return;
 
-      _grid = grid;
-      _zoomElement = GetZoomElement(grid);
+      var zoomElement = GetZoomElement(grid);
 
       // With no viewbox, or one of zero size, nothing is captured and no stroke starts.
-      if (_zoomElement == null || _zoomElement.ActualHeight == 0d || _zoomElement.ActualWidth == 0d) return;
+      if (zoomElement == null || zoomElement.ActualHeight == 0d || zoomElement.ActualWidth == 0d) return;
 
-      if (_grid.CaptureMouse())
+      if (grid.CaptureMouse())
       {
+        _grid = grid;
+        _zoomElement = zoomElement;
         Point position = args.GetPosition(_zoomElement);
         _brushModel.RaiseStartDraw(position);
       }
