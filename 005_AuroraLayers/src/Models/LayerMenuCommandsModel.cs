@@ -1,5 +1,7 @@
+using System.Threading;
 using System.Threading.Tasks;
 using Aurora.Core.Documents;
+using Common.Core.Interfaces;
 using Common.LoadImage.Models;
 using CyraTo;
 using Path = System.IO.Path;
@@ -29,16 +31,21 @@ namespace Aurora.Layers.Models
         public void AddImageLayer(string pathToFile)
         {
             // Loading runs on a pool thread, so this method returns before the layer exists.
+            // The layer is added back on the caller's synchronization context when there is one.
+            ILayersService layersService = AuroraImageDocumentContainer.Instance.CurrentImageDocument.LayersService;
+            SynchronizationContext callerContext = SynchronizationContext.Current;
             Task.Run(() => {
                 var textureLoader = new TextureLoader();
                 textureLoader.LoadImage(pathToFile, true, false);
                 // If the load gives no image, no layer is added and the caller is not told.
                 if (textureLoader.Image == null) return;
-                // The current document is read after loading finishes, so a document switch
-                // meanwhile sends the layer there. The layer name is the file name only, e.g.
-                // "sky.png".
-                AuroraImageDocumentContainer.Instance.CurrentImageDocument.LayersService
-                    .AddImageLayerAfterCurrent(textureLoader.Image, Path.GetFileName(pathToFile), pathToFile);
+                // The layer goes to the document that was current at the call. The layer name is
+                // the file name only, e.g. "sky.png".
+                var image = textureLoader.Image;
+                if (callerContext != null)
+                    callerContext.Post(_ => layersService.AddImageLayerAfterCurrent(image, Path.GetFileName(pathToFile), pathToFile), null);
+                else
+                    layersService.AddImageLayerAfterCurrent(image, Path.GetFileName(pathToFile), pathToFile);
             });
         }
 
