@@ -85,6 +85,30 @@ namespace Tests.Filters
         }
 
         /// <summary>
+        /// A knot dragged to just past its neighbour's gap, without crossing it, stays in X order
+        /// in the curve that reaches the document.
+        /// </summary>
+        [Fact]
+        public void CurveKnotDraggedNextToItsNeighbourKeepsTheKnotsInOrder()
+        {
+            _document.FiltersService.AddFilter("CurveLayer", "Curves");
+            ProgramSetup.WaitFor(() => _panel.Filters.OfType<CurvesViewModel>().Any(), "the curves panel is shown");
+            var editor = _panel.Filters.OfType<CurvesViewModel>().Single().RGB;
+
+            editor.ContainerMouseDownCommand.Execute(new Point(0.3, 0.3));
+            editor.KnotMouseUpCommand.Execute(new Point(0.3, 0.3));
+            editor.ContainerMouseDownCommand.Execute(new Point(0.6, 0.6));
+            editor.ContainerMouseMoveCommand.Execute(new Point(0.32, 0.6));
+            editor.KnotMouseUpCommand.Execute(new Point(0.32, 0.6));
+
+            IEffectDTO rgb = _document.LayersManager.CurrentLayer.FiltersGroup.Filters.Single(f => f.FilterType == FilterType.Curves)
+                .Effects.Single(e => e.ParamName == "RGB");
+            List<float> curve = Assert.IsType<List<float>>(rgb.OptionalData);
+            List<float> xs = Enumerable.Range(0, curve.Count / 2).Select(knot => curve[2 * knot + 1]).ToList();
+            Assert.Equal(new[] { 0f, 0.3f, 0.32f, 1f }, xs);
+        }
+
+        /// <summary>
         /// A filter dropped onto another, as the panel's reorder behaviour hands it to the move
         /// command, takes that filter's place in the document's order.
         /// </summary>

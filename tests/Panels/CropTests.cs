@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
 using Cropping;
@@ -58,6 +59,26 @@ namespace Tests.Panels
             Assert.Equal(_imageLocation, newImageLocation);
             var cropRect = new Rect(_helper.GetCenteredLocation(crop, ControlSize), crop);
             Assert.Equal(RectPointEnum.None, _helper.GetIntersectedPoints(Matrix.Identity, cropRect, ImagePx, _imageLocation, _pixelToUnit));
+        }
+
+        [Fact]
+        public void TurningAPanoramaKeepsTheSmallestCropInsteadOfHanging()
+        {
+            // A 4000x200 panorama is 38 units high in the control, so even the 100-unit smallest
+            // crop, turned by 5 degrees, reaches past the image's pixels when it is asked to grow.
+            var imagePx = new System.Drawing.Size(4000, 200);
+            var imageSize = _helper.GetInscribedRect(ControlSize, Padding, _helper.GetWidthToHeightRatio(imagePx)).Size;
+            var imageRect = new Rect(_helper.GetCenteredLocation(imageSize, ControlSize), imageSize);
+            var pixelToUnit = _helper.GetPixelToUnitRatio(imagePx, imageSize);
+            var crop = new Size(100, 100);
+            int cropPx = _helper.ConvertScreenUnitsToPixels(100, pixelToUnit);
+            var locationPx = new System.Drawing.Point((imagePx.Width - cropPx) / 2, (imagePx.Height - cropPx) / 2);
+
+            var turned = Task.Run(() => _helper.TryIncreaseCropSize(Matrix.Identity, new Size(200, 200), CropRatioEnum.Ratio_Free, false, double.NaN,
+                ControlSize, 5, crop, imageRect, imagePx, out Point location, pixelToUnit, locationPx, cropPx, cropPx));
+
+            Assert.True(turned.Wait(5000));
+            Assert.Equal(crop, turned.Result);
         }
 
         /// <summary>

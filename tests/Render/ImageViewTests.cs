@@ -39,8 +39,8 @@ namespace Tests.Render
         }
 
         /// <summary>
-        /// The 80x60 image fits a 60x125 view (a 40 px margin above and below) at 0.75 and a
-        /// 120x170 one at 1.5.
+        /// The 80x60 image fits a 60x125 view (a 40 px margin above and below) at 0.75, a
+        /// 120x170 one at 1.5 and a 120x30 one at 0.
         /// </summary>
         [Fact]
         public async Task ZoomInOutAndFitOnASizedViewGiveTheScalesOfTheViewsSize()
@@ -76,6 +76,11 @@ namespace Tests.Render
             state.ZoomScaleChange(1);
             state.ZoomModeChange(ZoomModeEnum.Fit);
             Assert.Equal(1.5, state.ImageStateInfo.Scale, 6);
+
+            // A view made lower than its two 40 px margins, as while the window is made small.
+            view.AvailableHeight = 30;
+            view.ParentGridSizeChangedCommand.Execute();
+            Assert.Equal(0, state.GetFitToScreenScale());
         }
 
         [Fact]
