@@ -182,7 +182,7 @@ namespace Aurora.Filters.Models.Effects
         /// Returns false only for the identity curve (two knots at (0,0) and (1,1)) with Power at
         /// Middle; any other state returns true.
         /// </summary>
-        public bool IsDefault()
+        public bool IsChanged()
         {
             return !(Power == Middle &&
                      Knots.Count == 2 &&

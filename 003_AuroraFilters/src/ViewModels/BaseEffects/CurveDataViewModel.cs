@@ -197,7 +197,7 @@ namespace Aurora.Filters.ViewModels.BaseEffects
 
         private void SetIsChanged()
         {
-            IsChanged = _data.IsDefault();
+            IsChanged = _data.IsChanged();
         }
 
         private void ReadDataFromModel()
