@@ -97,9 +97,7 @@ namespace Common.ExportDialog.ViewModels
             _exportDialogModel.RequestOverwrite = RequestOverwriteSingle;
             var size = _exportDialogModel.GetImageSize();
             _parameters = new ParametersViewModel(size.Width, size.Height);
-            var resizeNotifier = (object)_parameters.ResizeParameters as System.ComponentModel.INotifyPropertyChanged;
-            if (resizeNotifier != null)
-                resizeNotifier.PropertyChanged += (s, e) => ExportCommand.RaiseCanExecuteChanged();
+            _parameters.ResizeParameters.PropertyChanged += (s, e) => ExportCommand.RaiseCanExecuteChanged();
             var path = _exportDialogModel.GetFilePath();
             // With no source path, the name and location keep the values from
             // GetDefaultParameters.
