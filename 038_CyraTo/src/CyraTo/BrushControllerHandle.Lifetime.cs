@@ -21,7 +21,7 @@ namespace CyraTo
 		/// <summary>
 		/// Releases the shared pointer and with it the mipl::BrushController; a second call does nothing.
 		/// </summary>
-		private unsafe void ofx()
+		private unsafe void DestroyHandle()
 		{
 			Module1.ReleaseHolder(pPtr);
 			pPtr = null;
@@ -30,9 +30,9 @@ namespace CyraTo
 		/// <summary>
 		/// The finalizer's path releases the same way as Dispose.
 		/// </summary>
-		private void ofw()
+		private void FinalizeHandle()
 		{
-			ofx();
+			DestroyHandle();
 		}
 
 		/// <summary>

@@ -21,7 +21,7 @@ namespace CyraTo
 		/// <summary>
 		/// Releases the shared pointer and with it the mipl::BrushSetting; a second call does nothing.
 		/// </summary>
-		private unsafe void nzq()
+		private unsafe void DestroyHandle()
 		{
 			Module1.ReleaseHolder(pPtr);
 			pPtr = null;
@@ -30,9 +30,9 @@ namespace CyraTo
 		/// <summary>
 		/// The finalizer's path releases the same way as Dispose.
 		/// </summary>
-		private void nzp()
+		private void FinalizeHandle()
 		{
-			nzq();
+			DestroyHandle();
 		}
 
 		/// <summary>

@@ -37,11 +37,11 @@ namespace CyraTo
 		{
 			if (disposing)
 			{
-				nzq();
+				DestroyHandle();
 			}
 			else
 			{
-				nzp();
+				FinalizeHandle();
 			}
 		}
 
@@ -288,11 +288,11 @@ namespace CyraTo
 		{
 			if (disposing)
 			{
-				ofx();
+				DestroyHandle();
 			}
 			else
 			{
-				ofw();
+				FinalizeHandle();
 			}
 		}
 
@@ -403,11 +403,11 @@ namespace CyraTo
 		{
 			if (disposing)
 			{
-				oig();
+				DestroyHandle();
 			}
 			else
 			{
-				oif();
+				FinalizeHandle();
 			}
 		}
 
@@ -764,11 +764,11 @@ namespace CyraTo
 		{
 			if (disposing)
 			{
-				ovi();
+				DestroyHandle();
 			}
 			else
 			{
-				ovh();
+				FinalizeHandle();
 			}
 		}
 
@@ -794,11 +794,11 @@ namespace CyraTo
 		{
 			if (disposing)
 			{
-				ovk();
+				DestroyHandle();
 			}
 			else
 			{
-				ovj();
+				FinalizeHandle();
 			}
 		}
 
@@ -907,11 +907,11 @@ namespace CyraTo
 		{
 			if (disposing)
 			{
-				oxq();
+				DestroyHandle();
 			}
 			else
 			{
-				oxp();
+				FinalizeHandle();
 			}
 		}
 
@@ -936,11 +936,11 @@ namespace CyraTo
 		{
 			if (disposing)
 			{
-				oxs();
+				DestroyHandle();
 			}
 			else
 			{
-				oxr();
+				FinalizeHandle();
 			}
 		}
 
