@@ -26,16 +26,16 @@ namespace CyraTo
         {
             // getData hands out a raw pointer into gl_image's buffer, so gl_image must stay
             // undisposed until the native call returns.
-            uint f1 = gl_image.width();
+            uint width = gl_image.width();
             global::mipl.TextureFormat fmt;
-            void* S_0;
-            uint f2 = gl_image.height();
-            S_0 = gl_image.getData();
+            void* pixels;
+            uint height = gl_image.height();
+            pixels = gl_image.getData();
             // This is a plain numeric cast, so MiplGLTextureFormat and mipl.TextureFormat must
             // keep identical underlying values.
             fmt = (global::mipl.TextureFormat) gl_image.getDataFormat();
             // The filter enums are cast the same way and must also keep matching values.
-            return Module1.CreateTexture(f1, f2, S_0, fmt, (global::mipl.TextureFilter) min_filter, (global::mipl.TextureFilter) mag_filter);
+            return Module1.CreateTexture(width, height, pixels, fmt, (global::mipl.TextureFilter) min_filter, (global::mipl.TextureFilter) mag_filter);
         }
 
         /// <summary>
@@ -77,13 +77,13 @@ namespace CyraTo
         {
             // The image is written with its top-left corner at (ox, oy) at its full size. For
             // example, 256x256 at (100, 50) reaches x 356 and y 306.
-            uint f1 = gl_image.width();
+            uint width = gl_image.width();
             global::mipl.TextureFormat fmt;
-            void* S_0;
-            uint f2 = gl_image.height();
-            S_0 = gl_image.getData();
+            void* pixels;
+            uint height = gl_image.height();
+            pixels = gl_image.getData();
             fmt = (global::mipl.TextureFormat) gl_image.getDataFormat();
-            Module1.SetTextureImage(tex_id, fmt, ox, oy, f1, f2, S_0);
+            Module1.SetTextureImage(tex_id, fmt, ox, oy, width, height, pixels);
         }
 
         /// <summary>
@@ -120,10 +120,10 @@ namespace CyraTo
         {
             // bytesCount() returns uint and widens to ulong here, so one upload carries at most
             // uint.MaxValue bytes.
-            ulong S_1;
-            void* S_0 = gl_image.getData();
-            S_1 = gl_image.bytesCount();
-            Module1.UploadPixelData(pbo_id, S_0, S_1);
+            ulong byteCount;
+            void* pixels = gl_image.getData();
+            byteCount = gl_image.bytesCount();
+            Module1.UploadPixelData(pbo_id, pixels, byteCount);
         }
 
         /// <summary>
