@@ -46,10 +46,10 @@ namespace Common.BatchProcessing.Models
 				Queue<BracketViewModel> queue = new Queue<BracketViewModel>(_data.Brackets.ToList());
 				try
 				{
-					// The flags are read as bits: 1 skips the existence check, 2 skips the file, 4
-					// picks a new name, and 8 keeps the choice for the rest of the run. Starting
-					// at 9 means overwriting everything without asking.
-					FileOverwriteEnum fileOverwriteEnum = (FileOverwriteEnum)(_data.Settings.NamingSettings.IsOverwriteWithoutWarning ? 9 : 0);
+					// The flags are read as bits: Overwrite skips the existence check, Skip skips the file,
+					// KeepBoth picks a new name, and ApplyAll keeps the choice for the rest of the run. Starting
+					// at Overwrite and ApplyAll means overwriting everything without asking.
+					FileOverwriteEnum overwriteChoice = _data.Settings.NamingSettings.IsOverwriteWithoutWarning ? FileOverwriteEnum.Overwrite | FileOverwriteEnum.ApplyAll : 0;
 					do
 					{
 						exit.ThrowIfCancellationRequested();
@@ -76,33 +76,33 @@ namespace Common.BatchProcessing.Models
 						ExportParameters exportParameters = GetExportParameters(size);
 						exportParameters.FilePathOriginalMiddle = previewViewModel.FullName;
 						string withoutExtension = Path.GetFileNameWithoutExtension(previewViewModel.FullName);
-						string text = _data.Settings.NamingSettings.GetMaskedFullName(withoutExtension, exportParameters.FileFormat);
+						string exportFilePath = _data.Settings.NamingSettings.GetMaskedFullName(withoutExtension, exportParameters.FileFormat);
 						exit.ThrowIfCancellationRequested();
-						if (File.Exists(text) && ((uint)fileOverwriteEnum & 1u) == 0)
+						if (File.Exists(exportFilePath) && (overwriteChoice & FileOverwriteEnum.Overwrite) == 0)
 						{
 							// When a choice was kept, the dialog is not shown again, and that kept
 							// value is used for every later conflict.
-							FileOverwriteEnum fileOverwriteEnum2 = (((uint)fileOverwriteEnum & 8u) == 0) ? GetOverwritePermission(_data.Settings.NamingSettings.GetMaskedName(withoutExtension, exportParameters.FileFormat)) : fileOverwriteEnum;
-							if (((uint)fileOverwriteEnum2 & 8u) != 0)
+							FileOverwriteEnum conflictChoice = (overwriteChoice & FileOverwriteEnum.ApplyAll) == 0 ? GetOverwritePermission(_data.Settings.NamingSettings.GetMaskedName(withoutExtension, exportParameters.FileFormat)) : overwriteChoice;
+							if ((conflictChoice & FileOverwriteEnum.ApplyAll) != 0)
 							{
-								fileOverwriteEnum = fileOverwriteEnum2;
+								overwriteChoice = conflictChoice;
 							}
-							if (((uint)fileOverwriteEnum2 & 2u) != 0)
+							if ((conflictChoice & FileOverwriteEnum.Skip) != 0)
 							{
 								// A skipped group is already dequeued, so it is not returned as
 								// unprocessed, and the counter is not advanced for it.
 								continue;
 							}
-							if (((uint)fileOverwriteEnum2 & 4u) != 0)
+							if ((conflictChoice & FileOverwriteEnum.KeepBoth) != 0)
 							{
-								text = _data.Settings.NamingSettings.GetNewMaskedFullName(withoutExtension, exportParameters.FileFormat);
+								exportFilePath = _data.Settings.NamingSettings.GetNewMaskedFullName(withoutExtension, exportParameters.FileFormat);
 							}
 						}
 						exit.ThrowIfCancellationRequested();
 						// The counter advances only for groups that are actually written, so
 						// skipped files leave no gaps in the numbering.
 						_data.Settings.NamingSettings.IncrementCounter();
-						exportParameters.ExportFilePath = text;
+						exportParameters.ExportFilePath = exportFilePath;
 						using (Common.Core.Processing.Processing processing = new Common.Core.Processing.Processing(ProcessingTypeEnum.Batch, AppStorages.AppSettings.ProcessingSettings, new FlipRotateInfo()))
 						{
 							exit.ThrowIfCancellationRequested();
@@ -113,10 +113,10 @@ namespace Common.BatchProcessing.Models
 							if (string.Equals(exportParameters.FilePathOriginalMiddle, exportParameters.ExportFilePath, StringComparison.OrdinalIgnoreCase))
 							{
 								exit.ThrowIfCancellationRequested();
-								string text2 = Path.Combine(Path.GetDirectoryName(exportParameters.ExportFilePath), "tempExif.mie");
-								_exifToolWrapper.CopyExifData(exportParameters.FilePathOriginalMiddle, text2, false);
+								string tempExifPath = Path.Combine(Path.GetDirectoryName(exportParameters.ExportFilePath), "tempExif.mie");
+								_exifToolWrapper.CopyExifData(exportParameters.FilePathOriginalMiddle, tempExifPath, false);
 								_processingModel.Process(bracketViewModel.Images.Select((PreviewViewModel i) => i.FullName), processing, _data.Preset, exportParameters, previewViewModel.IsRaw, _data.Settings.HDRSettings, exit);
-								_exifToolWrapper.CopyExifDataFromFile(text2, exportParameters.ExportFilePath);
+								_exifToolWrapper.CopyExifDataFromFile(tempExifPath, exportParameters.ExportFilePath);
 							}
 							else
 							{
