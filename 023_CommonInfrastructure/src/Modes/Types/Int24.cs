@@ -5,9 +5,9 @@ namespace Common.Infrastructure.Modes.Types
     /// </summary>
     public struct Int24
     {
-        private byte _b0;
-        private byte _b1;
-        private byte _b2;
+        private byte _red;
+        private byte _green;
+        private byte _blue;
 
         /// <summary>
         /// Takes the low 24 bits as 0xRRGGBB; e.g. 0x123456 gives Red 0x12, Green 0x34, Blue 0x56.
@@ -15,20 +15,20 @@ namespace Common.Infrastructure.Modes.Types
         /// </summary>
         public Int24(uint value)
         {
-            _b0 = (byte)(value >> 16);
-            _b1 = (byte)(value >> 8);
-            _b2 = (byte)(value & 0xFF);
+            _red = (byte)(value >> 16);
+            _green = (byte)(value >> 8);
+            _blue = (byte)(value & 0xFF);
         }
 
         public Int24(byte r, byte g, byte b)
         {
-            _b0 = r;
-            _b1 = g;
-            _b2 = b;
+            _red = r;
+            _green = g;
+            _blue = b;
         }
 
-        public byte Red => _b0;
-        public byte Green => _b1;
-        public byte Blue => _b2;
+        public byte Red => _red;
+        public byte Green => _green;
+        public byte Blue => _blue;
     }
 }

@@ -20,7 +20,7 @@ namespace Common.Styles.Cursor.Native
         private static extern BitmapHandle PrivateCreateDIBSection(
             nint hdc,
             [In] ref BITMAPINFO pbmi,
-            uint pila,
+            uint iUsage,
             out nint ppvBits,
             nint hSection,
             uint dwOffset);
