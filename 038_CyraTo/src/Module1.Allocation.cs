@@ -321,14 +321,14 @@ internal partial class Module1
   }
 
   /// <summary>
-  /// Same pattern as DeleteMaskImage: ClearHistogram always runs, and the 32-byte block is freed
+  /// Same pattern as DeleteMaskImage: DestroyHistogram always runs, and the 32-byte block is freed
   /// only when bit 0 of flags is set. The returned address is no longer valid after a freeing call.
   /// </summary>
   internal static unsafe void* DeleteImageHistogram(ImageHistogram* histogram, uint flags)
   {
     ImageHistogram* pointer = histogram;
     ImageHistogram** pointerRef = &pointer;
-    Module1.ClearHistogram(pointer);
+    Module1.DestroyHistogram(pointer);
     if (((int) flags & 1) != 0)
       Module1.delete((void*) pointer, 32UL);
     return (void*) *pointerRef;

@@ -31,7 +31,7 @@ internal partial class Module1 {
         }
         return exportType;
     }
-    internal static mipl.ResolutionUnits IsDotsPerCentimeter(CyraTo.ResolutionUnitsEnum units) {
+    internal static mipl.ResolutionUnits ToResolutionUnits(CyraTo.ResolutionUnitsEnum units) {
         // Only DPC yields DotsPerCentimeter; every other value, including ones outside the enum,
         // falls back to DotsPerInch.
         return units == CyraTo.ResolutionUnitsEnum.DPC

@@ -1,7 +1,7 @@
 // Stand-in for the native image engine 'mipl': the native functions that Module1 calls and that
 // the native library defined. It applies no image effect. A mipl pointer is a GCHandle of a
 // managed object of mipl.Engine (see NativeObjects); the names are those the wrapper calls, and
-// each does what its callers need (e.g. SetLayerScale sets the opacity).
+// each does what its callers need.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -181,7 +181,7 @@ internal partial class Module1
 	/// <summary>
 	/// Removes the layer's mask, so the whole layer shows.
 	/// </summary>
-	internal static unsafe void ResetLayer(mipl.BaseLayer* layer)
+	internal static unsafe void RemoveLayerMask(mipl.BaseLayer* layer)
 	{
 		NativeObjects.Get<LayerData>(layer).Mask = null;
 	}
@@ -189,12 +189,12 @@ internal partial class Module1
 	/// <summary>
 	/// Whether the layer is enabled.
 	/// </summary>
-	internal static unsafe bool IsLayerSelected(mipl.BaseLayer* layer)
+	internal static unsafe bool IsLayerEnabled(mipl.BaseLayer* layer)
 	{
 		return NativeObjects.Get<LayerData>(layer).Enabled;
 	}
 
-	internal static unsafe void SetLayerSelected(mipl.BaseLayer* layer, bool flag)
+	internal static unsafe void SetLayerEnabled(mipl.BaseLayer* layer, bool flag)
 	{
 		NativeObjects.Get<LayerData>(layer).Enabled = flag;
 	}
@@ -202,7 +202,7 @@ internal partial class Module1
 	/// <summary>
 	/// The layer's level: its depth below the processor's top level.
 	/// </summary>
-	internal static unsafe int GetLayerId(mipl.BaseLayer* layer)
+	internal static unsafe int GetLayerLevel(mipl.BaseLayer* layer)
 	{
 		return NativeObjects.Get<LayerData>(layer).Level;
 	}
@@ -220,7 +220,7 @@ internal partial class Module1
 	/// <summary>
 	/// Sets the opacity.
 	/// </summary>
-	internal static unsafe void SetLayerScale(mipl.BaseLayer* layer, float opacity)
+	internal static unsafe void SetLayerOpacity(mipl.BaseLayer* layer, float opacity)
 	{
 		NativeObjects.Get<LayerData>(layer).Opacity = opacity;
 	}
@@ -228,12 +228,12 @@ internal partial class Module1
 	/// <summary>
 	/// The effect amount.
 	/// </summary>
-	internal static unsafe float GetLayerRotation(mipl.BaseLayer* layer)
+	internal static unsafe float GetLayerEffectAmount(mipl.BaseLayer* layer)
 	{
 		return NativeObjects.Get<LayerData>(layer).EffectAmount;
 	}
 
-	internal static unsafe void SetLayerRotation(mipl.BaseLayer* layer, float amount)
+	internal static unsafe void SetLayerEffectAmount(mipl.BaseLayer* layer, float amount)
 	{
 		NativeObjects.Get<LayerData>(layer).EffectAmount = amount;
 	}
@@ -511,7 +511,7 @@ internal partial class Module1
 	/// <summary>
 	/// The default value.
 	/// </summary>
-	internal static unsafe float GetParameterScale(mipl.Parameter* parameter)
+	internal static unsafe float GetParameterDefaultValue(mipl.Parameter* parameter)
 	{
 		return NativeObjects.Get<ParameterData>(parameter).Default;
 	}
@@ -519,7 +519,7 @@ internal partial class Module1
 	/// <summary>
 	/// The current value.
 	/// </summary>
-	internal static unsafe float GetParameterDefault(mipl.Parameter* parameter)
+	internal static unsafe float GetParameterValue(mipl.Parameter* parameter)
 	{
 		return NativeObjects.Get<ParameterData>(parameter).Value;
 	}
@@ -527,7 +527,7 @@ internal partial class Module1
 	/// <summary>
 	/// Whether the value differs from the default.
 	/// </summary>
-	internal static unsafe bool IsParameterEnabled(mipl.Parameter* parameter)
+	internal static unsafe bool IsParameterNonDefault(mipl.Parameter* parameter)
 	{
 		ParameterData data = NativeObjects.Get<ParameterData>(parameter);
 		return data.Value != data.Default;
@@ -536,7 +536,7 @@ internal partial class Module1
 	/// <summary>
 	/// Whether the parameter is hidden.
 	/// </summary>
-	internal static unsafe bool IsParameterSet(mipl.Parameter* parameter)
+	internal static unsafe bool IsParameterHidden(mipl.Parameter* parameter)
 	{
 		return NativeObjects.Get<ParameterData>(parameter).Hidden;
 	}
@@ -603,7 +603,7 @@ internal partial class Module1
 	/// <summary>
 	/// The area in pixels.
 	/// </summary>
-	internal static unsafe ulong GetBufferSize(mipl.cq* mask)
+	internal static unsafe ulong GetMaskPixelCount(mipl.cq* mask)
 	{
 		MaskData data = NativeObjects.Get<MaskData>(mask);
 		return (ulong)data.Width * (ulong)data.Height;
@@ -612,17 +612,17 @@ internal partial class Module1
 	/// <summary>
 	/// The size of the float buffer in megabytes.
 	/// </summary>
-	internal static unsafe ulong GetPixelCount(mipl.cq* mask)
+	internal static unsafe ulong GetMaskBufferMegabytes(mipl.cq* mask)
 	{
-		return ReadCount(mask) / (1024uL * 1024uL);
+		return GetMaskBufferBytes(mask) / (1024uL * 1024uL);
 	}
 
 	/// <summary>
 	/// The size of the float buffer in bytes.
 	/// </summary>
-	internal static unsafe ulong ReadCount(mipl.cq* mask)
+	internal static unsafe ulong GetMaskBufferBytes(mipl.cq* mask)
 	{
-		return GetBufferSize(mask) * 4uL;
+		return GetMaskPixelCount(mask) * 4uL;
 	}
 
 	internal static unsafe float* GetFloatBuffer(mipl.cq* mask)
@@ -633,7 +633,7 @@ internal partial class Module1
 	/// <summary>
 	/// Fills the mask, so the whole layer shows.
 	/// </summary>
-	internal static unsafe void ClearMaskImage(mipl.MaskImage* mask)
+	internal static unsafe void FillMask(mipl.MaskImage* mask)
 	{
 		NativeObjects.Get<MaskData>(mask).Fill(1f);
 	}
@@ -641,7 +641,7 @@ internal partial class Module1
 	/// <summary>
 	/// Empties the mask, so nothing of the layer shows.
 	/// </summary>
-	internal static unsafe void FreeMaskImage(mipl.MaskImage* mask)
+	internal static unsafe void ClearMask(mipl.MaskImage* mask)
 	{
 		NativeObjects.Get<MaskData>(mask).Fill(0f);
 	}
@@ -654,7 +654,7 @@ internal partial class Module1
 	/// <summary>
 	/// Inverts the mask.
 	/// </summary>
-	internal static unsafe void ResetMaskImage(mipl.MaskImage* mask)
+	internal static unsafe void InvertMask(mipl.MaskImage* mask)
 	{
 		NativeObjects.Get<MaskData>(mask).Invert();
 	}
@@ -662,7 +662,7 @@ internal partial class Module1
 	/// <summary>
 	/// The count of pixels that are zero.
 	/// </summary>
-	internal static unsafe ulong GetMaskSize(mipl.MaskImage* mask)
+	internal static unsafe ulong CountZeroMaskPixels(mipl.MaskImage* mask)
 	{
 		return (ulong)NativeObjects.Get<MaskData>(mask).ZeroCount();
 	}
@@ -725,7 +725,7 @@ internal partial class Module1
 	/// <summary>
 	/// Fills the mask.
 	/// </summary>
-	internal static unsafe void EndBrushStroke(mipl.BrushController* brush)
+	internal static unsafe void FillBrushMask(mipl.BrushController* brush)
 	{
 		BrushMask(brush).Fill(1f);
 	}
@@ -733,7 +733,7 @@ internal partial class Module1
 	/// <summary>
 	/// Inverts the mask.
 	/// </summary>
-	internal static unsafe void PauseBrush(mipl.BrushController* brush)
+	internal static unsafe void InvertBrushMask(mipl.BrushController* brush)
 	{
 		BrushMask(brush).Invert();
 	}
@@ -741,7 +741,7 @@ internal partial class Module1
 	/// <summary>
 	/// Clears the mask.
 	/// </summary>
-	internal static unsafe void ResumeBrush(mipl.BrushController* brush)
+	internal static unsafe void ClearBrushMask(mipl.BrushController* brush)
 	{
 		BrushMask(brush).Fill(0f);
 	}
@@ -749,7 +749,7 @@ internal partial class Module1
 	/// <summary>
 	/// Applies the density: no mask value stays above it.
 	/// </summary>
-	internal static unsafe void ResetBrush(mipl.BrushController* brush)
+	internal static unsafe void ApplyBrushDensity(mipl.BrushController* brush)
 	{
 		float density = NativeObjects.Get<BrushData>(brush).Setting.Density;
 		MaskData mask = BrushMask(brush);
@@ -848,7 +848,7 @@ internal partial class Module1
 	/// <summary>
 	/// Cancels the preview of the stamp.
 	/// </summary>
-	internal static unsafe void ResetCloneStamp(mipl.CloneAndStampController* brush)
+	internal static unsafe void CancelClonePreview(mipl.CloneAndStampController* brush)
 	{
 		NativeObjects.Get<BrushData>(brush).PreviewRect = Rectangle.Empty;
 	}
@@ -1044,7 +1044,7 @@ internal partial class Module1
 	/// <summary>
 	/// Destructor of a histogram; DeleteImageHistogram then releases the object with delete.
 	/// </summary>
-	internal static unsafe void ClearHistogram(mipl.ImageHistogram* histogram)
+	internal static unsafe void DestroyHistogram(mipl.ImageHistogram* histogram)
 	{
 	}
 
@@ -1104,7 +1104,7 @@ internal partial class Module1
 	/// <summary>
 	/// Updates a texture from a pixel buffer.
 	/// </summary>
-	internal static void SetViewport(uint texture, uint width, uint height, uint pixelBuffer)
+	internal static void UpdateTextureFromPixelBuffer(uint texture, uint width, uint height, uint pixelBuffer)
 	{
 	}
 
@@ -1128,7 +1128,7 @@ internal partial class Module1
 	/// <summary>
 	/// Deletes a pixel buffer.
 	/// </summary>
-	internal static void BindTexture(uint pixelBuffer)
+	internal static void DeletePixelBuffer(uint pixelBuffer)
 	{
 	}
 
@@ -1152,14 +1152,14 @@ internal partial class Module1
 	/// <summary>
 	/// Sets up the crash handler; the stand-in writes no crash dumps.
 	/// </summary>
-	internal static void ReleaseResources()
+	internal static void InstallCrashHandler()
 	{
 	}
 
 	/// <summary>
 	/// Writes a crash dump for the exception; the stand-in writes none.
 	/// </summary>
-	internal static unsafe void ThrowMiplException(mipl.CMiplException* exception)
+	internal static unsafe void WriteCrashDump(mipl.CMiplException* exception)
 	{
 	}
 

@@ -85,7 +85,7 @@ namespace CyraTo
 
 		public unsafe void CancelPreview()
 		{
-			Module1.ResetCloneStamp(_controller.op_MemberSelection());
+			Module1.CancelClonePreview(_controller.op_MemberSelection());
 		}
 
 		[HandleProcessCorruptedStateExceptions]
@@ -154,23 +154,23 @@ namespace CyraTo
 
 		public virtual unsafe void RemoveMask()
 		{
-			Module1.ResetLayer((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
+			Module1.RemoveLayerMask((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public virtual unsafe bool IsEnabled()
 		{
-			return Module1.IsLayerSelected((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
+			return Module1.IsLayerEnabled((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
 		}
 
 		public virtual unsafe void SetEnabled([MarshalAs(UnmanagedType.U1)] bool flag)
 		{
-			Module1.SetLayerSelected((mipl.BaseLayer*)_imageLayer.op_MemberSelection(), flag);
+			Module1.SetLayerEnabled((mipl.BaseLayer*)_imageLayer.op_MemberSelection(), flag);
 		}
 
 		public virtual unsafe uint GetLevel()
 		{
-			return (uint)Module1.GetLayerId((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
+			return (uint)Module1.GetLayerLevel((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
 		}
 
 		public virtual unsafe float GetOpacity()
@@ -180,17 +180,17 @@ namespace CyraTo
 
 		public virtual unsafe void SetOpacity(float opacity)
 		{
-			Module1.SetLayerScale((mipl.BaseLayer*)_imageLayer.op_MemberSelection(), opacity);
+			Module1.SetLayerOpacity((mipl.BaseLayer*)_imageLayer.op_MemberSelection(), opacity);
 		}
 
 		public virtual unsafe float GetEffectAmount()
 		{
-			return Module1.GetLayerRotation((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
+			return Module1.GetLayerEffectAmount((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
 		}
 
 		public virtual unsafe void SetEffectAmount(float amount)
 		{
-			Module1.SetLayerRotation((mipl.BaseLayer*)_imageLayer.op_MemberSelection(), amount);
+			Module1.SetLayerEffectAmount((mipl.BaseLayer*)_imageLayer.op_MemberSelection(), amount);
 		}
 
 		public virtual unsafe BlendModeEnum GetBlendMode()
@@ -319,22 +319,22 @@ namespace CyraTo
 
 		public unsafe void SetFill()
 		{
-			Module1.EndBrushStroke(_brushController.op_MemberSelection());
+			Module1.FillBrushMask(_brushController.op_MemberSelection());
 		}
 
 		public unsafe void Invert()
 		{
-			Module1.PauseBrush(_brushController.op_MemberSelection());
+			Module1.InvertBrushMask(_brushController.op_MemberSelection());
 		}
 
 		public unsafe void Clear()
 		{
-			Module1.ResumeBrush(_brushController.op_MemberSelection());
+			Module1.ClearBrushMask(_brushController.op_MemberSelection());
 		}
 
 		public unsafe void ForceDensityFeatherApplying()
 		{
-			Module1.ResetBrush(_brushController.op_MemberSelection());
+			Module1.ApplyBrushDensity(_brushController.op_MemberSelection());
 		}
 
 		public unsafe void SetBrushMode(BrushModeEnum brushMode)
@@ -440,24 +440,24 @@ namespace CyraTo
 
 		public unsafe float GetDefaultValue()
 		{
-			return Module1.GetParameterScale(_parameter.op_MemberSelection());
+			return Module1.GetParameterDefaultValue(_parameter.op_MemberSelection());
 		}
 
 		public unsafe float GetValue()
 		{
-			return Module1.GetParameterDefault(_parameter.op_MemberSelection());
+			return Module1.GetParameterValue(_parameter.op_MemberSelection());
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsNonDefault()
 		{
-			return Module1.IsParameterEnabled(_parameter.op_MemberSelection());
+			return Module1.IsParameterNonDefault(_parameter.op_MemberSelection());
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsHidden()
 		{
-			return Module1.IsParameterSet(_parameter.op_MemberSelection());
+			return Module1.IsParameterHidden(_parameter.op_MemberSelection());
 		}
 
 		[HandleProcessCorruptedStateExceptions]
@@ -636,23 +636,23 @@ namespace CyraTo
 
 		public virtual unsafe void RemoveMask()
 		{
-			Module1.ResetLayer((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
+			Module1.RemoveLayerMask((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public virtual unsafe bool IsEnabled()
 		{
-			return Module1.IsLayerSelected((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
+			return Module1.IsLayerEnabled((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
 		}
 
 		public virtual unsafe void SetEnabled([MarshalAs(UnmanagedType.U1)] bool flag)
 		{
-			Module1.SetLayerSelected((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection(), flag);
+			Module1.SetLayerEnabled((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection(), flag);
 		}
 
 		public virtual unsafe uint GetLevel()
 		{
-			return (uint)Module1.GetLayerId((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
+			return (uint)Module1.GetLayerLevel((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
 		}
 
 		public virtual unsafe float GetOpacity()
@@ -662,17 +662,17 @@ namespace CyraTo
 
 		public virtual unsafe void SetOpacity(float opacity)
 		{
-			Module1.SetLayerScale((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection(), opacity);
+			Module1.SetLayerOpacity((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection(), opacity);
 		}
 
 		public virtual unsafe float GetEffectAmount()
 		{
-			return Module1.GetLayerRotation((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
+			return Module1.GetLayerEffectAmount((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
 		}
 
 		public virtual unsafe void SetEffectAmount(float amount)
 		{
-			Module1.SetLayerRotation((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection(), amount);
+			Module1.SetLayerEffectAmount((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection(), amount);
 		}
 
 		public virtual unsafe BlendModeEnum GetBlendMode()

@@ -4,7 +4,7 @@ namespace CyraTo
 	{
 		public static void SetupExceptionHandler()
 		{
-			Module1.ReleaseResources();
+			Module1.InstallCrashHandler();
 		}
 
 		/// <summary>
@@ -12,7 +12,7 @@ namespace CyraTo
 		/// </summary>
 		public unsafe static void CreateDump(MiplException ex)
 		{
-			Module1.ThrowMiplException(ex.NativeException);
+			Module1.WriteCrashDump(ex.NativeException);
 		}
 	}
 }

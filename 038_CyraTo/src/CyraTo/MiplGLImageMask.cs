@@ -53,7 +53,7 @@ namespace CyraTo
         public override unsafe uint bytesCount()
         {
             // Narrowed to uint, so counts above uint.MaxValue are truncated.
-            return (uint)Module1.ReadCount(_image_data.op_MemberSelection());
+            return (uint)Module1.GetMaskBufferBytes(_image_data.op_MemberSelection());
         }
 
         public override unsafe void* getData()

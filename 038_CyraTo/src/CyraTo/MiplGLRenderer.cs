@@ -63,7 +63,7 @@ namespace CyraTo
         /// <param name="pbo_id">更新元のPBOのID</param>
         public static void UpdateTexture(uint tex_id, uint w, uint h, uint pbo_id)
         {
-            Module1.SetViewport(tex_id, w, h, pbo_id);
+            Module1.UpdateTextureFromPixelBuffer(tex_id, w, h, pbo_id);
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace CyraTo
         /// <param name="pbo_id">PBOのID</param>
         public static void DeletePixelBufferObject(uint pbo_id)
         {
-            Module1.BindTexture(pbo_id);
+            Module1.DeletePixelBuffer(pbo_id);
         }
     }
 }

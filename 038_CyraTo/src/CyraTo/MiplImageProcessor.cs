@@ -324,7 +324,7 @@ namespace CyraTo
 			}
 			try
 			{
-				bool empty = Module1.GetMaskSize(mask) == Module1.GetBufferSize((global::mipl.cq*)mask);
+				bool empty = Module1.CountZeroMaskPixels(mask) == Module1.GetMaskPixelCount((global::mipl.cq*)mask);
 				return empty ? new MiplMaskEmptyParameters() : null;
 			}
 			finally

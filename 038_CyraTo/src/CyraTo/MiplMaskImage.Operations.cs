@@ -18,22 +18,22 @@ namespace CyraTo
         {
             // In the default unchecked context, this cast wraps values above int.MaxValue to
             // negative numbers.
-            return (int)Module1.GetBufferSize((global::mipl.cq*)_maskImage.op_MemberSelection());
+            return (int)Module1.GetMaskPixelCount((global::mipl.cq*)_maskImage.op_MemberSelection());
         }
 
         public virtual unsafe int GetSizeInMBytes()
         {
-            return (int)Module1.GetPixelCount((global::mipl.cq*)_maskImage.op_MemberSelection());
+            return (int)Module1.GetMaskBufferMegabytes((global::mipl.cq*)_maskImage.op_MemberSelection());
         }
 
         public unsafe void SetFilled()
         {
-            Module1.ClearMaskImage(_maskImage.op_MemberSelection());
+            Module1.FillMask(_maskImage.op_MemberSelection());
         }
 
         public unsafe void SetEmpty()
         {
-            Module1.FreeMaskImage(_maskImage.op_MemberSelection());
+            Module1.ClearMask(_maskImage.op_MemberSelection());
         }
 
         public unsafe void SetFillWith(float value)
@@ -44,7 +44,7 @@ namespace CyraTo
 
         public unsafe void Invert()
         {
-            Module1.ResetMaskImage(_maskImage.op_MemberSelection());
+            Module1.InvertMask(_maskImage.op_MemberSelection());
         }
 
         public void UnionWithMask(MiplMaskImage mask)
@@ -56,7 +56,7 @@ namespace CyraTo
         /// </summary>
         public unsafe int ZeroPixelsCount()
         {
-            return (int)Module1.GetMaskSize(_maskImage.op_MemberSelection());
+            return (int)Module1.CountZeroMaskPixels(_maskImage.op_MemberSelection());
         }
     }
 }
