@@ -28,7 +28,7 @@ internal partial class Module1
   internal static unsafe ulong MaxAllocationSize(Allocator* allocator) => ulong.MaxValue;
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool IsNotNull(cl* _Left, void* _Right)
+  internal static unsafe bool IsNotNull(ImageDataPtr* _Left, void* _Right)
   {
     return (*(long*) _Left == 0L ? 1 : 0) == 0;
   }
@@ -91,13 +91,13 @@ internal partial class Module1
   internal static unsafe Allocator* Identity(Allocator* allocator) => allocator;
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool IsNull(cl* _Left, void* unused) => *(long*) _Left == 0L;
+  internal static unsafe bool IsNull(ImageDataPtr* _Left, void* unused) => *(long*) _Left == 0L;
 
   internal static unsafe fk* Identity2(fk* _Arg) => _Arg;
 
   internal static unsafe fx* Identity(fx* _Arg) => _Arg;
 
-  internal static unsafe cm* Identity(cm* _Arg) => _Arg;
+  internal static unsafe ImagePtr* Identity(ImagePtr* _Arg) => _Arg;
 
   internal static unsafe kk* Identity2(kk* _Arg) => _Arg;
 
@@ -140,7 +140,7 @@ internal partial class Module1
 
   internal static unsafe kk* ReturnFirst(kk* left, kk* _Right) => left;
 
-  internal static unsafe co* ReadCoPointer(cl* pointer) => *(co**) pointer;
+  internal static unsafe ImageData* ReadCoPointer(ImageDataPtr* pointer) => *(ImageData**) pointer;
 
   [SpecialName]
   internal static unsafe nf* AssignNf(nf* target, nf* source) => target;
@@ -293,24 +293,24 @@ internal partial class Module1
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool HasValue(cl* pointer) => (*(long*) pointer == 0L ? 0 : 1) != 0;
+  internal static unsafe bool HasValue(ImageDataPtr* pointer) => (*(long*) pointer == 0L ? 0 : 1) != 0;
 
   /// <summary>
   /// The left value is saved before the left slot is overwritten. Reordering these steps would lose
   /// one pointer.
   /// </summary>
-  internal static unsafe void SwapCoPointers(co** _Left, co** _Right)
+  internal static unsafe void SwapCoPointers(ImageData** _Left, ImageData** _Right)
   {
-    co* coPtr = (co*) *(long*) _Left;
+    ImageData* coPtr = (ImageData*) *(long*) _Left;
     *(long*) _Left = *(long*) _Right;
     *(long*) _Right = (long) coPtr;
   }
 
-  internal static unsafe co** Identity(co** _Arg) => _Arg;
+  internal static unsafe ImageData** Identity(ImageData** _Arg) => _Arg;
 
-  internal static unsafe ImageHistogram* ReadImageHistogram(awv* pointer) => *(ImageHistogram**) pointer;
+  internal static unsafe ImageHistogram* ReadImageHistogram(ImageHistogramPtr* pointer) => *(ImageHistogram**) pointer;
 
-  internal static unsafe HistogramColors* ReadHistogramColors(aww* pointer) => *(HistogramColors**) pointer;
+  internal static unsafe HistogramColors* ReadHistogramColors(HistogramColorsPtr* pointer) => *(HistogramColors**) pointer;
 
   internal static unsafe HistogramColors* ReadHistogramColorsAlt(axc* pointer) => *(HistogramColors**) pointer;
 
@@ -334,9 +334,9 @@ internal partial class Module1
     return (void*) *pointerRef;
   }
 
-  internal static unsafe awv* Identity(awv* _Arg) => _Arg;
+  internal static unsafe ImageHistogramPtr* Identity(ImageHistogramPtr* _Arg) => _Arg;
 
-  internal static unsafe aww* Identity(aww* _Arg) => _Arg;
+  internal static unsafe HistogramColorsPtr* Identity(HistogramColorsPtr* _Arg) => _Arg;
 
   /// <summary>
   /// Records the source storage address in the visitor's first field, and returns the visitor.
@@ -511,11 +511,11 @@ internal partial class Module1
     }
   }
 
-  internal static unsafe bool* ReadBoolPointer(azo* pointer) => *(bool**) pointer;
+  internal static unsafe bool* ReadBoolPointer(ProcessorOutputPtr* pointer) => *(bool**) pointer;
 
-  internal static unsafe ImageProcessor* ReadImageProcessor(azn* pointer) => *(ImageProcessor**) pointer;
+  internal static unsafe ImageProcessor* ReadImageProcessor(ImageProcessorPtr* pointer) => *(ImageProcessor**) pointer;
 
-  internal static unsafe ImageProcessor* ReadImageProcessorAlt(azn* pointer) => *(ImageProcessor**) pointer;
+  internal static unsafe ImageProcessor* ReadImageProcessorAlt(ImageProcessorPtr* pointer) => *(ImageProcessor**) pointer;
 
   internal static unsafe AdjustmentLayer* ReadAdjustmentLayer(AdjustmentLayerPtr* pointer) => *(AdjustmentLayer**) pointer;
 
@@ -523,7 +523,7 @@ internal partial class Module1
 
   internal static unsafe MaskImage* ReadMaskImage(zh* pointer) => *(MaskImage**) pointer;
 
-  internal static unsafe MaskImage* ReadMaskImageAlt(zq* pointer) => *(MaskImage**) pointer;
+  internal static unsafe MaskImage* ReadMaskImageAlt(MaskImagePtr* pointer) => *(MaskImage**) pointer;
 
   internal static unsafe void DestroyIterator(azt* iterator) => lrr((bab*) iterator);
 
@@ -540,7 +540,7 @@ internal partial class Module1
     return target;
   }
 
-  internal static unsafe cq* ReadConstCo(azx* pointer) => *(cq**) pointer;
+  internal static unsafe MaskImageData* ReadConstCo(azx* pointer) => *(MaskImageData**) pointer;
 
   internal static unsafe MaskImage* ReadMaskImageB(zy* pointer) => *(MaskImage**) pointer;
 
@@ -550,9 +550,9 @@ internal partial class Module1
 
   internal static unsafe void DestroyBab(bab* pointer) => lrr(pointer);
 
-  internal static unsafe ImageProcessor* ReadImageProcessorC(azn* pointer) => *(ImageProcessor**) pointer;
+  internal static unsafe ImageProcessor* ReadImageProcessorC(ImageProcessorPtr* pointer) => *(ImageProcessor**) pointer;
 
-  internal static unsafe cq* ReadConstCoAlt(bad* pointer) => *(cq**) pointer;
+  internal static unsafe MaskImageData* ReadConstCoAlt(bad* pointer) => *(MaskImageData**) pointer;
 
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool IsNotEqualIterator(azq* left, azq* _Right) => *(long*) left == *(long*) _Right;
@@ -609,7 +609,7 @@ internal partial class Module1
   /// Returns true when the stored ImageProcessor address is non-zero. _Right is not read.
   /// </summary>
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool IsNotNullImageProcessor(azn* _Left, void* _Right) => (*(long*) _Left == 0L ? 1 : 0) == 0;
+  internal static unsafe bool IsNotNullImageProcessor(ImageProcessorPtr* _Left, void* _Right) => (*(long*) _Left == 0L ? 1 : 0) == 0;
 
   internal static unsafe AffineTransform* GetAffineTransform(di* operand) => lwg(operand);
 
@@ -637,7 +637,7 @@ internal partial class Module1
     return Module1.lvg(_First, _Last, _Ptr, (alc*) allocator);
   }
 
-  internal static unsafe cn* Identity(cn* _Arg) => _Arg;
+  internal static unsafe GLImageDataPtr* Identity(GLImageDataPtr* _Arg) => _Arg;
 
   internal static unsafe alc* ReturnFirst(alc* left, ali* _Right) => left;
 
@@ -647,7 +647,7 @@ internal partial class Module1
 
   internal static unsafe MaskImage* ReadMaskImageC(zh* pointer) => *(MaskImage**) pointer;
 
-  internal static unsafe cq* ReadConstCoAltB(azx* pointer) => *(cq**) pointer;
+  internal static unsafe MaskImageData* ReadConstCoAltB(azx* pointer) => *(MaskImageData**) pointer;
 
   /// <summary>
   /// DisposeImageProcessor always runs, and the 720-byte block is freed only when bit 0 of flags is
@@ -673,11 +673,11 @@ internal partial class Module1
   internal static unsafe ImageProcessor* Identity(ImageProcessor* _Arg) => _Arg;
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool IsNullImageProcessor(azn* _Left, void* unused) => (*(long*) _Left == 0L ? 1 : 0) != 0;
+  internal static unsafe bool IsNullImageProcessor(ImageProcessorPtr* _Left, void* unused) => (*(long*) _Left == 0L ? 1 : 0) != 0;
 
-  internal static unsafe cl* Identity(cl* _Arg) => _Arg;
+  internal static unsafe ImageDataPtr* Identity(ImageDataPtr* _Arg) => _Arg;
 
-  internal static unsafe cm* Identity2(cm* _Arg) => _Arg;
+  internal static unsafe ImagePtr* Identity2(ImagePtr* _Arg) => _Arg;
 
   internal static unsafe AffineTransform* GetAffineTransformAlt(di* operand) => lwg(operand);
 
@@ -693,9 +693,9 @@ internal partial class Module1
 
   internal static unsafe ali* Identity(ali* _Arg) => _Arg;
 
-  internal static unsafe azo* Identity(azo* _Arg) => _Arg;
+  internal static unsafe ProcessorOutputPtr* Identity(ProcessorOutputPtr* _Arg) => _Arg;
 
-  internal static unsafe azn* Identity(azn* _Arg) => _Arg;
+  internal static unsafe ImageProcessorPtr* Identity(ImageProcessorPtr* _Arg) => _Arg;
 
   /// <summary>
   /// Uses the same three-step swap as SwapCoPointers. Only the stored addresses move; the flags

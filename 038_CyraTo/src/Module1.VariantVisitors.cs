@@ -81,7 +81,7 @@ internal static  std.er* VisitQsToNullEr(int which,boost.detail.variant.ajd* vis
 {
 return null;
 }
-internal static  std.er* VisitCnToNullEr(int which,boost.detail.variant.ajd* visitor,void* storage,std.cn* operand,boost.mpl.dk tag)
+internal static  std.er* VisitCnToNullEr(int which,boost.detail.variant.ajd* visitor,void* storage,std.GLImageDataPtr* operand,boost.mpl.dk tag)
 {
 return null;
 }
@@ -90,7 +90,7 @@ internal static  std.fc* NullFcPointer()
 return null;
 }
 /// <summary>
-/// This is the only fc visitor that yields the storage address; the er, qs and cn cases return
+/// This is the only fc visitor that yields the storage address; the er, qs and GLImageDataPtr cases return
 /// null.
 /// </summary>
 internal static  std.fc* VisitFcStorage(int which,boost.detail.variant.ajc* visitor,void* storage,std.fc* operand,boost.mpl.dk tag)
@@ -105,7 +105,7 @@ internal static  std.fc* VisitQsToNullFc(int which,boost.detail.variant.ajc* vis
 {
 return null;
 }
-internal static  std.fc* VisitCnToNullFc(int which,boost.detail.variant.ajc* visitor,void* storage,std.cn* operand,boost.mpl.dk tag)
+internal static  std.fc* VisitCnToNullFc(int which,boost.detail.variant.ajc* visitor,void* storage,std.GLImageDataPtr* operand,boost.mpl.dk tag)
 {
 return null;
 }
@@ -128,32 +128,32 @@ internal static  std.qs* VisitQsStorage(int which,boost.detail.variant.ajb* visi
 {
 return (std.qs*)storage;
 }
-internal static  std.qs* VisitCnToNullQs(int which,boost.detail.variant.ajb* visitor,void* storage,std.cn* operand,boost.mpl.dk tag)
+internal static  std.qs* VisitCnToNullQs(int which,boost.detail.variant.ajb* visitor,void* storage,std.GLImageDataPtr* operand,boost.mpl.dk tag)
 {
 return null;
 }
-internal static  std.cn* NullCnPointer()
+internal static  std.GLImageDataPtr* NullCnPointer()
 {
 return null;
 }
-internal static  std.cn* VisitFcToNullCn(int which,boost.detail.variant.aja* visitor,void* storage,std.fc* operand,boost.mpl.dk tag)
+internal static  std.GLImageDataPtr* VisitFcToNullCn(int which,boost.detail.variant.aja* visitor,void* storage,std.fc* operand,boost.mpl.dk tag)
 {
 return null;
 }
-internal static  std.cn* VisitErToNullCn(int which,boost.detail.variant.aja* visitor,void* storage,std.er* operand,boost.mpl.dk tag)
+internal static  std.GLImageDataPtr* VisitErToNullCn(int which,boost.detail.variant.aja* visitor,void* storage,std.er* operand,boost.mpl.dk tag)
 {
 return null;
 }
-internal static  std.cn* VisitQsToNullCn(int which,boost.detail.variant.aja* visitor,void* storage,std.qs* operand,boost.mpl.dk tag)
+internal static  std.GLImageDataPtr* VisitQsToNullCn(int which,boost.detail.variant.aja* visitor,void* storage,std.qs* operand,boost.mpl.dk tag)
 {
 return null;
 }
 /// <summary>
-/// This is the only cn visitor that yields the storage address.
+/// This is the only GLImageDataPtr visitor that yields the storage address.
 /// </summary>
-internal static  std.cn* VisitCnStorage(int which,boost.detail.variant.aja* visitor,void* storage,std.cn* operand,boost.mpl.dk tag)
+internal static  std.GLImageDataPtr* VisitCnStorage(int which,boost.detail.variant.aja* visitor,void* storage,std.GLImageDataPtr* operand,boost.mpl.dk tag)
 {
-return (std.cn*)storage;
+return (std.GLImageDataPtr*)storage;
 }
 internal static  int ConstructQsAt(void* dest,std.qs* operand)
 {
@@ -213,7 +213,7 @@ internal static  std.er* ErVisitorQsNull(boost.detail.variant.ajd* visitor,std.q
 {
 return null;
 }
-internal static  std.er* ErVisitorCnNull(boost.detail.variant.ajd* visitor,std.cn* operand,int tag)
+internal static  std.er* ErVisitorCnNull(boost.detail.variant.ajd* visitor,std.GLImageDataPtr* operand,int tag)
 {
 return null;
 }
@@ -229,7 +229,7 @@ internal static  std.fc* FcVisitorQsNull(boost.detail.variant.ajc* visitor,std.q
 {
 return null;
 }
-internal static  std.fc* FcVisitorCnNull(boost.detail.variant.ajc* visitor,std.cn* operand,int tag)
+internal static  std.fc* FcVisitorCnNull(boost.detail.variant.ajc* visitor,std.GLImageDataPtr* operand,int tag)
 {
 return null;
 }
@@ -245,27 +245,27 @@ internal static  std.qs* QsVisitorQsPass(boost.detail.variant.ajb* visitor,std.q
 {
 return operand;
 }
-internal static  std.qs* QsVisitorCnNull(boost.detail.variant.ajb* visitor,std.cn* operand,int tag)
+internal static  std.qs* QsVisitorCnNull(boost.detail.variant.ajb* visitor,std.GLImageDataPtr* operand,int tag)
 {
 return null;
 }
-internal static  std.cn* CnVisitorFcNull(boost.detail.variant.aja* visitor,std.fc* operand,int tag)
+internal static  std.GLImageDataPtr* CnVisitorFcNull(boost.detail.variant.aja* visitor,std.fc* operand,int tag)
 {
 return null;
 }
-internal static  std.cn* CnVisitorErNull(boost.detail.variant.aja* visitor,std.er* operand,int tag)
+internal static  std.GLImageDataPtr* CnVisitorErNull(boost.detail.variant.aja* visitor,std.er* operand,int tag)
 {
 return null;
 }
-internal static  std.cn* CnVisitorQsNull(boost.detail.variant.aja* visitor,std.qs* operand,int tag)
+internal static  std.GLImageDataPtr* CnVisitorQsNull(boost.detail.variant.aja* visitor,std.qs* operand,int tag)
 {
 return null;
 }
-internal static  std.cn* CnVisitorCnPass(boost.detail.variant.aja* visitor,std.cn* operand,int tag)
+internal static  std.GLImageDataPtr* CnVisitorCnPass(boost.detail.variant.aja* visitor,std.GLImageDataPtr* operand,int tag)
 {
 return operand;
 }
-internal static  std.cn* CnSlotPass(boost.detail.variant.aiz* visitor,std.cn* operand)
+internal static  std.GLImageDataPtr* CnSlotPass(boost.detail.variant.aiz* visitor,std.GLImageDataPtr* operand)
 {
 return operand;
 }
@@ -292,7 +292,7 @@ internal static  std.er* ErSlotQsNull(boost.detail.variant.aiw* visitor,std.qs* 
 {
 return null;
 }
-internal static  std.er* ErSlotCnNull(boost.detail.variant.aiw* visitor,std.cn* operand)
+internal static  std.er* ErSlotCnNull(boost.detail.variant.aiw* visitor,std.GLImageDataPtr* operand)
 {
 return null;
 }
@@ -304,7 +304,7 @@ internal static  std.fc* FcSlotQsNull(boost.detail.variant.aix* visitor,std.qs* 
 {
 return null;
 }
-internal static  std.fc* FcSlotCnNull(boost.detail.variant.aix* visitor,std.cn* operand)
+internal static  std.fc* FcSlotCnNull(boost.detail.variant.aix* visitor,std.GLImageDataPtr* operand)
 {
 return null;
 }
@@ -316,23 +316,23 @@ internal static  std.qs* QsSlotErNull(boost.detail.variant.aiy* visitor,std.er* 
 {
 return null;
 }
-internal static  std.qs* QsSlotCnNull(boost.detail.variant.aiy* visitor,std.cn* operand)
+internal static  std.qs* QsSlotCnNull(boost.detail.variant.aiy* visitor,std.GLImageDataPtr* operand)
 {
 return null;
 }
-internal static  std.cn* CnSlotFcNull(boost.detail.variant.aiz* visitor,std.fc* operand)
+internal static  std.GLImageDataPtr* CnSlotFcNull(boost.detail.variant.aiz* visitor,std.fc* operand)
 {
 return null;
 }
-internal static  std.cn* CnSlotErNull(boost.detail.variant.aiz* visitor,std.er* operand)
+internal static  std.GLImageDataPtr* CnSlotErNull(boost.detail.variant.aiz* visitor,std.er* operand)
 {
 return null;
 }
-internal static  std.cn* CnSlotQsNull(boost.detail.variant.aiz* visitor,std.qs* operand)
+internal static  std.GLImageDataPtr* CnSlotQsNull(boost.detail.variant.aiz* visitor,std.qs* operand)
 {
 return null;
 }
-internal static  std.cn* ForwardCn(std.cn* v)
+internal static  std.GLImageDataPtr* ForwardCn(std.GLImageDataPtr* v)
 {
 return v;
 }
@@ -389,16 +389,16 @@ internal static  std.qs* ForwardQsTagged(std.qs* v,int tag)
 {
 return v;
 }
-internal static  std.cn* ReadCnSlot(boost.detail.ajk* self)
+internal static  std.GLImageDataPtr* ReadCnSlot(boost.detail.ajk* self)
 {
-return (std.cn*)*(long*)self;
+return (std.GLImageDataPtr*)*(long*)self;
 }
-internal static  boost.detail.ajk* WriteCnSlot(boost.detail.ajk* self,std.cn* v)
+internal static  boost.detail.ajk* WriteCnSlot(boost.detail.ajk* self,std.GLImageDataPtr* v)
 {
 *(long*)self=(long)v;
 return self;
 }
-internal static  std.cn* ForwardCnTagged(std.cn* v,int tag)
+internal static  std.GLImageDataPtr* ForwardCnTagged(std.GLImageDataPtr* v,int tag)
 {
 return v;
 }
@@ -1020,9 +1020,9 @@ internal static  mipl.ImageMetadata* ImageMetadataFromAak(std.aak* self)
 {
 return (mipl.ImageMetadata*)*(long*)self;
 }
-internal static  mipl.co* CoFromCn(std.cn* self)
+internal static  mipl.ImageData* CoFromCn(std.GLImageDataPtr* self)
 {
-return (mipl.co*)*(long*)self;
+return (mipl.ImageData*)*(long*)self;
 }
 internal static  byte* ByteAtUa(std.ua* self,ulong _Pos)
 {
@@ -1057,7 +1057,7 @@ internal static  void WriteDiValue(boost.di* self,int which_arg)
 *(int*)self=which_arg;
 return ;
 }
-internal static  mipl.Image* ImageFromCm(std.cm* self)
+internal static  mipl.Image* ImageFromCm(std.ImagePtr* self)
 {
 return (mipl.Image*)*(long*)self;
 }

@@ -11,7 +11,7 @@ internal partial class Module1
 		return _Arg;
 	}
 	
-	internal static unsafe adr* AsAdrPointer(adr* _Arg)
+	internal static unsafe BrushControllerPtr* AsAdrPointer(BrushControllerPtr* _Arg)
 	{
 		return _Arg;
 	}
@@ -21,14 +21,14 @@ internal partial class Module1
 		return _Arg;
 	}
 	
-	internal static unsafe mipl.cg* GetStoredPointer(afd* self)
+	internal static unsafe mipl.Rgb24Pixel* GetStoredPointer(afd* self)
 	{
-		return (mipl.cg*)*(long*)self;
+		return (mipl.Rgb24Pixel*)*(long*)self;
 	}
 	
-	internal static unsafe mipl.cg* GetPointerAtOffset(afd* self, ulong _Idx)
+	internal static unsafe mipl.Rgb24Pixel* GetPointerAtOffset(afd* self, ulong _Idx)
 	{
-		return (mipl.cg*)((long)(_Idx * 3uL) + *(long*)self);
+		return (mipl.Rgb24Pixel*)((long)(_Idx * 3uL) + *(long*)self);
 	}
 	
 	/// <summary>
@@ -62,9 +62,9 @@ internal partial class Module1
 	{
 		if (self != _Right)
 		{
-			mipl.cg* taken = (mipl.cg*)*(long*)_Right;
+			mipl.Rgb24Pixel* taken = (mipl.Rgb24Pixel*)*(long*)_Right;
 			*(long*)_Right = 0L;
-			mipl.cg* previous = (mipl.cg*)*(long*)self;
+			mipl.Rgb24Pixel* previous = (mipl.Rgb24Pixel*)*(long*)self;
 			*(long*)self = (long)taken;
 			// The previous block is freed only after the new pointer is stored, so self never
 			// holds a dangling pointer, even for a moment.
@@ -81,14 +81,14 @@ internal partial class Module1
 		return (mipl.afe*)*(long*)self;
 	}
 	
-	internal static unsafe mipl.cq* GetCpStoredPointer(cp* self)
+	internal static unsafe mipl.MaskImageData* GetCpStoredPointer(MaskDataPtr* self)
 	{
-		return (mipl.cq*)*(long*)self;
+		return (mipl.MaskImageData*)*(long*)self;
 	}
 	
-	internal static unsafe mipl.cg** AsCgPointerPointer(aff* self)
+	internal static unsafe mipl.Rgb24Pixel** AsCgPointerPointer(aff* self)
 	{
-		return (mipl.cg**)self;
+		return (mipl.Rgb24Pixel**)self;
 	}
 	
 	internal static unsafe afg* AsAfgFromAff(aff* self)
@@ -113,11 +113,11 @@ internal partial class Module1
 	/// Clears the slot, so the caller now owns the returned block and must free it; a later release
 	/// of self does nothing.
 	/// </summary>
-	internal static unsafe mipl.cg* TakeStoredPointer(afd* self)
+	internal static unsafe mipl.Rgb24Pixel* TakeStoredPointer(afd* self)
 	{
 		long stored = *(long*)self;
 		*(long*)self = 0L;
-		return (mipl.cg*)stored;
+		return (mipl.Rgb24Pixel*)stored;
 	}
 	
 	internal static unsafe mipl.afe* GetAfhStoredPointer(afh* self)
@@ -125,9 +125,9 @@ internal partial class Module1
 		return (mipl.afe*)*(long*)self;
 	}
 	
-	internal static unsafe mipl.cg** AsCgPointerPointerFromAfi(afi* self)
+	internal static unsafe mipl.Rgb24Pixel** AsCgPointerPointerFromAfi(afi* self)
 	{
-		return (mipl.cg**)self;
+		return (mipl.Rgb24Pixel**)self;
 	}
 	
 	internal static unsafe afg* AsAfgFromAfi(afi* self)
@@ -135,26 +135,26 @@ internal partial class Module1
 		return (afg*)self;
 	}
 	
-	internal static unsafe mipl.cg** AsCgPointerPointerFromAffAlt(aff* self)
+	internal static unsafe mipl.Rgb24Pixel** AsCgPointerPointerFromAffAlt(aff* self)
 	{
-		return (mipl.cg**)self;
+		return (mipl.Rgb24Pixel**)self;
 	}
 	
-	internal static unsafe mipl.cg** AsCgPointerPointerFromAfiAlt(afi* self)
+	internal static unsafe mipl.Rgb24Pixel** AsCgPointerPointerFromAfiAlt(afi* self)
 	{
-		return (mipl.cg**)self;
+		return (mipl.Rgb24Pixel**)self;
 	}
 	
 	/// <summary>
 	/// A zero first word means empty; the second argument is ignored.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsNullCn(cn* _Left, void* unused)
+	internal static unsafe bool IsNullCn(GLImageDataPtr* _Left, void* unused)
 	{
 		return *(long*)_Left == 0L;
 	}
 	
-	internal static unsafe aff* SetStoredPointerAff(aff* self, mipl.cg* _Ptr)
+	internal static unsafe aff* SetStoredPointerAff(aff* self, mipl.Rgb24Pixel* _Ptr)
 	{
 		*(long*)self = (long)_Ptr;
 		return self;
@@ -164,9 +164,9 @@ internal partial class Module1
 	/// Stores the new pointer first and frees the old one afterwards; passing the pointer self
 	/// already holds would free the block it keeps.
 	/// </summary>
-	internal static unsafe void ReplaceStoredPointer(afd* self, mipl.cg* _Ptr)
+	internal static unsafe void ReplaceStoredPointer(afd* self, mipl.Rgb24Pixel* _Ptr)
 	{
-		mipl.cg* previous = (mipl.cg*)*(long*)self;
+		mipl.Rgb24Pixel* previous = (mipl.Rgb24Pixel*)*(long*)self;
 		*(long*)self = (long)_Ptr;
 		if (previous != null)
 		{
@@ -179,12 +179,12 @@ internal partial class Module1
 		return _Arg;
 	}
 	
-	internal static unsafe void ReleaseAfgPointer(afg* self, mipl.cg* _Ptr)
+	internal static unsafe void ReleaseAfgPointer(afg* self, mipl.Rgb24Pixel* _Ptr)
 	{
 		FreeBlockDefault((void*)_Ptr);
 	}
 	
-	internal static unsafe afd* StorePointer(afd* self, mipl.cg* _Ptr)
+	internal static unsafe afd* StorePointer(afd* self, mipl.Rgb24Pixel* _Ptr)
 	{
 		*(long*)self = (long)_Ptr;
 		return self;
@@ -194,18 +194,18 @@ internal partial class Module1
 	/// Copies only the pointer value; ownership is not transferred and the source keeps its
 	/// pointer.
 	/// </summary>
-	internal static unsafe afi* InitFromPointerPair(afi* self, _Zero_then_variadic_args_t unused, mipl.cg** source)
+	internal static unsafe afi* InitFromPointerPair(afi* self, _Zero_then_variadic_args_t unused, mipl.Rgb24Pixel** source)
 	{
 		*(long*)self = *(long*)source;
 		return self;
 	}
 	
-	internal static unsafe mipl.cg** PassThroughCgPointerPointer(mipl.cg** _Arg)
+	internal static unsafe mipl.Rgb24Pixel** PassThroughCgPointerPointer(mipl.Rgb24Pixel** _Arg)
 	{
 		return _Arg;
 	}
 	
-	internal static unsafe mipl.MaskImage* GetMaskImageFromZq(zq* self)
+	internal static unsafe mipl.MaskImage* GetMaskImageFromZq(MaskImagePtr* self)
 	{
 		return (mipl.MaskImage*)*(long*)self;
 	}
@@ -229,12 +229,12 @@ internal partial class Module1
 	/// A zero first word means no mask image is held; the second argument is ignored.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsNullZq(zq* _Left, void* unused)
+	internal static unsafe bool IsNullZq(MaskImagePtr* _Left, void* unused)
 	{
 		return *(long*)_Left == 0L;
 	}
 	
-	internal static unsafe mipl.MaskImage* GetMaskImageFromZqPointer(zq* self)
+	internal static unsafe mipl.MaskImage* GetMaskImageFromZqPointer(MaskImagePtr* self)
 	{
 		return (mipl.MaskImage*)*(long*)self;
 	}
@@ -981,7 +981,7 @@ internal partial class Module1
 		return kgn(operand);
 	}
 	
-	internal static unsafe cn* ToCnFromBoost(boost.dr* operand)
+	internal static unsafe GLImageDataPtr* ToCnFromBoost(boost.dr* operand)
 	{
 		return kgo(operand);
 	}
@@ -1112,7 +1112,7 @@ internal partial class Module1
 		return kgn(operand);
 	}
 	
-	internal static unsafe cn* ToCnFromBoostAlt(boost.dr* operand)
+	internal static unsafe GLImageDataPtr* ToCnFromBoostAlt(boost.dr* operand)
 	{
 		return kgo(operand);
 	}
@@ -1205,7 +1205,7 @@ internal partial class Module1
 			klw(visitor, (qs*)storage, 1);
 			break;
 		case 3:
-			kly(visitor, (cn*)storage, 1);
+			kly(visitor, (GLImageDataPtr*)storage, 1);
 			break;
 		}
 	}
@@ -1377,10 +1377,10 @@ internal partial class Module1
 			break;
 		case 3:
 		{
-			cn* destination = (cn*)(*(long*)visitor);
+			GLImageDataPtr* destination = (GLImageDataPtr*)(*(long*)visitor);
 			if (destination != null)
 			{
-				ieq(destination, (cn*)storage);
+				ieq(destination, (GLImageDataPtr*)storage);
 			}
 			break;
 		}

@@ -11,14 +11,14 @@ using mipl.Engine;
 internal partial class Module1
 {
 	// ---------------------------------------------------------------------
-	// Images (mipl::Image, mipl::BaseImage and the image data mipl::co)
+	// Images (mipl::Image, mipl::BaseImage and the image data mipl::ImageData)
 
-	internal static unsafe int GetImageWidth(mipl.co* image)
+	internal static unsafe int GetImageWidth(mipl.ImageData* image)
 	{
 		return NativeObjects.Get<PixelImage>(image).Width;
 	}
 
-	internal static unsafe int GetImageHeight(mipl.co* image)
+	internal static unsafe int GetImageHeight(mipl.ImageData* image)
 	{
 		return NativeObjects.Get<PixelImage>(image).Height;
 	}
@@ -26,7 +26,7 @@ internal partial class Module1
 	/// <summary>
 	/// Bytes of the RGB float pixels: 12 a pixel.
 	/// </summary>
-	internal static unsafe ulong GetImageBytesCount(mipl.co* image)
+	internal static unsafe ulong GetImageBytesCount(mipl.ImageData* image)
 	{
 		PixelImage pixels = NativeObjects.Get<PixelImage>(image);
 		return (ulong)pixels.Width * (ulong)pixels.Height * 12uL;
@@ -35,12 +35,12 @@ internal partial class Module1
 	/// <summary>
 	/// The pinned RGB float pixels, valid while the image lives.
 	/// </summary>
-	internal static unsafe float* GetImageColorVector(mipl.co* image)
+	internal static unsafe float* GetImageColorVector(mipl.ImageData* image)
 	{
 		return NativeObjects.Get<PixelImage>(image).Data;
 	}
 
-	internal static unsafe mipl.ImageDataColorProfileType GetColorProfileKind(mipl.co* image)
+	internal static unsafe mipl.ImageDataColorProfileType GetColorProfileKind(mipl.ImageData* image)
 	{
 		return NativeObjects.Get<PixelImage>(image).ColorProfile;
 	}
@@ -74,12 +74,12 @@ internal partial class Module1
 	/// <summary>
 	/// A new image: the part roi of the image scaled to width x height (see PixelImage.Sample).
 	/// </summary>
-	internal static unsafe mipl.Image* SampleImage(mipl.co* image, Rectangle roi, int width, int height)
+	internal static unsafe mipl.Image* SampleImage(mipl.ImageData* image, Rectangle roi, int width, int height)
 	{
 		return (mipl.Image*)NativeObjects.Allocate(NativeObjects.Get<PixelImage>(image).Sample(roi, width, height));
 	}
 
-	internal static unsafe mipl.Image* CopyImage(mipl.co* image)
+	internal static unsafe mipl.Image* CopyImage(mipl.ImageData* image)
 	{
 		return (mipl.Image*)NativeObjects.Allocate(NativeObjects.Get<PixelImage>(image).Clone());
 	}
@@ -87,7 +87,7 @@ internal partial class Module1
 	/// <summary>
 	/// R, G, B bytes of each pixel of the image scaled to width x height.
 	/// </summary>
-	internal static unsafe byte[] GetImageRgb24(mipl.co* image, int width, int height)
+	internal static unsafe byte[] GetImageRgb24(mipl.ImageData* image, int width, int height)
 	{
 		PixelImage pixels = NativeObjects.Get<PixelImage>(image);
 		if (width != pixels.Width || height != pixels.Height)
@@ -97,17 +97,17 @@ internal partial class Module1
 		return pixels.ToRgb24();
 	}
 
-	internal static unsafe float GetImageDpi(mipl.co* image)
+	internal static unsafe float GetImageDpi(mipl.ImageData* image)
 	{
 		return NativeObjects.Get<PixelImage>(image).DpiX;
 	}
 
-	internal static unsafe bool IsImageRaw(mipl.co* image)
+	internal static unsafe bool IsImageRaw(mipl.ImageData* image)
 	{
 		return NativeObjects.Get<PixelImage>(image).IsRaw;
 	}
 
-	internal static unsafe List<byte> CompressImage(mipl.co* image)
+	internal static unsafe List<byte> CompressImage(mipl.ImageData* image)
 	{
 		return NativeObjects.Get<PixelImage>(image).Compress();
 	}
@@ -121,7 +121,7 @@ internal partial class Module1
 	/// Writes the image to the file in the format its extension names; false for a format the
 	/// stand-in cannot write.
 	/// </summary>
-	internal static unsafe bool WriteImageFile(mipl.co* image, string fileName, int quality)
+	internal static unsafe bool WriteImageFile(mipl.ImageData* image, string fileName, int quality)
 	{
 		return ImageFiles.Write(NativeObjects.Get<PixelImage>(image), fileName, quality);
 	}
@@ -151,7 +151,7 @@ internal partial class Module1
 	// ---------------------------------------------------------------------
 	// Layers (mipl::BaseLayer)
 
-	internal static unsafe mipl.BaseLayer* CreateLayer(uint id, mipl.co* image)
+	internal static unsafe mipl.BaseLayer* CreateLayer(uint id, mipl.ImageData* image)
 	{
 		LayerData layer = new LayerData();
 		layer.Id = id;
@@ -549,24 +549,24 @@ internal partial class Module1
 	}
 
 	// ---------------------------------------------------------------------
-	// Masks (mipl::MaskImage and the mask data mipl::cq)
+	// Masks (mipl::MaskImage and the mask data mipl::MaskImageData)
 
 	internal static unsafe mipl.MaskImage* CreateMask(int width, int height, float value)
 	{
 		return (mipl.MaskImage*)NativeObjects.Allocate(new MaskData(width, height, value));
 	}
 
-	internal static unsafe mipl.MaskImage* CopyMask(mipl.cq* mask)
+	internal static unsafe mipl.MaskImage* CopyMask(mipl.MaskImageData* mask)
 	{
 		return (mipl.MaskImage*)NativeObjects.Allocate(NativeObjects.Get<MaskData>(mask).Clone());
 	}
 
-	internal static unsafe mipl.MaskImage* SampleMask(mipl.cq* mask, Rectangle roi, int width, int height)
+	internal static unsafe mipl.MaskImage* SampleMask(mipl.MaskImageData* mask, Rectangle roi, int width, int height)
 	{
 		return (mipl.MaskImage*)NativeObjects.Allocate(NativeObjects.Get<MaskData>(mask).Sample(roi, width, height));
 	}
 
-	internal static unsafe List<byte> CompressMask(mipl.cq* mask)
+	internal static unsafe List<byte> CompressMask(mipl.MaskImageData* mask)
 	{
 		return NativeObjects.Get<MaskData>(mask).Compress();
 	}
@@ -579,7 +579,7 @@ internal partial class Module1
 	/// <summary>
 	/// A mask of the luminance of each pixel.
 	/// </summary>
-	internal static unsafe mipl.MaskImage* CreateLuminosityMask(mipl.co* image)
+	internal static unsafe mipl.MaskImage* CreateLuminosityMask(mipl.ImageData* image)
 	{
 		PixelImage pixels = NativeObjects.Get<PixelImage>(image);
 		MaskData mask = new MaskData(pixels.Width, pixels.Height, 0f);
@@ -590,12 +590,12 @@ internal partial class Module1
 		return (mipl.MaskImage*)NativeObjects.Allocate(mask);
 	}
 
-	internal static unsafe int GetMaskWidth(mipl.cq* mask)
+	internal static unsafe int GetMaskWidth(mipl.MaskImageData* mask)
 	{
 		return NativeObjects.Get<MaskData>(mask).Width;
 	}
 
-	internal static unsafe int GetMaskHeight(mipl.cq* mask)
+	internal static unsafe int GetMaskHeight(mipl.MaskImageData* mask)
 	{
 		return NativeObjects.Get<MaskData>(mask).Height;
 	}
@@ -603,7 +603,7 @@ internal partial class Module1
 	/// <summary>
 	/// The area in pixels.
 	/// </summary>
-	internal static unsafe ulong GetMaskPixelCount(mipl.cq* mask)
+	internal static unsafe ulong GetMaskPixelCount(mipl.MaskImageData* mask)
 	{
 		MaskData data = NativeObjects.Get<MaskData>(mask);
 		return (ulong)data.Width * (ulong)data.Height;
@@ -612,7 +612,7 @@ internal partial class Module1
 	/// <summary>
 	/// The size of the float buffer in megabytes.
 	/// </summary>
-	internal static unsafe ulong GetMaskBufferMegabytes(mipl.cq* mask)
+	internal static unsafe ulong GetMaskBufferMegabytes(mipl.MaskImageData* mask)
 	{
 		return GetMaskBufferBytes(mask) / (1024uL * 1024uL);
 	}
@@ -620,12 +620,12 @@ internal partial class Module1
 	/// <summary>
 	/// The size of the float buffer in bytes.
 	/// </summary>
-	internal static unsafe ulong GetMaskBufferBytes(mipl.cq* mask)
+	internal static unsafe ulong GetMaskBufferBytes(mipl.MaskImageData* mask)
 	{
 		return GetMaskPixelCount(mask) * 4uL;
 	}
 
-	internal static unsafe float* GetFloatBuffer(mipl.cq* mask)
+	internal static unsafe float* GetFloatBuffer(mipl.MaskImageData* mask)
 	{
 		return NativeObjects.Get<MaskData>(mask).Data;
 	}
@@ -682,7 +682,7 @@ internal partial class Module1
 	/// A brush that paints into the layer's mask, or, with a working image, a clone stamp that
 	/// paints into that image. A layer without an image gets a mask of the document's size.
 	/// </summary>
-	internal static unsafe mipl.BaseBrushController* CreateBrushController(mipl.BaseLayer* layer, mipl.co* working, Size documentSize)
+	internal static unsafe mipl.BaseBrushController* CreateBrushController(mipl.BaseLayer* layer, mipl.ImageData* working, Size documentSize)
 	{
 		BrushData brush = new BrushData();
 		brush.Layer = NativeObjects.Get<LayerData>(layer);
@@ -926,7 +926,7 @@ internal partial class Module1
 		return (mipl.HistogramColors*)NativeObjects.Allocate(new HistogramColorsData());
 	}
 
-	internal static unsafe void CalculateHistogram(mipl.ImageHistogram* histogram, mipl.co* image)
+	internal static unsafe void CalculateHistogram(mipl.ImageHistogram* histogram, mipl.ImageData* image)
 	{
 		NativeObjects.Get<HistogramData>(histogram).Calculate(NativeObjects.Get<PixelImage>(image));
 	}
@@ -1290,7 +1290,7 @@ internal partial class Module1
 		return 1;
 	}
 
-	internal static unsafe void ieq(std.cn* _Ptr, std.cn* source)
+	internal static unsafe void ieq(std.GLImageDataPtr* _Ptr, std.GLImageDataPtr* source)
 	{
 	}
 
@@ -1339,9 +1339,9 @@ internal partial class Module1
 		return (std.qs*)operand;
 	}
 
-	internal static unsafe std.cn* kgo(boost.dr* operand)
+	internal static unsafe std.GLImageDataPtr* kgo(boost.dr* operand)
 	{
-		return (std.cn*)operand;
+		return (std.GLImageDataPtr*)operand;
 	}
 
 	internal static unsafe void kha(int internal_which, int logical_which, void* visitor, void* storage, boost.mpl.dj __unnamed004, boost.dr.has_fallback_type_ no_backup_flag, void* __unnamed006, void* __unnamed007)
@@ -1369,7 +1369,7 @@ internal partial class Module1
 	{
 	}
 
-	internal static unsafe void kly(void* visitor, std.cn* operand, int tag)
+	internal static unsafe void kly(void* visitor, std.GLImageDataPtr* operand, int tag)
 	{
 	}
 

@@ -24,7 +24,7 @@ internal partial class Module1
 	private const int TagFocalLength = 0x920A;
 	private const int TagFocalLength35mm = 0xA405;
 
-	internal static unsafe void FillExifData(mipl.co* image, CyraTo.ExifDataWrapper exifData)
+	internal static unsafe void FillExifData(mipl.ImageData* image, CyraTo.ExifDataWrapper exifData)
 	{
 		PixelImage pixels = NativeObjects.Get<PixelImage>(image);
 		PropertyItem[] items = pixels.Metadata;

@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe BrushControllerHandle(global::mipl.BrushController* native)
 		{
-			pPtr = (global::std.adr*)Module1.CreateHolder(native);
+			pPtr = (global::std.BrushControllerPtr*)Module1.CreateHolder(native);
 		}
 
 		/// <summary>

@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe BrushSettingHandle(global::mipl.BrushSetting* native)
 		{
-			pPtr = (global::std.zs*)Module1.CreateHolder(native);
+			pPtr = (global::std.BrushSettingPtr*)Module1.CreateHolder(native);
 		}
 
 		/// <summary>

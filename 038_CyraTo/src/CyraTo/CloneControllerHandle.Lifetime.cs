@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe CloneControllerHandle(global::mipl.CloneAndStampController* native)
 		{
-			pPtr = (global::std.zr*)Module1.CreateHolder(native);
+			pPtr = (global::std.CloneAndStampControllerPtr*)Module1.CreateHolder(native);
 		}
 
 		/// <summary>

@@ -16,7 +16,7 @@ namespace CyraTo
         /// The first pointer-sized slot of this storage holds the controller instance, and
         /// op_MemberSelection reads that slot.
         /// </summary>
-        private unsafe global::std.zr* pPtr;
+        private unsafe global::std.CloneAndStampControllerPtr* pPtr;
 
         // -----------------------------------------------------------------
         // プロパティ

@@ -10,7 +10,7 @@ namespace CyraTo
 {
 	public sealed partial class BrushSettingHandle : IDisposable
 	{
-		private unsafe std.zs* pPtr;
+		private unsafe std.BrushSettingPtr* pPtr;
 
 		[SpecialName]
 		public unsafe mipl.BrushSetting* op_MemberSelection()
@@ -23,7 +23,7 @@ namespace CyraTo
 		/// <summary>
 		/// This returns the holder's address, not the BrushSetting inside it.
 		/// </summary>
-		public unsafe std.zs* GetPointer()
+		public unsafe std.BrushSettingPtr* GetPointer()
 		{
 			return pPtr;
 		}
@@ -125,7 +125,7 @@ namespace CyraTo
 	{
 		private unsafe delegate float GetPixelValue(float* maskData, mipl.fl maskSize, int h, int w);
 
-		public unsafe BitmapSource ConvertImage(mipl.cg* data, int width, int height, int dpiX, int dpiY)
+		public unsafe BitmapSource ConvertImage(mipl.Rgb24Pixel* data, int width, int height, int dpiX, int dpiY)
 		{
 			IntPtr intPtr;
 			BitmapPalette palette;
@@ -275,7 +275,7 @@ namespace CyraTo
 
 	public sealed partial class BrushControllerHandle : IDisposable
 	{
-		private unsafe std.adr* pPtr;
+		private unsafe std.BrushControllerPtr* pPtr;
 
 		[SpecialName]
 		public unsafe mipl.BrushController* op_MemberSelection()
@@ -396,7 +396,7 @@ namespace CyraTo
 
 	public sealed partial class ParameterHandle : IDisposable
 	{
-		private unsafe std.ahd* pPtr;
+		private unsafe std.ParameterPtr* pPtr;
 
 		[HandleProcessCorruptedStateExceptions]
 		protected void Dispose(bool disposing)
@@ -751,7 +751,7 @@ namespace CyraTo
 
 	public sealed partial class ImageHistogramHandle : IDisposable
 	{
-		private unsafe std.awv* pPtr;
+		private unsafe std.ImageHistogramPtr* pPtr;
 
 		[SpecialName]
 		public unsafe mipl.ImageHistogram* op_MemberSelection()
@@ -781,7 +781,7 @@ namespace CyraTo
 
 	public sealed partial class HistogramColorsHandle : IDisposable
 	{
-		private unsafe std.aww* pPtr;
+		private unsafe std.HistogramColorsPtr* pPtr;
 
 		[SpecialName]
 		public unsafe mipl.HistogramColors* op_MemberSelection()
@@ -885,7 +885,7 @@ namespace CyraTo
 
 	public sealed partial class ImageProcessorHandle : IDisposable
 	{
-		private unsafe std.azn* pPtr;
+		private unsafe std.ImageProcessorPtr* pPtr;
 
 		[SpecialName]
 		public unsafe mipl.ImageProcessor* op_MemberSelection()
@@ -897,7 +897,7 @@ namespace CyraTo
 		/// This exposes the holder address. It stays owned by this handle and is only meaningful
 		/// until Dispose.
 		/// </summary>
-		public unsafe std.azn* GetPointer()
+		public unsafe std.ImageProcessorPtr* GetPointer()
 		{
 			return pPtr;
 		}
@@ -924,9 +924,9 @@ namespace CyraTo
 
 	public sealed partial class ProcessorOutputHandle : IDisposable
 	{
-		private unsafe std.azo* pPtr;
+		private unsafe std.ProcessorOutputPtr* pPtr;
 
-		public unsafe std.azo* GetPointer()
+		public unsafe std.ProcessorOutputPtr* GetPointer()
 		{
 			return pPtr;
 		}

@@ -14,7 +14,7 @@ namespace CyraTo
         /// <summary>
         /// The first pointer-sized slot of this storage is the image-data instance.
         /// </summary>
-        private unsafe global::std.cn* pPtr;
+        private unsafe global::std.GLImageDataPtr* pPtr;
 
         // -----------------------------------------------------------------
         // プロパティ
@@ -22,10 +22,10 @@ namespace CyraTo
         /// <summary>
         /// 保持している参照が指すインスタンスのポインタを返します。-> 演算子の代替関数です。
         /// </summary>
-        public unsafe global::mipl.co* op_MemberSelection()
+        public unsafe global::mipl.ImageData* op_MemberSelection()
         {
             // There is no null check. pPtr must point at valid storage.
-            return *(global::mipl.co**)this.pPtr;
+            return *(global::mipl.ImageData**)this.pPtr;
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe HistogramColorsHandle(global::mipl.HistogramColors* native)
 		{
-			pPtr = (global::std.aww*)Module1.CreateHolder(native);
+			pPtr = (global::std.HistogramColorsPtr*)Module1.CreateHolder(native);
 		}
 
 		/// <summary>

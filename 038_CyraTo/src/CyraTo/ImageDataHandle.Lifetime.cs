@@ -5,9 +5,9 @@ namespace CyraTo
 		/// <summary>
 		/// Takes over the native object: the new shared pointer becomes its owner.
 		/// </summary>
-		internal unsafe ImageDataHandle(global::mipl.co* native)
+		internal unsafe ImageDataHandle(global::mipl.ImageData* native)
 		{
-			pPtr = (global::std.cl*)Module1.CreateHolder(native);
+			pPtr = (global::std.ImageDataPtr*)Module1.CreateHolder(native);
 		}
 
 		/// <summary>
@@ -19,7 +19,7 @@ namespace CyraTo
 		}
 
 		/// <summary>
-		/// Releases the shared pointer and with it the mipl::co; a second call does nothing.
+		/// Releases the shared pointer and with it the mipl::ImageData; a second call does nothing.
 		/// </summary>
 		private unsafe void DestroyHandle()
 		{

@@ -16,7 +16,7 @@ namespace CyraTo
         /// Storage for the shared pointer. Its first slot is the ImageData instance that
         /// op_MemberSelection returns.
         /// </summary>
-        private unsafe global::std.cl* pPtr;
+        private unsafe global::std.ImageDataPtr* pPtr;
 
         // -----------------------------------------------------------------
         // プロパティ
@@ -25,7 +25,7 @@ namespace CyraTo
         /// 保持している std::shared_ptr<ImageData>
         /// のポインタを返します。
         /// </summary>
-        public unsafe global::std.cl* GetNativePointer()
+        public unsafe global::std.ImageDataPtr* GetNativePointer()
         {
             // Returns the shared-pointer storage itself, not the instance. Do not use it once this
             // handle is disposed.
@@ -39,10 +39,10 @@ namespace CyraTo
         /// 保持している std::shared_ptr<ImageData> が指す
         /// インスタンスのポインタを返します。-> 演算子の代替関数です。
         /// </summary>
-        public unsafe global::mipl.co* op_MemberSelection()
+        public unsafe global::mipl.ImageData* op_MemberSelection()
         {
             // Reads the instance pointer from pPtr with no null check, so pPtr must be valid.
-            return *(global::mipl.co**)this.pPtr;
+            return *(global::mipl.ImageData**)this.pPtr;
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe ImageHandle(global::mipl.Image* native)
 		{
-			pPtr = (global::std.cm*)Module1.CreateHolder(native);
+			pPtr = (global::std.ImagePtr*)Module1.CreateHolder(native);
 		}
 
 		/// <summary>

@@ -15,7 +15,7 @@ namespace CyraTo
         /// <summary>
         /// Storage for the shared pointer. Its first slot is the mipl::Image instance.
         /// </summary>
-        private unsafe global::std.cm* pPtr;
+        private unsafe global::std.ImagePtr* pPtr;
 
         // -----------------------------------------------------------------
         // プロパティ
@@ -34,7 +34,7 @@ namespace CyraTo
         /// 保持している std::shared_ptr<mipl::Image>
         /// のポインタを返します。
         /// </summary>
-        public unsafe global::std.cm* GetNativePointer()
+        public unsafe global::std.ImagePtr* GetNativePointer()
         {
             // Returns the shared-pointer storage, not the Image. It must not be used after
             // Dispose.

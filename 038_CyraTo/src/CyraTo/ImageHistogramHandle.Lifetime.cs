@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe ImageHistogramHandle(global::mipl.ImageHistogram* native)
 		{
-			pPtr = (global::std.awv*)Module1.CreateHolder(native);
+			pPtr = (global::std.ImageHistogramPtr*)Module1.CreateHolder(native);
 		}
 
 		/// <summary>

@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe ImageProcessorHandle(global::mipl.ImageProcessor* native)
 		{
-			pPtr = (global::std.azn*)Module1.CreateHolder(native);
+			pPtr = (global::std.ImageProcessorPtr*)Module1.CreateHolder(native);
 		}
 
 		/// <summary>

@@ -5,9 +5,9 @@ namespace CyraTo
 		/// <summary>
 		/// Takes over the native object: the new shared pointer becomes its owner.
 		/// </summary>
-		internal unsafe MaskDataHandle(global::mipl.cq* native)
+		internal unsafe MaskDataHandle(global::mipl.MaskImageData* native)
 		{
-			pPtr = (global::std.cp*)Module1.CreateHolder(native);
+			pPtr = (global::std.MaskDataPtr*)Module1.CreateHolder(native);
 		}
 
 		/// <summary>
@@ -19,7 +19,7 @@ namespace CyraTo
 		}
 
 		/// <summary>
-		/// Releases the shared pointer and with it the mipl::cq; a second call does nothing.
+		/// Releases the shared pointer and with it the mipl::MaskImageData; a second call does nothing.
 		/// </summary>
 		private unsafe void DestroyHandle()
 		{

@@ -14,7 +14,7 @@ namespace CyraTo
         /// <summary>
         /// The first pointer-sized slot of this storage is the mask-data instance.
         /// </summary>
-        private unsafe global::std.cp* pPtr;
+        private unsafe global::std.MaskDataPtr* pPtr;
 
         // -----------------------------------------------------------------
         // プロパティ
@@ -22,10 +22,10 @@ namespace CyraTo
         /// <summary>
         /// 保持している参照が指すインスタンスのポインタを返します。-> 演算子の代替関数です。
         /// </summary>
-        public unsafe global::mipl.cq* op_MemberSelection()
+        public unsafe global::mipl.MaskImageData* op_MemberSelection()
         {
             // There is no null check. pPtr must point at valid storage, or this read faults.
-            return *(global::mipl.cq**)this.pPtr;
+            return *(global::mipl.MaskImageData**)this.pPtr;
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe MaskImageHandle(global::mipl.MaskImage* native)
 		{
-			pPtr = (global::std.zq*)Module1.CreateHolder(native);
+			pPtr = (global::std.MaskImagePtr*)Module1.CreateHolder(native);
 		}
 
 		/// <summary>

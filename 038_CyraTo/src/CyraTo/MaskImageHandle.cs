@@ -15,7 +15,7 @@ namespace CyraTo
         /// <summary>
         /// Storage for the shared pointer. Its first slot is the MaskImage instance.
         /// </summary>
-        private unsafe global::std.zq* pPtr;
+        private unsafe global::std.MaskImagePtr* pPtr;
 
         // -----------------------------------------------------------------
         // プロパティ
@@ -24,7 +24,7 @@ namespace CyraTo
         /// 保持している std::shared_ptr<MaskImage>
         /// のポインタを返します。
         /// </summary>
-        public unsafe global::std.zq* GetNativePointer()
+        public unsafe global::std.MaskImagePtr* GetNativePointer()
         {
             // Returns the shared-pointer storage, not the MaskImage. Do not use it after Dispose.
             return this.pPtr;

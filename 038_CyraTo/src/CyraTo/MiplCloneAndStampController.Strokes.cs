@@ -170,7 +170,7 @@ namespace CyraTo
 			global::mipl.Image* working = Module1.GetCloneWorkingImage(_controller.op_MemberSelection());
 			try
 			{
-				return new MiplImage(new ImageHandle(Module1.CopyImage((global::mipl.co*)working)));
+				return new MiplImage(new ImageHandle(Module1.CopyImage((global::mipl.ImageData*)working)));
 			}
 			finally
 			{
@@ -192,7 +192,7 @@ namespace CyraTo
 			global::mipl.Image* working = Module1.GetCloneWorkingImage(_controller.op_MemberSelection());
 			try
 			{
-				return new MiplImage(new ImageHandle(Module1.SampleImage((global::mipl.co*)working, roi, size.Width, size.Height)));
+				return new MiplImage(new ImageHandle(Module1.SampleImage((global::mipl.ImageData*)working, roi, size.Width, size.Height)));
 			}
 			finally
 			{
@@ -205,8 +205,8 @@ namespace CyraTo
 			global::mipl.Image* working = Module1.GetCloneWorkingImage(_controller.op_MemberSelection());
 			try
 			{
-				int width = Module1.GetImageWidth((global::mipl.co*)working);
-				int height = Module1.GetImageHeight((global::mipl.co*)working);
+				int width = Module1.GetImageWidth((global::mipl.ImageData*)working);
+				int height = Module1.GetImageHeight((global::mipl.ImageData*)working);
 				return width >= height ? new Size(System.Math.Min(width, LowResolutionSide), -1) : new Size(-1, System.Math.Min(height, LowResolutionSide));
 			}
 			finally
@@ -223,7 +223,7 @@ namespace CyraTo
 			using (image)
 			{
 				Size size = image.GetSize();
-				return new MiplGLImage(new GLImageDataHandle((global::mipl.co*)Module1.ShareObject(image.GetNativeData())), (uint)size.Width, (uint)size.Height);
+				return new MiplGLImage(new GLImageDataHandle((global::mipl.ImageData*)Module1.ShareObject(image.GetNativeData())), (uint)size.Width, (uint)size.Height);
 			}
 		}
 	}

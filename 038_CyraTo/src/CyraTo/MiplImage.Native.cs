@@ -20,9 +20,9 @@ namespace CyraTo
 			this._image = new ImageHandle(Module1.DecompressImage(compressedData));
 		}
 
-		internal unsafe global::mipl.co* GetNativeData()
+		internal unsafe global::mipl.ImageData* GetNativeData()
 		{
-			return (global::mipl.co*)this._image.op_MemberSelection();
+			return (global::mipl.ImageData*)this._image.op_MemberSelection();
 		}
 
 		public unsafe Size GetSize()
@@ -41,7 +41,7 @@ namespace CyraTo
 		/// </summary>
 		public unsafe MiplImageData GetImageData()
 		{
-			return new MiplImageData(new ImageDataHandle((global::mipl.co*)Module1.ShareObject(GetNativeData())));
+			return new MiplImageData(new ImageDataHandle((global::mipl.ImageData*)Module1.ShareObject(GetNativeData())));
 		}
 
 		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]

@@ -6,7 +6,7 @@ namespace CyraTo
 {
 	public partial class MiplImageData
 	{
-		internal unsafe global::mipl.co* GetNativeData()
+		internal unsafe global::mipl.ImageData* GetNativeData()
 		{
 			return this._imageData.op_MemberSelection();
 		}
@@ -48,7 +48,7 @@ namespace CyraTo
 		/// <summary>
 		/// An Rgb24 bitmap of the image data scaled to the size (see ConvertImageHelper).
 		/// </summary>
-		internal static unsafe BitmapSource ToBitmapSource(global::mipl.co* data, Size size)
+		internal static unsafe BitmapSource ToBitmapSource(global::mipl.ImageData* data, Size size)
 		{
 			Size imageSize = new Size(Module1.GetImageWidth(data), Module1.GetImageHeight(data));
 			size = FitSize(imageSize, size);
@@ -56,7 +56,7 @@ namespace CyraTo
 			int dpi = (int)Module1.GetImageDpi(data);
 			fixed (byte* bytes = pixels)
 			{
-				return new ConvertImageHelper().ConvertImage((global::mipl.cg*)bytes, size.Width, size.Height, dpi > 0 ? dpi : 96, dpi > 0 ? dpi : 96);
+				return new ConvertImageHelper().ConvertImage((global::mipl.Rgb24Pixel*)bytes, size.Width, size.Height, dpi > 0 ? dpi : 96, dpi > 0 ? dpi : 96);
 			}
 		}
 

@@ -61,7 +61,7 @@ namespace CyraTo
 			byte[] pixels = Module1.DrawHistogram(_imageHistogram.op_MemberSelection(), _histogramColors.op_MemberSelection(), histogramType, width, height, isUseCurvesColor);
 			fixed (byte* bytes = pixels)
 			{
-				return new ConvertImageHelper().ConvertImage((global::mipl.cg*)bytes, width, height, 96, 96);
+				return new ConvertImageHelper().ConvertImage((global::mipl.Rgb24Pixel*)bytes, width, height, 96, 96);
 			}
 		}
 	}

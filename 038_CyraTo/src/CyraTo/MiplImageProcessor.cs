@@ -298,7 +298,7 @@ namespace CyraTo
 			}
 			try
 			{
-				return Module1.CompressMask((global::mipl.cq*)mask);
+				return Module1.CompressMask((global::mipl.MaskImageData*)mask);
 			}
 			finally
 			{
@@ -324,7 +324,7 @@ namespace CyraTo
 			}
 			try
 			{
-				bool empty = Module1.CountZeroMaskPixels(mask) == Module1.GetMaskPixelCount((global::mipl.cq*)mask);
+				bool empty = Module1.CountZeroMaskPixels(mask) == Module1.GetMaskPixelCount((global::mipl.MaskImageData*)mask);
 				return empty ? new MiplMaskEmptyParameters() : null;
 			}
 			finally
@@ -359,7 +359,7 @@ namespace CyraTo
 			IMiplBaseLayer layer = FindLayer(idLayer);
 			if (layer != null && mask != null)
 			{
-				SetNativeMask(layer, Module1.CopyMask((global::mipl.cq*)mask.GetNativeMask()));
+				SetNativeMask(layer, Module1.CopyMask((global::mipl.MaskImageData*)mask.GetNativeMask()));
 			}
 		}
 
@@ -420,7 +420,7 @@ namespace CyraTo
 			}
 			try
 			{
-				return new MiplGLImageMask(new MaskDataHandle((global::mipl.cq*)Module1.SampleMask((global::mipl.cq*)mask, finalRect, finalRect.Width, finalRect.Height)));
+				return new MiplGLImageMask(new MaskDataHandle((global::mipl.MaskImageData*)Module1.SampleMask((global::mipl.MaskImageData*)mask, finalRect, finalRect.Width, finalRect.Height)));
 			}
 			finally
 			{
@@ -440,7 +440,7 @@ namespace CyraTo
 			}
 			try
 			{
-				return ReadMaskRows((global::mipl.cq*)Module1.SampleMask((global::mipl.cq*)mask, finalRect, finalRect.Width, finalRect.Height));
+				return ReadMaskRows((global::mipl.MaskImageData*)Module1.SampleMask((global::mipl.MaskImageData*)mask, finalRect, finalRect.Width, finalRect.Height));
 			}
 			finally
 			{
@@ -463,7 +463,7 @@ namespace CyraTo
 			try
 			{
 				Size size = GetMaskThumbnailSize(idLayer);
-				float[][] rows = ReadMaskRows((global::mipl.cq*)Module1.SampleMask((global::mipl.cq*)mask, Rectangle.Empty, size.Width, size.Height));
+				float[][] rows = ReadMaskRows((global::mipl.MaskImageData*)Module1.SampleMask((global::mipl.MaskImageData*)mask, Rectangle.Empty, size.Width, size.Height));
 				foreach (float[] row in rows)
 				{
 					values.AddRange(row);
@@ -489,8 +489,8 @@ namespace CyraTo
 			}
 			try
 			{
-				int width = Module1.GetMaskWidth((global::mipl.cq*)mask);
-				int height = Module1.GetMaskHeight((global::mipl.cq*)mask);
+				int width = Module1.GetMaskWidth((global::mipl.MaskImageData*)mask);
+				int height = Module1.GetMaskHeight((global::mipl.MaskImageData*)mask);
 				double scale = Math.Min(1.0, (double)MaskThumbnailSide / Math.Max(Math.Max(width, height), 1));
 				return new Size(Math.Max(1, (int)Math.Round(width * scale)), Math.Max(1, (int)Math.Round(height * scale)));
 			}
@@ -560,7 +560,7 @@ namespace CyraTo
 					return null;
 				}
 				global::mipl.Image* copy = Module1.CopyImage(working.GetNativeData());
-				global::mipl.BaseBrushController* controller = Module1.CreateBrushController(GetNativeLayer(layer), (global::mipl.co*)copy, GetDocumentSize());
+				global::mipl.BaseBrushController* controller = Module1.CreateBrushController(GetNativeLayer(layer), (global::mipl.ImageData*)copy, GetDocumentSize());
 				Module1.ReleaseObject(copy);
 				return new MiplCloneAndStampController(new CloneControllerHandle((global::mipl.CloneAndStampController*)controller), new BrushSettingHandle(Module1.GetBrushSetting(controller)), _imageOrientation);
 			}
@@ -598,7 +598,7 @@ namespace CyraTo
 		/// </summary>
 		private static unsafe MiplImageData Share(MiplImageData imageData)
 		{
-			return imageData == null ? null : new MiplImageData(new ImageDataHandle((global::mipl.co*)Module1.ShareObject(imageData.GetNativeData())));
+			return imageData == null ? null : new MiplImageData(new ImageDataHandle((global::mipl.ImageData*)Module1.ShareObject(imageData.GetNativeData())));
 		}
 
 		public void setShowColdPixels([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool show)
@@ -660,7 +660,7 @@ namespace CyraTo
 			{
 				return null;
 			}
-			return new MiplImageData(new ImageDataHandle((global::mipl.co*)Module1.ShareObject(_lastResult.GetNativeData())));
+			return new MiplImageData(new ImageDataHandle((global::mipl.ImageData*)Module1.ShareObject(_lastResult.GetNativeData())));
 		}
 
 		/// <summary>
@@ -708,7 +708,7 @@ namespace CyraTo
 			{
 				return Share(_lastOriginalResult);
 			}
-			global::mipl.co* original = GetOriginalData();
+			global::mipl.ImageData* original = GetOriginalData();
 			return original == null ? null : new MiplImageData(new ImageDataHandle(original));
 		}
 
@@ -885,7 +885,7 @@ namespace CyraTo
 
 		private unsafe MiplImage RenderOriginal(Rectangle imageRect, Size imageSize)
 		{
-			global::mipl.co* original = GetOriginalData();
+			global::mipl.ImageData* original = GetOriginalData();
 			if (original == null)
 			{
 				return null;
@@ -910,18 +910,18 @@ namespace CyraTo
 		/// A pointer of the caller's own to the image set as the original; without one, to the
 		/// bottom image layer's image. Null when there is neither.
 		/// </summary>
-		private unsafe global::mipl.co* GetOriginalData()
+		private unsafe global::mipl.ImageData* GetOriginalData()
 		{
 			if (_original != null)
 			{
-				return (global::mipl.co*)Module1.ShareObject(_original.GetNativeData());
+				return (global::mipl.ImageData*)Module1.ShareObject(_original.GetNativeData());
 			}
 			foreach (LayerWrapper wrapper in _layers)
 			{
 				MiplImageLayer imageLayer = wrapper.Layer as MiplImageLayer;
 				if (imageLayer != null)
 				{
-					return (global::mipl.co*)Module1.GetLayerImage(imageLayer.GetNativeLayer());
+					return (global::mipl.ImageData*)Module1.GetLayerImage(imageLayer.GetNativeLayer());
 				}
 			}
 			return null;
@@ -942,7 +942,7 @@ namespace CyraTo
 					{
 						try
 						{
-							return new Size(Module1.GetImageWidth((global::mipl.co*)image), Module1.GetImageHeight((global::mipl.co*)image));
+							return new Size(Module1.GetImageWidth((global::mipl.ImageData*)image), Module1.GetImageHeight((global::mipl.ImageData*)image));
 						}
 						finally
 						{
@@ -969,7 +969,7 @@ namespace CyraTo
 			return Rectangle.FromLTRB((int)Math.Floor((rect.Left - source.X) * sx), (int)Math.Floor((rect.Top - source.Y) * sy), (int)Math.Ceiling((rect.Right - source.X) * sx), (int)Math.Ceiling((rect.Bottom - source.Y) * sy));
 		}
 
-		private static unsafe float[][] ReadMaskRows(global::mipl.cq* mask)
+		private static unsafe float[][] ReadMaskRows(global::mipl.MaskImageData* mask)
 		{
 			try
 			{

@@ -4,26 +4,26 @@ namespace CyraTo
     {
         public virtual unsafe int GetWidth()
         {
-            // The MaskImage pointer is reinterpreted as mipl.cq* with no conversion, because the
+            // The MaskImage pointer is reinterpreted as mipl.MaskImageData* with no conversion, because the
             // size functions take that type.
-            return Module1.GetMaskWidth((global::mipl.cq*)_maskImage.op_MemberSelection());
+            return Module1.GetMaskWidth((global::mipl.MaskImageData*)_maskImage.op_MemberSelection());
         }
 
         public virtual unsafe int GetHeight()
         {
-            return Module1.GetMaskHeight((global::mipl.cq*)_maskImage.op_MemberSelection());
+            return Module1.GetMaskHeight((global::mipl.MaskImageData*)_maskImage.op_MemberSelection());
         }
 
         public virtual unsafe int GetArea()
         {
             // In the default unchecked context, this cast wraps values above int.MaxValue to
             // negative numbers.
-            return (int)Module1.GetMaskPixelCount((global::mipl.cq*)_maskImage.op_MemberSelection());
+            return (int)Module1.GetMaskPixelCount((global::mipl.MaskImageData*)_maskImage.op_MemberSelection());
         }
 
         public virtual unsafe int GetSizeInMBytes()
         {
-            return (int)Module1.GetMaskBufferMegabytes((global::mipl.cq*)_maskImage.op_MemberSelection());
+            return (int)Module1.GetMaskBufferMegabytes((global::mipl.MaskImageData*)_maskImage.op_MemberSelection());
         }
 
         public unsafe void SetFilled()

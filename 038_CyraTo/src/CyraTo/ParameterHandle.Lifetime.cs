@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe ParameterHandle(global::mipl.Parameter* native)
 		{
-			pPtr = (global::std.ahd*)Module1.CreateHolder(native);
+			pPtr = (global::std.ParameterPtr*)Module1.CreateHolder(native);
 		}
 
 		/// <summary>

@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe ProcessorOutputHandle(void* native)
 		{
-			pPtr = (global::std.azo*)Module1.CreateHolder(native);
+			pPtr = (global::std.ProcessorOutputPtr*)Module1.CreateHolder(native);
 		}
 
 		/// <summary>

@@ -8,7 +8,7 @@ namespace mipl
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential)]
 	[NativeCppClass]
-	public struct cq
+	public struct MaskImageData
 	{
 		private long data;
 	}

@@ -4,11 +4,11 @@ using System.Runtime.InteropServices;
 namespace std
 {
 	/// <summary>
-	/// Native smart pointer to mipl::co (image data); its first slot holds the object pointer.
+	/// Native smart pointer to mipl::MaskImage; its first slot holds the object pointer.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
 	[NativeCppClass]
-	public struct cl
+	public struct MaskImagePtr
 	{
 		private long data;
 	}

@@ -4,11 +4,11 @@ using System.Runtime.InteropServices;
 namespace std
 {
 	/// <summary>
-	/// Native smart pointer to the processor output; its first slot holds the object pointer.
+	/// Native smart pointer to mipl::BrushController; its first slot holds the object pointer.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
 	[NativeCppClass]
-	public struct azo
+	internal struct BrushControllerPtr
 	{
 		private long data;
 	}

@@ -8,7 +8,7 @@ namespace mipl
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, Size = 3)]
 	[NativeCppClass]
-	public struct cg
+	public struct Rgb24Pixel
 	{
 		private byte data;
 	}

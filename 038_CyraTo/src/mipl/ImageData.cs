@@ -8,7 +8,7 @@ namespace mipl
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential)]
 	[NativeCppClass]
-	public struct co
+	public struct ImageData
 	{
 		private long data;
 	}

@@ -4,11 +4,11 @@ using System.Runtime.InteropServices;
 namespace std
 {
 	/// <summary>
-	/// Native smart pointer to mipl::CloneAndStampController; its first slot holds the object pointer.
+	/// Native smart pointer to mipl::Parameter; its first slot holds the object pointer.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
 	[NativeCppClass]
-	internal struct zr
+	internal struct ParameterPtr
 	{
 		private long data;
 	}

@@ -4,11 +4,11 @@ using System.Runtime.InteropServices;
 namespace std
 {
 	/// <summary>
-	/// Native smart pointer to mipl::ImageProcessor; its first slot holds the object pointer.
+	/// Native smart pointer to mipl::Image; its first slot holds the object pointer.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
 	[NativeCppClass]
-	public struct azn
+	public struct ImagePtr
 	{
 		private long data;
 	}
