@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe BrushSettingHandle(global::mipl.BrushSetting* native)
 		{
-			pPtr = (global::std.BrushSettingPtr*)Module1.CreateHolder(native);
+			pPtr = (global::std.BrushSettingPtr*)MiplNative.CreateHolder(native);
 		}
 
 		/// <summary>
@@ -23,7 +23,7 @@ namespace CyraTo
 		/// </summary>
 		private unsafe void DestroyHandle()
 		{
-			Module1.ReleaseHolder(pPtr);
+			MiplNative.ReleaseHolder(pPtr);
 			pPtr = null;
 		}
 
@@ -40,7 +40,7 @@ namespace CyraTo
 		/// </summary>
 		public unsafe void op_Assign(global::mipl.BrushSetting* native)
 		{
-			Module1.ResetHolder(pPtr, native);
+			MiplNative.ResetHolder(pPtr, native);
 		}
 	}
 }

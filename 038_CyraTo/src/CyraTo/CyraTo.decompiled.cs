@@ -75,17 +75,17 @@ namespace CyraTo
 			switch (brushMode)
 			{
 			case BrushModeEnum.Brush:
-				Module1.SetBrushMode((mipl.BaseBrushController*)_controller.op_MemberSelection(), mipl.BrushMode.Brush);
+				MiplNative.SetBrushMode((mipl.BaseBrushController*)_controller.op_MemberSelection(), mipl.BrushMode.Brush);
 				break;
 			case BrushModeEnum.Erase:
-				Module1.SetBrushMode((mipl.BaseBrushController*)_controller.op_MemberSelection(), mipl.BrushMode.Erase);
+				MiplNative.SetBrushMode((mipl.BaseBrushController*)_controller.op_MemberSelection(), mipl.BrushMode.Erase);
 				break;
 			}
 		}
 
 		public unsafe void CancelPreview()
 		{
-			Module1.CancelClonePreview(_controller.op_MemberSelection());
+			MiplNative.CancelClonePreview(_controller.op_MemberSelection());
 		}
 
 		[HandleProcessCorruptedStateExceptions]
@@ -154,55 +154,55 @@ namespace CyraTo
 
 		public virtual unsafe void RemoveMask()
 		{
-			Module1.RemoveLayerMask((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
+			MiplNative.RemoveLayerMask((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public virtual unsafe bool IsEnabled()
 		{
-			return Module1.IsLayerEnabled((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
+			return MiplNative.IsLayerEnabled((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
 		}
 
 		public virtual unsafe void SetEnabled([MarshalAs(UnmanagedType.U1)] bool flag)
 		{
-			Module1.SetLayerEnabled((mipl.BaseLayer*)_imageLayer.op_MemberSelection(), flag);
+			MiplNative.SetLayerEnabled((mipl.BaseLayer*)_imageLayer.op_MemberSelection(), flag);
 		}
 
 		public virtual unsafe uint GetLevel()
 		{
-			return (uint)Module1.GetLayerLevel((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
+			return (uint)MiplNative.GetLayerLevel((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
 		}
 
 		public virtual unsafe float GetOpacity()
 		{
-			return Module1.GetLayerOpacity((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
+			return MiplNative.GetLayerOpacity((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
 		}
 
 		public virtual unsafe void SetOpacity(float opacity)
 		{
-			Module1.SetLayerOpacity((mipl.BaseLayer*)_imageLayer.op_MemberSelection(), opacity);
+			MiplNative.SetLayerOpacity((mipl.BaseLayer*)_imageLayer.op_MemberSelection(), opacity);
 		}
 
 		public virtual unsafe float GetEffectAmount()
 		{
-			return Module1.GetLayerEffectAmount((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
+			return MiplNative.GetLayerEffectAmount((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
 		}
 
 		public virtual unsafe void SetEffectAmount(float amount)
 		{
-			Module1.SetLayerEffectAmount((mipl.BaseLayer*)_imageLayer.op_MemberSelection(), amount);
+			MiplNative.SetLayerEffectAmount((mipl.BaseLayer*)_imageLayer.op_MemberSelection(), amount);
 		}
 
 		public virtual unsafe BlendModeEnum GetBlendMode()
 		{
 			// The plain cast depends on BlendModeEnum and mipl.BlendModeType having identical
 			// numeric values. The same holds for SetBlendMode.
-			return (BlendModeEnum)Module1.GetBlendMode((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
+			return (BlendModeEnum)MiplNative.GetBlendMode((mipl.BaseLayer*)_imageLayer.op_MemberSelection());
 		}
 
 		public virtual unsafe void SetBlendMode(BlendModeEnum blendMode)
 		{
-			Module1.SetBlendMode((mipl.BaseLayer*)_imageLayer.op_MemberSelection(), (mipl.BlendModeType)blendMode);
+			MiplNative.SetBlendMode((mipl.BaseLayer*)_imageLayer.op_MemberSelection(), (mipl.BlendModeType)blendMode);
 		}
 
 		[HandleProcessCorruptedStateExceptions]
@@ -319,22 +319,22 @@ namespace CyraTo
 
 		public unsafe void SetFill()
 		{
-			Module1.FillBrushMask(_brushController.op_MemberSelection());
+			MiplNative.FillBrushMask(_brushController.op_MemberSelection());
 		}
 
 		public unsafe void Invert()
 		{
-			Module1.InvertBrushMask(_brushController.op_MemberSelection());
+			MiplNative.InvertBrushMask(_brushController.op_MemberSelection());
 		}
 
 		public unsafe void Clear()
 		{
-			Module1.ClearBrushMask(_brushController.op_MemberSelection());
+			MiplNative.ClearBrushMask(_brushController.op_MemberSelection());
 		}
 
 		public unsafe void ForceDensityFeatherApplying()
 		{
-			Module1.ApplyBrushDensity(_brushController.op_MemberSelection());
+			MiplNative.ApplyBrushDensity(_brushController.op_MemberSelection());
 		}
 
 		public unsafe void SetBrushMode(BrushModeEnum brushMode)
@@ -343,13 +343,13 @@ namespace CyraTo
 			switch (brushMode)
 			{
 			case BrushModeEnum.Brush:
-				Module1.SetBrushMode((mipl.BaseBrushController*)_brushController.op_MemberSelection(), mipl.BrushMode.Brush);
+				MiplNative.SetBrushMode((mipl.BaseBrushController*)_brushController.op_MemberSelection(), mipl.BrushMode.Brush);
 				break;
 			case BrushModeEnum.Erase:
-				Module1.SetBrushMode((mipl.BaseBrushController*)_brushController.op_MemberSelection(), mipl.BrushMode.Erase);
+				MiplNative.SetBrushMode((mipl.BaseBrushController*)_brushController.op_MemberSelection(), mipl.BrushMode.Erase);
 				break;
 			case BrushModeEnum.EraseDodgeNBurn:
-				Module1.SetBrushMode((mipl.BaseBrushController*)_brushController.op_MemberSelection(), mipl.BrushMode.EraseDodgeNBurn);
+				MiplNative.SetBrushMode((mipl.BaseBrushController*)_brushController.op_MemberSelection(), mipl.BrushMode.EraseDodgeNBurn);
 				break;
 			}
 		}
@@ -430,34 +430,34 @@ namespace CyraTo
 
 		public unsafe float GetMaxValue()
 		{
-			return Module1.GetParameterMax(_parameter.op_MemberSelection());
+			return MiplNative.GetParameterMax(_parameter.op_MemberSelection());
 		}
 
 		public unsafe float GetMinValue()
 		{
-			return Module1.GetParameterMin(_parameter.op_MemberSelection());
+			return MiplNative.GetParameterMin(_parameter.op_MemberSelection());
 		}
 
 		public unsafe float GetDefaultValue()
 		{
-			return Module1.GetParameterDefaultValue(_parameter.op_MemberSelection());
+			return MiplNative.GetParameterDefaultValue(_parameter.op_MemberSelection());
 		}
 
 		public unsafe float GetValue()
 		{
-			return Module1.GetParameterValue(_parameter.op_MemberSelection());
+			return MiplNative.GetParameterValue(_parameter.op_MemberSelection());
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsNonDefault()
 		{
-			return Module1.IsParameterNonDefault(_parameter.op_MemberSelection());
+			return MiplNative.IsParameterNonDefault(_parameter.op_MemberSelection());
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsHidden()
 		{
-			return Module1.IsParameterHidden(_parameter.op_MemberSelection());
+			return MiplNative.IsParameterHidden(_parameter.op_MemberSelection());
 		}
 
 		[HandleProcessCorruptedStateExceptions]
@@ -636,54 +636,54 @@ namespace CyraTo
 
 		public virtual unsafe void RemoveMask()
 		{
-			Module1.RemoveLayerMask((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
+			MiplNative.RemoveLayerMask((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public virtual unsafe bool IsEnabled()
 		{
-			return Module1.IsLayerEnabled((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
+			return MiplNative.IsLayerEnabled((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
 		}
 
 		public virtual unsafe void SetEnabled([MarshalAs(UnmanagedType.U1)] bool flag)
 		{
-			Module1.SetLayerEnabled((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection(), flag);
+			MiplNative.SetLayerEnabled((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection(), flag);
 		}
 
 		public virtual unsafe uint GetLevel()
 		{
-			return (uint)Module1.GetLayerLevel((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
+			return (uint)MiplNative.GetLayerLevel((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
 		}
 
 		public virtual unsafe float GetOpacity()
 		{
-			return Module1.GetLayerOpacity((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
+			return MiplNative.GetLayerOpacity((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
 		}
 
 		public virtual unsafe void SetOpacity(float opacity)
 		{
-			Module1.SetLayerOpacity((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection(), opacity);
+			MiplNative.SetLayerOpacity((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection(), opacity);
 		}
 
 		public virtual unsafe float GetEffectAmount()
 		{
-			return Module1.GetLayerEffectAmount((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
+			return MiplNative.GetLayerEffectAmount((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
 		}
 
 		public virtual unsafe void SetEffectAmount(float amount)
 		{
-			Module1.SetLayerEffectAmount((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection(), amount);
+			MiplNative.SetLayerEffectAmount((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection(), amount);
 		}
 
 		public virtual unsafe BlendModeEnum GetBlendMode()
 		{
 			// This cast needs matching numeric values in BlendModeEnum and mipl.BlendModeType.
-			return (BlendModeEnum)Module1.GetBlendMode((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
+			return (BlendModeEnum)MiplNative.GetBlendMode((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection());
 		}
 
 		public virtual unsafe void SetBlendMode(BlendModeEnum blendMode)
 		{
-			Module1.SetBlendMode((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection(), (mipl.BlendModeType)blendMode);
+			MiplNative.SetBlendMode((mipl.BaseLayer*)_adjustmentLayer.op_MemberSelection(), (mipl.BlendModeType)blendMode);
 		}
 
 		[HandleProcessCorruptedStateExceptions]

@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe EffectHandle(global::mipl.Effect* native)
 		{
-			pPtr = (global::std.EffectPtr*)Module1.CreateHolder(native);
+			pPtr = (global::std.EffectPtr*)MiplNative.CreateHolder(native);
 		}
 
 		/// <summary>
@@ -23,7 +23,7 @@ namespace CyraTo
 		/// </summary>
 		private unsafe void DestroyHandle()
 		{
-			Module1.ReleaseHolder(pPtr);
+			MiplNative.ReleaseHolder(pPtr);
 			pPtr = null;
 		}
 

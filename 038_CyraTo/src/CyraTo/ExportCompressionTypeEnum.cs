@@ -1,7 +1,7 @@
 namespace CyraTo
 {
 	/// <summary>
-	/// Compression of an exported file; mapped to mipl::CompressionType by Module1.ToCompressionType.
+	/// Compression of an exported file; mapped to mipl::CompressionType by MiplNative.ToCompressionType.
 	/// NO, the default, exports uncompressed.
 	/// </summary>
 	public enum ExportCompressionTypeEnum

@@ -1,7 +1,7 @@
 namespace CyraTo
 {
 	/// <summary>
-	/// File type of an export; mapped to mipl::ExportFileType by Module1.ToExportFileType.
+	/// File type of an export; mapped to mipl::ExportFileType by MiplNative.ToExportFileType.
 	/// </summary>
 	public enum ExportFileTypeEnum
 	{

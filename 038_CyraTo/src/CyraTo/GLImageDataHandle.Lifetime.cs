@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe GLImageDataHandle(global::mipl.ImageData* native)
 		{
-			pPtr = (global::std.GLImageDataPtr*)Module1.CreateHolder(native);
+			pPtr = (global::std.GLImageDataPtr*)MiplNative.CreateHolder(native);
 		}
 
 		/// <summary>
@@ -23,7 +23,7 @@ namespace CyraTo
 		/// </summary>
 		private unsafe void DestroyHandle()
 		{
-			Module1.ReleaseHolder(pPtr);
+			MiplNative.ReleaseHolder(pPtr);
 			pPtr = null;
 		}
 

@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe ImageDataHandle(global::mipl.ImageData* native)
 		{
-			pPtr = (global::std.ImageDataPtr*)Module1.CreateHolder(native);
+			pPtr = (global::std.ImageDataPtr*)MiplNative.CreateHolder(native);
 		}
 
 		/// <summary>
@@ -23,7 +23,7 @@ namespace CyraTo
 		/// </summary>
 		private unsafe void DestroyHandle()
 		{
-			Module1.ReleaseHolder(pPtr);
+			MiplNative.ReleaseHolder(pPtr);
 			pPtr = null;
 		}
 

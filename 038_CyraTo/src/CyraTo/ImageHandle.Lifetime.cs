@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe ImageHandle(global::mipl.Image* native)
 		{
-			pPtr = (global::std.ImagePtr*)Module1.CreateHolder(native);
+			pPtr = (global::std.ImagePtr*)MiplNative.CreateHolder(native);
 		}
 
 		/// <summary>
@@ -23,7 +23,7 @@ namespace CyraTo
 		/// </summary>
 		private unsafe void DestroyHandle()
 		{
-			Module1.ReleaseHolder(pPtr);
+			MiplNative.ReleaseHolder(pPtr);
 			pPtr = null;
 		}
 

@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe ImageHistogramHandle(global::mipl.ImageHistogram* native)
 		{
-			pPtr = (global::std.ImageHistogramPtr*)Module1.CreateHolder(native);
+			pPtr = (global::std.ImageHistogramPtr*)MiplNative.CreateHolder(native);
 		}
 
 		/// <summary>
@@ -23,7 +23,7 @@ namespace CyraTo
 		/// </summary>
 		private unsafe void DestroyHandle()
 		{
-			Module1.ReleaseHolder(pPtr);
+			MiplNative.ReleaseHolder(pPtr);
 			pPtr = null;
 		}
 

@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe ImageProcessorHandle(global::mipl.ImageProcessor* native)
 		{
-			pPtr = (global::std.ImageProcessorPtr*)Module1.CreateHolder(native);
+			pPtr = (global::std.ImageProcessorPtr*)MiplNative.CreateHolder(native);
 		}
 
 		/// <summary>
@@ -23,7 +23,7 @@ namespace CyraTo
 		/// </summary>
 		private unsafe void DestroyHandle()
 		{
-			Module1.ReleaseHolder(pPtr);
+			MiplNative.ReleaseHolder(pPtr);
 			pPtr = null;
 		}
 

@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe MaskDataHandle(global::mipl.MaskImageData* native)
 		{
-			pPtr = (global::std.MaskDataPtr*)Module1.CreateHolder(native);
+			pPtr = (global::std.MaskDataPtr*)MiplNative.CreateHolder(native);
 		}
 
 		/// <summary>
@@ -23,7 +23,7 @@ namespace CyraTo
 		/// </summary>
 		private unsafe void DestroyHandle()
 		{
-			Module1.ReleaseHolder(pPtr);
+			MiplNative.ReleaseHolder(pPtr);
 			pPtr = null;
 		}
 

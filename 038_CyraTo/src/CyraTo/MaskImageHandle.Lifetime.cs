@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe MaskImageHandle(global::mipl.MaskImage* native)
 		{
-			pPtr = (global::std.MaskImagePtr*)Module1.CreateHolder(native);
+			pPtr = (global::std.MaskImagePtr*)MiplNative.CreateHolder(native);
 		}
 
 		/// <summary>
@@ -23,7 +23,7 @@ namespace CyraTo
 		/// </summary>
 		private unsafe void DestroyHandle()
 		{
-			Module1.ReleaseHolder(pPtr);
+			MiplNative.ReleaseHolder(pPtr);
 			pPtr = null;
 		}
 

@@ -9,7 +9,7 @@ namespace CyraTo
 		/// </summary>
 		public unsafe MiplAdjustmentLayer(uint id)
 		{
-			_adjustmentLayer = new AdjustmentLayerHandle((global::mipl.AdjustmentLayer*)Module1.CreateLayer(id, null));
+			_adjustmentLayer = new AdjustmentLayerHandle((global::mipl.AdjustmentLayer*)MiplNative.CreateLayer(id, null));
 			_effects = new List<MiplEffect>();
 			_id = id;
 		}
@@ -43,7 +43,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe MiplAdjustmentLayer Copy()
 		{
-			MiplAdjustmentLayer copy = new MiplAdjustmentLayer(new AdjustmentLayerHandle((global::mipl.AdjustmentLayer*)Module1.CopyLayer(GetNativeLayer())), _id);
+			MiplAdjustmentLayer copy = new MiplAdjustmentLayer(new AdjustmentLayerHandle((global::mipl.AdjustmentLayer*)MiplNative.CopyLayer(GetNativeLayer())), _id);
 			foreach (MiplEffect effect in _effects)
 			{
 				copy._effects.Add(effect.Copy());

@@ -17,7 +17,7 @@ namespace CyraTo
 		{
 			if (brushSetting != null)
 			{
-				Module1.SetBrushSetting(_brushSetting.op_MemberSelection(), brushSetting.Opacity, brushSetting.Radius, brushSetting.Softness);
+				MiplNative.SetBrushSetting(_brushSetting.op_MemberSelection(), brushSetting.Opacity, brushSetting.Radius, brushSetting.Softness);
 			}
 		}
 
@@ -25,13 +25,13 @@ namespace CyraTo
 		{
 			if (maskSetting != null)
 			{
-				Module1.SetMaskSetting(_brushSetting.op_MemberSelection(), maskSetting.Feather, maskSetting.Density);
+				MiplNative.SetMaskSetting(_brushSetting.op_MemberSelection(), maskSetting.Feather, maskSetting.Density);
 			}
 		}
 
 		public unsafe void StartStroke()
 		{
-			Module1.BrushStrokeStart(GetNativeController());
+			MiplNative.BrushStrokeStart(GetNativeController());
 		}
 
 		/// <summary>
@@ -39,12 +39,12 @@ namespace CyraTo
 		/// </summary>
 		public unsafe void Stroke(System.Windows.Point point)
 		{
-			Module1.BrushStroke(GetNativeController(), point.X, point.Y);
+			MiplNative.BrushStroke(GetNativeController(), point.X, point.Y);
 		}
 
 		public unsafe void FinishStroke()
 		{
-			Module1.BrushStrokeFinish(GetNativeController());
+			MiplNative.BrushStrokeFinish(GetNativeController());
 		}
 
 		/// <summary>
@@ -52,7 +52,7 @@ namespace CyraTo
 		/// </summary>
 		public unsafe void CancelStroke()
 		{
-			Module1.BrushStrokeCancel(GetNativeController());
+			MiplNative.BrushStrokeCancel(GetNativeController());
 		}
 
 		/// <summary>
@@ -62,7 +62,7 @@ namespace CyraTo
 		/// </summary>
 		public unsafe void ApplyLinearGradient(LinearGradientSettingWrapper setting, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool isPreview)
 		{
-			Module1.ApplyLinearGradient(_brushController.op_MemberSelection(), setting.CenterPoint.X, setting.CenterPoint.Y, setting.RotationRadians, setting.BlendDistance, setting.DoSubtract);
+			MiplNative.ApplyLinearGradient(_brushController.op_MemberSelection(), setting.CenterPoint.X, setting.CenterPoint.Y, setting.RotationRadians, setting.BlendDistance, setting.DoSubtract);
 		}
 
 		/// <summary>
@@ -72,7 +72,7 @@ namespace CyraTo
 		/// </summary>
 		public unsafe void ApplyRadialGradient(RadialGradientSettingWrapper setting, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool isPreview)
 		{
-			Module1.ApplyRadialGradient(_brushController.op_MemberSelection(), setting.CenterPoint.X, setting.CenterPoint.Y, setting.RotationRadians, setting.InnerRadius, setting.OuterRadius, setting.AxesAspectRatio, setting.DoInvert);
+			MiplNative.ApplyRadialGradient(_brushController.op_MemberSelection(), setting.CenterPoint.X, setting.CenterPoint.Y, setting.RotationRadians, setting.InnerRadius, setting.OuterRadius, setting.AxesAspectRatio, setting.DoInvert);
 		}
 	}
 }

@@ -26,13 +26,13 @@ namespace CyraTo
 		{
 			if (brushSetting != null)
 			{
-				Module1.SetBrushSetting(_brushSetting.op_MemberSelection(), brushSetting.Opacity, brushSetting.Radius, brushSetting.Softness);
+				MiplNative.SetBrushSetting(_brushSetting.op_MemberSelection(), brushSetting.Opacity, brushSetting.Radius, brushSetting.Softness);
 			}
 		}
 
 		public unsafe void StartStroke()
 		{
-			Module1.BrushStrokeStart(GetNativeController());
+			MiplNative.BrushStrokeStart(GetNativeController());
 		}
 
 		/// <summary>
@@ -41,39 +41,39 @@ namespace CyraTo
 		/// </summary>
 		public unsafe void Stroke(System.Windows.Point point)
 		{
-			Module1.BrushStroke(GetNativeController(), point.X, point.Y);
+			MiplNative.BrushStroke(GetNativeController(), point.X, point.Y);
 		}
 
 		public unsafe void FinishStroke()
 		{
-			Module1.BrushStrokeFinish(GetNativeController());
+			MiplNative.BrushStrokeFinish(GetNativeController());
 		}
 
 		public unsafe void CancelStroke()
 		{
-			Module1.BrushStrokeCancel(GetNativeController());
+			MiplNative.BrushStrokeCancel(GetNativeController());
 		}
 
 		public unsafe System.Windows.Point GetClonePoint()
 		{
-			Point point = Module1.GetClonePoint(_controller.op_MemberSelection());
+			Point point = MiplNative.GetClonePoint(_controller.op_MemberSelection());
 			return new System.Windows.Point(point.X, point.Y);
 		}
 
 		public unsafe void SetClonePoint(System.Windows.Point clonePoint)
 		{
-			Module1.SetClonePoints(_controller.op_MemberSelection(), new Point((int)clonePoint.X, (int)clonePoint.Y), Module1.GetStampPoint(_controller.op_MemberSelection()));
+			MiplNative.SetClonePoints(_controller.op_MemberSelection(), new Point((int)clonePoint.X, (int)clonePoint.Y), MiplNative.GetStampPoint(_controller.op_MemberSelection()));
 		}
 
 		public unsafe System.Windows.Point GetStampPoint()
 		{
-			Point point = Module1.GetStampPoint(_controller.op_MemberSelection());
+			Point point = MiplNative.GetStampPoint(_controller.op_MemberSelection());
 			return new System.Windows.Point(point.X, point.Y);
 		}
 
 		public unsafe void SetStampPoint(System.Windows.Point stampPoint)
 		{
-			Module1.SetClonePoints(_controller.op_MemberSelection(), Module1.GetClonePoint(_controller.op_MemberSelection()), new Point((int)stampPoint.X, (int)stampPoint.Y));
+			MiplNative.SetClonePoints(_controller.op_MemberSelection(), MiplNative.GetClonePoint(_controller.op_MemberSelection()), new Point((int)stampPoint.X, (int)stampPoint.Y));
 		}
 
 		/// <summary>
@@ -81,12 +81,12 @@ namespace CyraTo
 		/// </summary>
 		public unsafe Rectangle GetWorkingImageUpdateRect()
 		{
-			return Module1.GetBrushUpdateRect(GetNativeController());
+			return MiplNative.GetBrushUpdateRect(GetNativeController());
 		}
 
 		public unsafe Rectangle GetPreviewUpdateRect()
 		{
-			return Module1.GetClonePreviewRect(_controller.op_MemberSelection());
+			return MiplNative.GetClonePreviewRect(_controller.op_MemberSelection());
 		}
 
 		/// <summary>
@@ -96,13 +96,13 @@ namespace CyraTo
 		{
 			BrushSettingWrapper setting = GetBrushSettingValues();
 			int radius = (int)System.Math.Ceiling(setting.Radius);
-			Module1.SetClonePreviewRect(_controller.op_MemberSelection(), new Rectangle((int)point.X - radius, (int)point.Y - radius, radius * 2 + 1, radius * 2 + 1));
+			MiplNative.SetClonePreviewRect(_controller.op_MemberSelection(), new Rectangle((int)point.X - radius, (int)point.Y - radius, radius * 2 + 1, radius * 2 + 1));
 		}
 
 		private unsafe BrushSettingWrapper GetBrushSettingValues()
 		{
 			BrushSettingWrapper setting = new BrushSettingWrapper();
-			Module1.GetBrushSetting(_brushSetting.op_MemberSelection(), out setting.Opacity, out setting.Radius, out setting.Softness);
+			MiplNative.GetBrushSetting(_brushSetting.op_MemberSelection(), out setting.Opacity, out setting.Radius, out setting.Softness);
 			return setting;
 		}
 
@@ -167,14 +167,14 @@ namespace CyraTo
 		/// </summary>
 		public unsafe MiplImage GetFullResult()
 		{
-			global::mipl.Image* working = Module1.GetCloneWorkingImage(_controller.op_MemberSelection());
+			global::mipl.Image* working = MiplNative.GetCloneWorkingImage(_controller.op_MemberSelection());
 			try
 			{
-				return new MiplImage(new ImageHandle(Module1.CopyImage((global::mipl.ImageData*)working)));
+				return new MiplImage(new ImageHandle(MiplNative.CopyImage((global::mipl.ImageData*)working)));
 			}
 			finally
 			{
-				Module1.ReleaseObject(working);
+				MiplNative.ReleaseObject(working);
 			}
 		}
 
@@ -189,29 +189,29 @@ namespace CyraTo
 
 		private unsafe MiplImage GetWorkingPart(Rectangle roi, Size size)
 		{
-			global::mipl.Image* working = Module1.GetCloneWorkingImage(_controller.op_MemberSelection());
+			global::mipl.Image* working = MiplNative.GetCloneWorkingImage(_controller.op_MemberSelection());
 			try
 			{
-				return new MiplImage(new ImageHandle(Module1.SampleImage((global::mipl.ImageData*)working, roi, size.Width, size.Height)));
+				return new MiplImage(new ImageHandle(MiplNative.SampleImage((global::mipl.ImageData*)working, roi, size.Width, size.Height)));
 			}
 			finally
 			{
-				Module1.ReleaseObject(working);
+				MiplNative.ReleaseObject(working);
 			}
 		}
 
 		private unsafe Size GetLowResolutionSize()
 		{
-			global::mipl.Image* working = Module1.GetCloneWorkingImage(_controller.op_MemberSelection());
+			global::mipl.Image* working = MiplNative.GetCloneWorkingImage(_controller.op_MemberSelection());
 			try
 			{
-				int width = Module1.GetImageWidth((global::mipl.ImageData*)working);
-				int height = Module1.GetImageHeight((global::mipl.ImageData*)working);
+				int width = MiplNative.GetImageWidth((global::mipl.ImageData*)working);
+				int height = MiplNative.GetImageHeight((global::mipl.ImageData*)working);
 				return width >= height ? new Size(System.Math.Min(width, LowResolutionSide), -1) : new Size(-1, System.Math.Min(height, LowResolutionSide));
 			}
 			finally
 			{
-				Module1.ReleaseObject(working);
+				MiplNative.ReleaseObject(working);
 			}
 		}
 
@@ -223,7 +223,7 @@ namespace CyraTo
 			using (image)
 			{
 				Size size = image.GetSize();
-				return new MiplGLImage(new GLImageDataHandle((global::mipl.ImageData*)Module1.ShareObject(image.GetNativeData())), (uint)size.Width, (uint)size.Height);
+				return new MiplGLImage(new GLImageDataHandle((global::mipl.ImageData*)MiplNative.ShareObject(image.GetNativeData())), (uint)size.Width, (uint)size.Height);
 			}
 		}
 	}

@@ -4,7 +4,7 @@ namespace CyraTo
 	{
 		public static void SetupExceptionHandler()
 		{
-			Module1.InstallCrashHandler();
+			MiplNative.InstallCrashHandler();
 		}
 
 		/// <summary>
@@ -12,7 +12,7 @@ namespace CyraTo
 		/// </summary>
 		public unsafe static void CreateDump(MiplException ex)
 		{
-			Module1.WriteCrashDump(ex.NativeException);
+			MiplNative.WriteCrashDump(ex.NativeException);
 		}
 	}
 }

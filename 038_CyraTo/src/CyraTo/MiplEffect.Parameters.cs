@@ -20,11 +20,11 @@ namespace CyraTo
 		/// </summary>
 		public unsafe List<MiplParameter> GetParameters()
 		{
-			int count = Module1.GetEffectParameterCount(GetNativeEffect());
+			int count = MiplNative.GetEffectParameterCount(GetNativeEffect());
 			List<MiplParameter> parameters = new List<MiplParameter>(count);
 			for (int i = 0; i < count; i++)
 			{
-				parameters.Add(new MiplParameter(new ParameterHandle(Module1.GetEffectParameter(GetNativeEffect(), i))));
+				parameters.Add(new MiplParameter(new ParameterHandle(MiplNative.GetEffectParameter(GetNativeEffect(), i))));
 			}
 			return parameters;
 		}
@@ -34,17 +34,17 @@ namespace CyraTo
 		/// </summary>
 		public unsafe void SetParameterValue(string nameParameter, float value)
 		{
-			Module1.SetEffectParameterValue(GetNativeEffect(), nameParameter, value);
+			MiplNative.SetEffectParameterValue(GetNativeEffect(), nameParameter, value);
 		}
 
 		public unsafe void SetParametersDefault()
 		{
-			Module1.SetEffectParametersDefault(GetNativeEffect());
+			MiplNative.SetEffectParametersDefault(GetNativeEffect());
 		}
 
 		public unsafe void SetOptionalData(string nameParameter, object optionalData)
 		{
-			Module1.SetEffectOptionalData(GetNativeEffect(), nameParameter, optionalData);
+			MiplNative.SetEffectOptionalData(GetNativeEffect(), nameParameter, optionalData);
 		}
 
 		/// <summary>
@@ -52,7 +52,7 @@ namespace CyraTo
 		/// </summary>
 		public unsafe object GetOptionalData(string nameParameter)
 		{
-			return Module1.GetEffectOptionalData(GetNativeEffect(), nameParameter);
+			return MiplNative.GetEffectOptionalData(GetNativeEffect(), nameParameter);
 		}
 
 		/// <summary>
@@ -60,7 +60,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe MiplEffect Copy()
 		{
-			return new MiplEffect(new EffectHandle(Module1.CopyEffect(GetNativeEffect())), _id);
+			return new MiplEffect(new EffectHandle(MiplNative.CopyEffect(GetNativeEffect())), _id);
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace CyraTo
 		/// </summary>
 		public unsafe MiplEffect makeEffectWithID(string nameEffect, uint idEffect)
 		{
-			global::mipl.Effect* effect = Module1.CreateEffect(nameEffect);
+			global::mipl.Effect* effect = MiplNative.CreateEffect(nameEffect);
 			if (effect == null)
 			{
 				return null;
@@ -36,7 +36,7 @@ namespace CyraTo
 
 		public OptionalDataEnum GetOptionalDataType(MiplEffect effect, string nameParameter)
 		{
-			return Module1.ClassifyOptionalData(GetOptionalData(effect, nameParameter));
+			return MiplNative.ClassifyOptionalData(GetOptionalData(effect, nameParameter));
 		}
 	}
 }

@@ -2,7 +2,7 @@ namespace CyraTo
 {
 	/// <summary>
 	/// What MiplImageReader.WriteImageToFile writes: the target file and the format options that
-	/// Module1 maps to the native export (ToExportFileType, ToCompressionType, ToResolutionUnits,
+	/// MiplNative maps to the native export (ToExportFileType, ToCompressionType, ToResolutionUnits,
 	/// ToImageColorProfileType).
 	/// </summary>
 	public class MiplExportParameters

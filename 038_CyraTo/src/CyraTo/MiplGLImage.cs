@@ -41,7 +41,7 @@ namespace CyraTo
         ///
         public override unsafe uint width()
         {
-            return (uint)Module1.GetImageWidth(_image_data.op_MemberSelection());
+            return (uint)MiplNative.GetImageWidth(_image_data.op_MemberSelection());
         }
 
         ///
@@ -49,7 +49,7 @@ namespace CyraTo
         ///
         public override unsafe uint height()
         {
-            return (uint)Module1.GetImageHeight(_image_data.op_MemberSelection());
+            return (uint)MiplNative.GetImageHeight(_image_data.op_MemberSelection());
         }
 
         ///
@@ -58,7 +58,7 @@ namespace CyraTo
         public override unsafe uint bytesCount()
         {
             // Narrowed to uint, so a native byte count above uint.MaxValue is truncated.
-            return (uint)Module1.GetImageBytesCount(_image_data.op_MemberSelection());
+            return (uint)MiplNative.GetImageBytesCount(_image_data.op_MemberSelection());
         }
 
         ///
@@ -67,7 +67,7 @@ namespace CyraTo
         public override unsafe bool isMelissaRGB()
         {
             // True only when the native profile kind is ColorProfile_MelissaRGB.
-            return Module1.GetColorProfileKind(_image_data.op_MemberSelection()) == ImageDataColorProfileType.ColorProfile_MelissaRGB;
+            return MiplNative.GetColorProfileKind(_image_data.op_MemberSelection()) == ImageDataColorProfileType.ColorProfile_MelissaRGB;
         }
 
         ///
@@ -77,7 +77,7 @@ namespace CyraTo
         {
             // The pointer is into native memory and stays valid only while _image_data is
             // undisposed.
-            return (void*)Module1.GetImageColorVector(_image_data.op_MemberSelection());
+            return (void*)MiplNative.GetImageColorVector(_image_data.op_MemberSelection());
         }
 
         public override MiplGLTextureFormat getDataFormat()

@@ -42,25 +42,25 @@ namespace CyraTo
 
         public override unsafe uint width()
         {
-            return (uint)Module1.GetMaskWidth(_image_data.op_MemberSelection());
+            return (uint)MiplNative.GetMaskWidth(_image_data.op_MemberSelection());
         }
 
         public override unsafe uint height()
         {
-            return (uint)Module1.GetMaskHeight(_image_data.op_MemberSelection());
+            return (uint)MiplNative.GetMaskHeight(_image_data.op_MemberSelection());
         }
 
         public override unsafe uint bytesCount()
         {
             // Narrowed to uint, so counts above uint.MaxValue are truncated.
-            return (uint)Module1.GetMaskBufferBytes(_image_data.op_MemberSelection());
+            return (uint)MiplNative.GetMaskBufferBytes(_image_data.op_MemberSelection());
         }
 
         public override unsafe void* getData()
         {
             // Raw pointer into the mask's float buffer. It stays valid only while _image_data is
             // undisposed.
-            return (void*)Module1.GetFloatBuffer(_image_data.op_MemberSelection());
+            return (void*)MiplNative.GetFloatBuffer(_image_data.op_MemberSelection());
         }
 
         public override MiplGLTextureFormat getDataFormat()

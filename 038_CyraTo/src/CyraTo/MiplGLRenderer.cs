@@ -11,8 +11,8 @@ namespace CyraTo
         /// </summary>
         public static void TearDown()
         {
-            // Static and takes no ID. It acts on state held by Module1 rather than on one texture.
-            Module1.ResetThreadState();
+            // Static and takes no ID. It acts on state held by MiplNative rather than on one texture.
+            MiplNative.ResetThreadState();
         }
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace CyraTo
             // keep identical underlying values.
             fmt = (global::mipl.TextureFormat) gl_image.getDataFormat();
             // The filter enums are cast the same way and must also keep matching values.
-            return Module1.CreateTexture(width, height, pixels, fmt, (global::mipl.TextureFilter) min_filter, (global::mipl.TextureFilter) mag_filter);
+            return MiplNative.CreateTexture(width, height, pixels, fmt, (global::mipl.TextureFilter) min_filter, (global::mipl.TextureFilter) mag_filter);
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace CyraTo
         {
             // Passing null supplies no pixel data at creation. The texture's contents are meant to
             // be written later by the update methods.
-            return Module1.CreateTexture(w, h, null, (global::mipl.TextureFormat) fmt, (global::mipl.TextureFilter) min_filter, (global::mipl.TextureFilter) mag_filter);
+            return MiplNative.CreateTexture(w, h, null, (global::mipl.TextureFormat) fmt, (global::mipl.TextureFilter) min_filter, (global::mipl.TextureFilter) mag_filter);
         }
 
         /// <summary>
@@ -63,7 +63,7 @@ namespace CyraTo
         /// <param name="pbo_id">更新元のPBOのID</param>
         public static void UpdateTexture(uint tex_id, uint w, uint h, uint pbo_id)
         {
-            Module1.UpdateTextureFromPixelBuffer(tex_id, w, h, pbo_id);
+            MiplNative.UpdateTextureFromPixelBuffer(tex_id, w, h, pbo_id);
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace CyraTo
             uint height = gl_image.height();
             pixels = gl_image.getData();
             fmt = (global::mipl.TextureFormat) gl_image.getDataFormat();
-            Module1.SetTextureImage(tex_id, fmt, ox, oy, width, height, pixels);
+            MiplNative.SetTextureImage(tex_id, fmt, ox, oy, width, height, pixels);
         }
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace CyraTo
         public static void SetTextureFilter(uint tex_id, MiplGLTextureFilter min_filter, MiplGLTextureFilter mag_filter)
         {
             // Filters pass through as raw enum values with no range check.
-            Module1.SetTextureFilter(tex_id, (global::mipl.TextureFilter) min_filter, (global::mipl.TextureFilter) mag_filter);
+            MiplNative.SetTextureFilter(tex_id, (global::mipl.TextureFilter) min_filter, (global::mipl.TextureFilter) mag_filter);
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace CyraTo
         {
             // bytes_count should be at least the bytesCount() of the images later uploaded,
             // because UpdatePixelBufferObject sends exactly that many bytes.
-            return Module1.CreatePixelBuffer((global::mipl.PixelBufferObjectType) type, bytes_count);
+            return MiplNative.CreatePixelBuffer((global::mipl.PixelBufferObjectType) type, bytes_count);
         }
 
         /// <summary>
@@ -123,7 +123,7 @@ namespace CyraTo
             ulong byteCount;
             void* pixels = gl_image.getData();
             byteCount = gl_image.bytesCount();
-            Module1.UploadPixelData(pbo_id, pixels, byteCount);
+            MiplNative.UploadPixelData(pbo_id, pixels, byteCount);
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace CyraTo
         /// <param name="pbo_id">PBOのID</param>
         public static void DeletePixelBufferObject(uint pbo_id)
         {
-            Module1.DeletePixelBuffer(pbo_id);
+            MiplNative.DeletePixelBuffer(pbo_id);
         }
     }
 }

@@ -36,7 +36,7 @@ namespace CyraTo
 				}
 				HdrMergingCallBack(global::mipl.HDRMergingPhaseName.Merging);
 				List<IntPtr> pointers = images.Select(image => (IntPtr)image.GetNativeData()).ToList();
-				global::mipl.Image* merged = Module1.MergeImages(pointers);
+				global::mipl.Image* merged = MiplNative.MergeImages(pointers);
 				if (merged == null)
 				{
 					throw new InvalidOperationException(MiplReaderErrorCode.ERROR_IMAGE_SIZE.ToString());

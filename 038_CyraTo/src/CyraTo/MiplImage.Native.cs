@@ -17,7 +17,7 @@ namespace CyraTo
 		/// </summary>
 		public unsafe MiplImage(List<byte> compressedData)
 		{
-			this._image = new ImageHandle(Module1.DecompressImage(compressedData));
+			this._image = new ImageHandle(MiplNative.DecompressImage(compressedData));
 		}
 
 		internal unsafe global::mipl.ImageData* GetNativeData()
@@ -27,7 +27,7 @@ namespace CyraTo
 
 		public unsafe Size GetSize()
 		{
-			return new Size(Module1.GetImageWidth(GetNativeData()), Module1.GetImageHeight(GetNativeData()));
+			return new Size(MiplNative.GetImageWidth(GetNativeData()), MiplNative.GetImageHeight(GetNativeData()));
 		}
 
 		public BitmapSource GetImage()
@@ -41,19 +41,19 @@ namespace CyraTo
 		/// </summary>
 		public unsafe MiplImageData GetImageData()
 		{
-			return new MiplImageData(new ImageDataHandle((global::mipl.ImageData*)Module1.ShareObject(GetNativeData())));
+			return new MiplImageData(new ImageDataHandle((global::mipl.ImageData*)MiplNative.ShareObject(GetNativeData())));
 		}
 
 		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 		public unsafe bool GetIsRaw()
 		{
-			return Module1.IsImageRaw(GetNativeData());
+			return MiplNative.IsImageRaw(GetNativeData());
 		}
 
 		public unsafe ExifDataWrapper GetExifData()
 		{
 			ExifDataWrapper exifData = new ExifDataWrapper();
-			Module1.FillExifData(GetNativeData(), exifData);
+			MiplNative.FillExifData(GetNativeData(), exifData);
 			return exifData;
 		}
 
@@ -75,7 +75,7 @@ namespace CyraTo
 
 		public unsafe List<byte> GetCompressedData()
 		{
-			return Module1.CompressImage(GetNativeData());
+			return MiplNative.CompressImage(GetNativeData());
 		}
 
 		/// <summary>
@@ -85,7 +85,7 @@ namespace CyraTo
 		/// </summary>
 		public float GetImageSpecificDefaultParameter(string nameEffect, string nameParameter)
 		{
-			return Module1.GetDefaultParameterValue(nameEffect, nameParameter);
+			return MiplNative.GetDefaultParameterValue(nameEffect, nameParameter);
 		}
 
 		/// <summary>
@@ -107,7 +107,7 @@ namespace CyraTo
 			{
 				return null;
 			}
-			float* pixel = Module1.GetImageColorVector(GetNativeData()) + ((long)point.Y * size.Width + point.X) * 3;
+			float* pixel = MiplNative.GetImageColorVector(GetNativeData()) + ((long)point.Y * size.Width + point.X) * 3;
 			return GetTemperatureTintForImagePixel(new PixelRGBFloat { R = pixel[0], G = pixel[1], B = pixel[2] });
 		}
 

@@ -21,7 +21,7 @@ namespace CyraTo
         {
             // The Image pointer is reinterpreted as BaseImage*. The native state is cast
             // numerically, so MiplImageLoadStateEnum must match its values.
-            return (MiplImageLoadStateEnum) Module1.GetImageLoadState((global::mipl.BaseImage*) this._image.op_MemberSelection());
+            return (MiplImageLoadStateEnum) MiplNative.GetImageLoadState((global::mipl.BaseImage*) this._image.op_MemberSelection());
         }
 
         // -----------------------------------------------------------------

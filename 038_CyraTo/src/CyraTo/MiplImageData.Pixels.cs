@@ -27,7 +27,7 @@ namespace CyraTo
 			int width = GetWidth();
 			rect.Intersect(new Rectangle(0, 0, width, GetHeight()));
 			List<ColorData> pixels = new List<ColorData>(System.Math.Max(rect.Width * rect.Height, 0));
-			float* data = Module1.GetImageColorVector(GetNativeData());
+			float* data = MiplNative.GetImageColorVector(GetNativeData());
 			for (int y = rect.Top; y < rect.Bottom; y++)
 			{
 				for (int x = rect.Left; x < rect.Right; x++)
@@ -50,10 +50,10 @@ namespace CyraTo
 		/// </summary>
 		internal static unsafe BitmapSource ToBitmapSource(global::mipl.ImageData* data, Size size)
 		{
-			Size imageSize = new Size(Module1.GetImageWidth(data), Module1.GetImageHeight(data));
+			Size imageSize = new Size(MiplNative.GetImageWidth(data), MiplNative.GetImageHeight(data));
 			size = FitSize(imageSize, size);
-			byte[] pixels = Module1.GetImageRgb24(data, size.Width, size.Height);
-			int dpi = (int)Module1.GetImageDpi(data);
+			byte[] pixels = MiplNative.GetImageRgb24(data, size.Width, size.Height);
+			int dpi = (int)MiplNative.GetImageDpi(data);
 			fixed (byte* bytes = pixels)
 			{
 				return new ConvertImageHelper().ConvertImage((global::mipl.Rgb24Pixel*)bytes, size.Width, size.Height, dpi > 0 ? dpi : 96, dpi > 0 ? dpi : 96);

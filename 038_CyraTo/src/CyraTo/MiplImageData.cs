@@ -37,12 +37,12 @@ namespace CyraTo
         public virtual unsafe int GetWidth()
         {
             // The size is read from the native image on every call and is never cached here.
-            return Module1.GetImageWidth(this._imageData.op_MemberSelection());
+            return MiplNative.GetImageWidth(this._imageData.op_MemberSelection());
         }
 
         public virtual unsafe int GetHeight()
         {
-            return Module1.GetImageHeight(this._imageData.op_MemberSelection());
+            return MiplNative.GetImageHeight(this._imageData.op_MemberSelection());
         }
 
         /// <summary>

@@ -7,38 +7,38 @@ namespace CyraTo
 	{
 		public unsafe MiplImageHistogram()
 		{
-			_imageHistogram = new ImageHistogramHandle(Module1.CreateHistogram());
-			_histogramColors = new HistogramColorsHandle(Module1.CreateHistogramColors());
+			_imageHistogram = new ImageHistogramHandle(MiplNative.CreateHistogram());
+			_histogramColors = new HistogramColorsHandle(MiplNative.CreateHistogramColors());
 		}
 
 		public unsafe void setRed(Color color)
 		{
-			Module1.SetHistogramColor(_histogramColors.op_MemberSelection(), 0, color);
+			MiplNative.SetHistogramColor(_histogramColors.op_MemberSelection(), 0, color);
 		}
 
 		public unsafe void setGreen(Color color)
 		{
-			Module1.SetHistogramColor(_histogramColors.op_MemberSelection(), 1, color);
+			MiplNative.SetHistogramColor(_histogramColors.op_MemberSelection(), 1, color);
 		}
 
 		public unsafe void setBlue(Color color)
 		{
-			Module1.SetHistogramColor(_histogramColors.op_MemberSelection(), 2, color);
+			MiplNative.SetHistogramColor(_histogramColors.op_MemberSelection(), 2, color);
 		}
 
 		public unsafe void setLuminance(Color color)
 		{
-			Module1.SetHistogramColor(_histogramColors.op_MemberSelection(), 3, color);
+			MiplNative.SetHistogramColor(_histogramColors.op_MemberSelection(), 3, color);
 		}
 
 		public unsafe void setCurves(Color color)
 		{
-			Module1.SetHistogramColor(_histogramColors.op_MemberSelection(), 4, color);
+			MiplNative.SetHistogramColor(_histogramColors.op_MemberSelection(), 4, color);
 		}
 
 		public unsafe void setBackground(Color color)
 		{
-			Module1.SetHistogramColor(_histogramColors.op_MemberSelection(), 5, color);
+			MiplNative.SetHistogramColor(_histogramColors.op_MemberSelection(), 5, color);
 		}
 
 		/// <summary>
@@ -46,7 +46,7 @@ namespace CyraTo
 		/// </summary>
 		public unsafe void CalculateHistogram(MiplImage image)
 		{
-			Module1.CalculateHistogram(_imageHistogram.op_MemberSelection(), image.GetNativeData());
+			MiplNative.CalculateHistogram(_imageHistogram.op_MemberSelection(), image.GetNativeData());
 		}
 
 		/// <summary>
@@ -58,7 +58,7 @@ namespace CyraTo
 		{
 			int width = System.Math.Max(size.Width, 1);
 			int height = System.Math.Max(size.Height, 1);
-			byte[] pixels = Module1.DrawHistogram(_imageHistogram.op_MemberSelection(), _histogramColors.op_MemberSelection(), histogramType, width, height, isUseCurvesColor);
+			byte[] pixels = MiplNative.DrawHistogram(_imageHistogram.op_MemberSelection(), _histogramColors.op_MemberSelection(), histogramType, width, height, isUseCurvesColor);
 			fixed (byte* bytes = pixels)
 			{
 				return new ConvertImageHelper().ConvertImage((global::mipl.Rgb24Pixel*)bytes, width, height, 96, 96);

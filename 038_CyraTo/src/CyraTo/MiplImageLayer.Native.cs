@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		public unsafe MiplImageLayer(MiplImage image, uint id)
 		{
-			_imageLayer = new ImageLayerHandle((global::mipl.ImageLayer*)Module1.CreateLayer(id, image.GetNativeData()));
+			_imageLayer = new ImageLayerHandle((global::mipl.ImageLayer*)MiplNative.CreateLayer(id, image.GetNativeData()));
 			_id = id;
 		}
 
@@ -27,7 +27,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe MiplImageLayer Copy()
 		{
-			return new MiplImageLayer(new ImageLayerHandle((global::mipl.ImageLayer*)Module1.CopyLayer(GetNativeLayer())), _id);
+			return new MiplImageLayer(new ImageLayerHandle((global::mipl.ImageLayer*)MiplNative.CopyLayer(GetNativeLayer())), _id);
 		}
 	}
 }

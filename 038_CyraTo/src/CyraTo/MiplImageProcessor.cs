@@ -72,7 +72,7 @@ namespace CyraTo
 		public unsafe void AddLayer(MiplImageLayer layer, AddLayerParameters parameters)
 		{
 			_layers.Insert(InsertPosition(parameters.LayerAfterId), NewWrapper(layer, 0));
-			Module1.SetLayerMapping(layer.GetNativeLayer(), (int)parameters.ImageMappingMode);
+			MiplNative.SetLayerMapping(layer.GetNativeLayer(), (int)parameters.ImageMappingMode);
 		}
 
 		public void AddSubLayer(uint idParentLayer, MiplAdjustmentLayer layer)
@@ -214,7 +214,7 @@ namespace CyraTo
 			IMiplBaseLayer layer = FindLayer(idLayer);
 			if (layer != null)
 			{
-				Module1.SetLayerMapping(GetNativeLayer(layer), (int)imageMappingMode);
+				MiplNative.SetLayerMapping(GetNativeLayer(layer), (int)imageMappingMode);
 			}
 		}
 
@@ -298,11 +298,11 @@ namespace CyraTo
 			}
 			try
 			{
-				return Module1.CompressMask((global::mipl.MaskImageData*)mask);
+				return MiplNative.CompressMask((global::mipl.MaskImageData*)mask);
 			}
 			finally
 			{
-				Module1.ReleaseObject(mask);
+				MiplNative.ReleaseObject(mask);
 			}
 		}
 
@@ -324,12 +324,12 @@ namespace CyraTo
 			}
 			try
 			{
-				bool empty = Module1.CountZeroMaskPixels(mask) == Module1.GetMaskPixelCount((global::mipl.MaskImageData*)mask);
+				bool empty = MiplNative.CountZeroMaskPixels(mask) == MiplNative.GetMaskPixelCount((global::mipl.MaskImageData*)mask);
 				return empty ? new MiplMaskEmptyParameters() : null;
 			}
 			finally
 			{
-				Module1.ReleaseObject(mask);
+				MiplNative.ReleaseObject(mask);
 			}
 		}
 
@@ -348,7 +348,7 @@ namespace CyraTo
 				layer.RemoveMask();
 				return;
 			}
-			SetNativeMask(layer, Module1.DecompressMask(compressedMask));
+			SetNativeMask(layer, MiplNative.DecompressMask(compressedMask));
 		}
 
 		/// <summary>
@@ -359,7 +359,7 @@ namespace CyraTo
 			IMiplBaseLayer layer = FindLayer(idLayer);
 			if (layer != null && mask != null)
 			{
-				SetNativeMask(layer, Module1.CopyMask((global::mipl.MaskImageData*)mask.GetNativeMask()));
+				SetNativeMask(layer, MiplNative.CopyMask((global::mipl.MaskImageData*)mask.GetNativeMask()));
 			}
 		}
 
@@ -390,7 +390,7 @@ namespace CyraTo
 			if (layer != null)
 			{
 				Size size = GetDocumentSize();
-				SetNativeMask(layer, Module1.CreateMask(size.Width, size.Height, value));
+				SetNativeMask(layer, MiplNative.CreateMask(size.Width, size.Height, value));
 			}
 		}
 
@@ -404,7 +404,7 @@ namespace CyraTo
 			{
 				return Rectangle.Empty;
 			}
-			return Module1.GetBrushUpdateRect((global::mipl.BaseBrushController*)brush);
+			return MiplNative.GetBrushUpdateRect((global::mipl.BaseBrushController*)brush);
 		}
 
 		/// <summary>
@@ -420,11 +420,11 @@ namespace CyraTo
 			}
 			try
 			{
-				return new MiplGLImageMask(new MaskDataHandle((global::mipl.MaskImageData*)Module1.SampleMask((global::mipl.MaskImageData*)mask, finalRect, finalRect.Width, finalRect.Height)));
+				return new MiplGLImageMask(new MaskDataHandle((global::mipl.MaskImageData*)MiplNative.SampleMask((global::mipl.MaskImageData*)mask, finalRect, finalRect.Width, finalRect.Height)));
 			}
 			finally
 			{
-				Module1.ReleaseObject(mask);
+				MiplNative.ReleaseObject(mask);
 			}
 		}
 
@@ -440,11 +440,11 @@ namespace CyraTo
 			}
 			try
 			{
-				return ReadMaskRows((global::mipl.MaskImageData*)Module1.SampleMask((global::mipl.MaskImageData*)mask, finalRect, finalRect.Width, finalRect.Height));
+				return ReadMaskRows((global::mipl.MaskImageData*)MiplNative.SampleMask((global::mipl.MaskImageData*)mask, finalRect, finalRect.Width, finalRect.Height));
 			}
 			finally
 			{
-				Module1.ReleaseObject(mask);
+				MiplNative.ReleaseObject(mask);
 			}
 		}
 
@@ -463,7 +463,7 @@ namespace CyraTo
 			try
 			{
 				Size size = GetMaskThumbnailSize(idLayer);
-				float[][] rows = ReadMaskRows((global::mipl.MaskImageData*)Module1.SampleMask((global::mipl.MaskImageData*)mask, Rectangle.Empty, size.Width, size.Height));
+				float[][] rows = ReadMaskRows((global::mipl.MaskImageData*)MiplNative.SampleMask((global::mipl.MaskImageData*)mask, Rectangle.Empty, size.Width, size.Height));
 				foreach (float[] row in rows)
 				{
 					values.AddRange(row);
@@ -472,7 +472,7 @@ namespace CyraTo
 			}
 			finally
 			{
-				Module1.ReleaseObject(mask);
+				MiplNative.ReleaseObject(mask);
 			}
 		}
 
@@ -489,14 +489,14 @@ namespace CyraTo
 			}
 			try
 			{
-				int width = Module1.GetMaskWidth((global::mipl.MaskImageData*)mask);
-				int height = Module1.GetMaskHeight((global::mipl.MaskImageData*)mask);
+				int width = MiplNative.GetMaskWidth((global::mipl.MaskImageData*)mask);
+				int height = MiplNative.GetMaskHeight((global::mipl.MaskImageData*)mask);
 				double scale = Math.Min(1.0, (double)MaskThumbnailSide / Math.Max(Math.Max(width, height), 1));
 				return new Size(Math.Max(1, (int)Math.Round(width * scale)), Math.Max(1, (int)Math.Round(height * scale)));
 			}
 			finally
 			{
-				Module1.ReleaseObject(mask);
+				MiplNative.ReleaseObject(mask);
 			}
 		}
 
@@ -511,7 +511,7 @@ namespace CyraTo
 				{
 					return null;
 				}
-				return new MiplMaskImage(new MaskImageHandle(Module1.CreateLuminosityMask(image.GetNativeData())));
+				return new MiplMaskImage(new MaskImageHandle(MiplNative.CreateLuminosityMask(image.GetNativeData())));
 			}
 		}
 
@@ -536,10 +536,10 @@ namespace CyraTo
 			{
 				return null;
 			}
-			global::mipl.BaseBrushController* controller = Module1.CreateBrushController(GetNativeLayer(layer), null, GetDocumentSize());
+			global::mipl.BaseBrushController* controller = MiplNative.CreateBrushController(GetNativeLayer(layer), null, GetDocumentSize());
 			ForgetBrush(idLayer);
-			_brushes[idLayer] = (IntPtr)Module1.ShareObject(controller);
-			return new MiplBrushController(new BrushControllerHandle((global::mipl.BrushController*)controller), new BrushSettingHandle(Module1.GetBrushSetting(controller)));
+			_brushes[idLayer] = (IntPtr)MiplNative.ShareObject(controller);
+			return new MiplBrushController(new BrushControllerHandle((global::mipl.BrushController*)controller), new BrushSettingHandle(MiplNative.GetBrushSetting(controller)));
 		}
 
 		/// <summary>
@@ -559,10 +559,10 @@ namespace CyraTo
 				{
 					return null;
 				}
-				global::mipl.Image* copy = Module1.CopyImage(working.GetNativeData());
-				global::mipl.BaseBrushController* controller = Module1.CreateBrushController(GetNativeLayer(layer), (global::mipl.ImageData*)copy, GetDocumentSize());
-				Module1.ReleaseObject(copy);
-				return new MiplCloneAndStampController(new CloneControllerHandle((global::mipl.CloneAndStampController*)controller), new BrushSettingHandle(Module1.GetBrushSetting(controller)), _imageOrientation);
+				global::mipl.Image* copy = MiplNative.CopyImage(working.GetNativeData());
+				global::mipl.BaseBrushController* controller = MiplNative.CreateBrushController(GetNativeLayer(layer), (global::mipl.ImageData*)copy, GetDocumentSize());
+				MiplNative.ReleaseObject(copy);
+				return new MiplCloneAndStampController(new CloneControllerHandle((global::mipl.CloneAndStampController*)controller), new BrushSettingHandle(MiplNative.GetBrushSetting(controller)), _imageOrientation);
 			}
 		}
 
@@ -598,7 +598,7 @@ namespace CyraTo
 		/// </summary>
 		private static unsafe MiplImageData Share(MiplImageData imageData)
 		{
-			return imageData == null ? null : new MiplImageData(new ImageDataHandle((global::mipl.ImageData*)Module1.ShareObject(imageData.GetNativeData())));
+			return imageData == null ? null : new MiplImageData(new ImageDataHandle((global::mipl.ImageData*)MiplNative.ShareObject(imageData.GetNativeData())));
 		}
 
 		public void setShowColdPixels([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool show)
@@ -651,7 +651,7 @@ namespace CyraTo
 			{
 				return null;
 			}
-			return new MiplImage(new ImageHandle((global::mipl.Image*)Module1.ShareObject(_lastResult.GetNativeData())));
+			return new MiplImage(new ImageHandle((global::mipl.Image*)MiplNative.ShareObject(_lastResult.GetNativeData())));
 		}
 
 		public unsafe MiplImageData GetLastResultMiplImageData()
@@ -660,7 +660,7 @@ namespace CyraTo
 			{
 				return null;
 			}
-			return new MiplImageData(new ImageDataHandle((global::mipl.ImageData*)Module1.ShareObject(_lastResult.GetNativeData())));
+			return new MiplImageData(new ImageDataHandle((global::mipl.ImageData*)MiplNative.ShareObject(_lastResult.GetNativeData())));
 		}
 
 		/// <summary>
@@ -672,7 +672,7 @@ namespace CyraTo
 			{
 				return null;
 			}
-			return MiplCloneAndStampController.ToGLImage(new MiplImage(new ImageHandle(Module1.SampleImage(_lastResult.GetNativeData(), Rectangle.Empty, imageSize.Width, imageSize.Height))));
+			return MiplCloneAndStampController.ToGLImage(new MiplImage(new ImageHandle(MiplNative.SampleImage(_lastResult.GetNativeData(), Rectangle.Empty, imageSize.Width, imageSize.Height))));
 		}
 
 		/// <summary>
@@ -851,7 +851,7 @@ namespace CyraTo
 		// Helpers
 
 		/// <summary>
-		/// Renders the layers (Module1.RenderLayers): cut to the crop when the settings apply it,
+		/// Renders the layers (MiplNative.RenderLayers): cut to the crop when the settings apply it,
 		/// turned by the orientation, the part ProcessingROI scaled to ProcessingSize (empty
 		/// values: all of it at its own size), and turned back unless it is an export. Null when
 		/// there is no image layer.
@@ -869,7 +869,7 @@ namespace CyraTo
 			{
 				crop = new Rectangle(_cropSetting.CropLocation, _cropSetting.CropSize);
 			}
-			global::mipl.Image* result = Module1.RenderLayers(pointers, (int)_imageOrientation, crop, settings.ProcessingROI, settings.ProcessingSize, settings.IsExportMode);
+			global::mipl.Image* result = MiplNative.RenderLayers(pointers, (int)_imageOrientation, crop, settings.ProcessingROI, settings.ProcessingSize, settings.IsExportMode);
 			return result == null ? null : new MiplImage(new ImageHandle(result));
 		}
 
@@ -878,7 +878,7 @@ namespace CyraTo
 			IntPtr brush;
 			if (_brushes.TryGetValue(idLayer, out brush))
 			{
-				Module1.ReleaseObject((void*)brush);
+				MiplNative.ReleaseObject((void*)brush);
 				_brushes.Remove(idLayer);
 			}
 		}
@@ -914,14 +914,14 @@ namespace CyraTo
 		{
 			if (_original != null)
 			{
-				return (global::mipl.ImageData*)Module1.ShareObject(_original.GetNativeData());
+				return (global::mipl.ImageData*)MiplNative.ShareObject(_original.GetNativeData());
 			}
 			foreach (LayerWrapper wrapper in _layers)
 			{
 				MiplImageLayer imageLayer = wrapper.Layer as MiplImageLayer;
 				if (imageLayer != null)
 				{
-					return (global::mipl.ImageData*)Module1.GetLayerImage(imageLayer.GetNativeLayer());
+					return (global::mipl.ImageData*)MiplNative.GetLayerImage(imageLayer.GetNativeLayer());
 				}
 			}
 			return null;
@@ -937,16 +937,16 @@ namespace CyraTo
 				MiplImageLayer imageLayer = wrapper.Layer as MiplImageLayer;
 				if (imageLayer != null)
 				{
-					global::mipl.Image* image = Module1.GetLayerImage(imageLayer.GetNativeLayer());
+					global::mipl.Image* image = MiplNative.GetLayerImage(imageLayer.GetNativeLayer());
 					if (image != null)
 					{
 						try
 						{
-							return new Size(Module1.GetImageWidth((global::mipl.ImageData*)image), Module1.GetImageHeight((global::mipl.ImageData*)image));
+							return new Size(MiplNative.GetImageWidth((global::mipl.ImageData*)image), MiplNative.GetImageHeight((global::mipl.ImageData*)image));
 						}
 						finally
 						{
-							Module1.ReleaseObject(image);
+							MiplNative.ReleaseObject(image);
 						}
 					}
 				}
@@ -973,9 +973,9 @@ namespace CyraTo
 		{
 			try
 			{
-				int width = Module1.GetMaskWidth(mask);
-				int height = Module1.GetMaskHeight(mask);
-				float* values = Module1.GetFloatBuffer(mask);
+				int width = MiplNative.GetMaskWidth(mask);
+				int height = MiplNative.GetMaskHeight(mask);
+				float* values = MiplNative.GetFloatBuffer(mask);
 				float[][] rows = new float[height][];
 				for (int y = 0; y < height; y++)
 				{
@@ -989,21 +989,21 @@ namespace CyraTo
 			}
 			finally
 			{
-				Module1.ReleaseObject(mask);
+				MiplNative.ReleaseObject(mask);
 			}
 		}
 
 		private unsafe bool HasMask(IMiplBaseLayer layer)
 		{
-			global::mipl.MaskImage* mask = Module1.GetLayerMask(GetNativeLayer(layer));
-			Module1.ReleaseObject(mask);
+			global::mipl.MaskImage* mask = MiplNative.GetLayerMask(GetNativeLayer(layer));
+			MiplNative.ReleaseObject(mask);
 			return mask != null;
 		}
 
 		private unsafe global::mipl.MaskImage* GetMask(uint idLayer)
 		{
 			IMiplBaseLayer layer = FindLayer(idLayer);
-			return layer == null ? null : Module1.GetLayerMask(GetNativeLayer(layer));
+			return layer == null ? null : MiplNative.GetLayerMask(GetNativeLayer(layer));
 		}
 
 		/// <summary>
@@ -1011,8 +1011,8 @@ namespace CyraTo
 		/// </summary>
 		private static unsafe void SetNativeMask(IMiplBaseLayer layer, global::mipl.MaskImage* mask)
 		{
-			Module1.SetLayerMask(GetNativeLayer(layer), mask);
-			Module1.ReleaseObject(mask);
+			MiplNative.SetLayerMask(GetNativeLayer(layer), mask);
+			MiplNative.ReleaseObject(mask);
 		}
 
 		private static unsafe global::mipl.BaseLayer* GetNativeLayer(IMiplBaseLayer layer)
@@ -1027,7 +1027,7 @@ namespace CyraTo
 
 		private static unsafe LayerWrapper NewWrapper(IMiplBaseLayer layer, int level)
 		{
-			Module1.SetLayerLevel(GetNativeLayer(layer), level);
+			MiplNative.SetLayerLevel(GetNativeLayer(layer), level);
 			return new LayerWrapper { Layer = layer, Child = new List<LayerWrapper>() };
 		}
 

@@ -16,7 +16,7 @@ namespace CyraTo
 		public unsafe MiplReaderErrorCode OpenImage(string fileName, ImageOpenFlagWrapper flags)
 		{
 			int error;
-			global::mipl.Image* image = Module1.ReadImageFile(fileName, out error);
+			global::mipl.Image* image = MiplNative.ReadImageFile(fileName, out error);
 			_image = image == null ? null : new MiplImage(new ImageHandle(image));
 			return (MiplReaderErrorCode)error;
 		}
@@ -31,7 +31,7 @@ namespace CyraTo
 			if (code == MiplReaderErrorCode.MIPL_READER_NO_ERROR && (requestedSize.Width > 0 || requestedSize.Height > 0))
 			{
 				MiplImage full = _image;
-				_image = new MiplImage(new ImageHandle(Module1.SampleImage(full.GetNativeData(), Rectangle.Empty, requestedSize.Width, requestedSize.Height)));
+				_image = new MiplImage(new ImageHandle(MiplNative.SampleImage(full.GetNativeData(), Rectangle.Empty, requestedSize.Width, requestedSize.Height)));
 				full.Dispose();
 			}
 			return code;
@@ -59,7 +59,7 @@ namespace CyraTo
 		/// </summary>
 		public Size GetImageSize(string fileName)
 		{
-			return Module1.ReadImageFileSize(fileName);
+			return MiplNative.ReadImageFileSize(fileName);
 		}
 
 		/// <summary>
@@ -67,7 +67,7 @@ namespace CyraTo
 		/// </summary>
 		public int GetColorDepth(string fileName)
 		{
-			return Module1.ReadImageFileColorDepth(fileName);
+			return MiplNative.ReadImageFileColorDepth(fileName);
 		}
 
 		/// <summary>
@@ -92,7 +92,7 @@ namespace CyraTo
 			{
 				return false;
 			}
-			return Module1.WriteImageFile(image.GetNativeData(), parameters.FileName, parameters.Quality);
+			return MiplNative.WriteImageFile(image.GetNativeData(), parameters.FileName, parameters.Quality);
 		}
 
 		/// <summary>
@@ -114,12 +114,12 @@ namespace CyraTo
 		/// </summary>
 		public BatchExifData ReadBatchExif(string fileName)
 		{
-			return Module1.ReadBatchExif(fileName);
+			return MiplNative.ReadBatchExif(fileName);
 		}
 
 		private static bool CanWrite(ExportFileTypeEnum fileType)
 		{
-			global::mipl.ExportFileType type = Module1.ToExportFileType(fileType);
+			global::mipl.ExportFileType type = MiplNative.ToExportFileType(fileType);
 			return type != global::mipl.ExportFileType.JP2 && type != global::mipl.ExportFileType.PDF && type != global::mipl.ExportFileType.PSD;
 		}
 	}

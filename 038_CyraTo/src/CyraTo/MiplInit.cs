@@ -4,7 +4,7 @@ namespace CyraTo
 	{
 		public static void TearDown()
 		{
-			Module1.ShutdownRuntime();
+			MiplNative.ShutdownRuntime();
 		}
 	}
 }

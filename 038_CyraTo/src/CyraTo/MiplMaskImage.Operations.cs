@@ -6,45 +6,45 @@ namespace CyraTo
         {
             // The MaskImage pointer is reinterpreted as mipl.MaskImageData* with no conversion, because the
             // size functions take that type.
-            return Module1.GetMaskWidth((global::mipl.MaskImageData*)_maskImage.op_MemberSelection());
+            return MiplNative.GetMaskWidth((global::mipl.MaskImageData*)_maskImage.op_MemberSelection());
         }
 
         public virtual unsafe int GetHeight()
         {
-            return Module1.GetMaskHeight((global::mipl.MaskImageData*)_maskImage.op_MemberSelection());
+            return MiplNative.GetMaskHeight((global::mipl.MaskImageData*)_maskImage.op_MemberSelection());
         }
 
         public virtual unsafe int GetArea()
         {
             // In the default unchecked context, this cast wraps values above int.MaxValue to
             // negative numbers.
-            return (int)Module1.GetMaskPixelCount((global::mipl.MaskImageData*)_maskImage.op_MemberSelection());
+            return (int)MiplNative.GetMaskPixelCount((global::mipl.MaskImageData*)_maskImage.op_MemberSelection());
         }
 
         public virtual unsafe int GetSizeInMBytes()
         {
-            return (int)Module1.GetMaskBufferMegabytes((global::mipl.MaskImageData*)_maskImage.op_MemberSelection());
+            return (int)MiplNative.GetMaskBufferMegabytes((global::mipl.MaskImageData*)_maskImage.op_MemberSelection());
         }
 
         public unsafe void SetFilled()
         {
-            Module1.FillMask(_maskImage.op_MemberSelection());
+            MiplNative.FillMask(_maskImage.op_MemberSelection());
         }
 
         public unsafe void SetEmpty()
         {
-            Module1.ClearMask(_maskImage.op_MemberSelection());
+            MiplNative.ClearMask(_maskImage.op_MemberSelection());
         }
 
         public unsafe void SetFillWith(float value)
         {
             // value is forwarded without clamping or validation.
-            Module1.SetMaskStrength(_maskImage.op_MemberSelection(), value);
+            MiplNative.SetMaskStrength(_maskImage.op_MemberSelection(), value);
         }
 
         public unsafe void Invert()
         {
-            Module1.InvertMask(_maskImage.op_MemberSelection());
+            MiplNative.InvertMask(_maskImage.op_MemberSelection());
         }
 
         public void UnionWithMask(MiplMaskImage mask)
@@ -56,7 +56,7 @@ namespace CyraTo
         /// </summary>
         public unsafe int ZeroPixelsCount()
         {
-            return (int)Module1.CountZeroMaskPixels(_maskImage.op_MemberSelection());
+            return (int)MiplNative.CountZeroMaskPixels(_maskImage.op_MemberSelection());
         }
     }
 }

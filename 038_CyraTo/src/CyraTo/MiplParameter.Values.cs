@@ -9,7 +9,7 @@ namespace CyraTo
 
 		public unsafe string GetName()
 		{
-			return Module1.GetParameterName(_parameter.op_MemberSelection());
+			return MiplNative.GetParameterName(_parameter.op_MemberSelection());
 		}
 
 		/// <summary>
@@ -17,7 +17,7 @@ namespace CyraTo
 		/// </summary>
 		public unsafe object GetOptionalData()
 		{
-			return Module1.GetParameterOptionalData(_parameter.op_MemberSelection());
+			return MiplNative.GetParameterOptionalData(_parameter.op_MemberSelection());
 		}
 	}
 }

@@ -1,7 +1,7 @@
 namespace CyraTo
 {
 	/// <summary>
-	/// Kind of the optional data of an effect parameter (see Module1.ClassifyOptionalData).
+	/// Kind of the optional data of an effect parameter (see MiplNative.ClassifyOptionalData).
 	/// </summary>
 	public enum OptionalDataEnum
 	{

@@ -7,7 +7,7 @@ namespace CyraTo
 		/// </summary>
 		internal unsafe ParameterHandle(global::mipl.Parameter* native)
 		{
-			pPtr = (global::std.ParameterPtr*)Module1.CreateHolder(native);
+			pPtr = (global::std.ParameterPtr*)MiplNative.CreateHolder(native);
 		}
 
 		/// <summary>
@@ -23,7 +23,7 @@ namespace CyraTo
 		/// </summary>
 		private unsafe void DestroyHandle()
 		{
-			Module1.ReleaseHolder(pPtr);
+			MiplNative.ReleaseHolder(pPtr);
 			pPtr = null;
 		}
 

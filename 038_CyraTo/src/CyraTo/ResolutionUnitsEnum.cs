@@ -2,7 +2,7 @@ namespace CyraTo
 {
 	/// <summary>
 	/// Unit of the resolution written to an exported file; DPI, the default, is the unit that
-	/// Module1.ToResolutionUnits falls back to.
+	/// MiplNative.ToResolutionUnits falls back to.
 	/// </summary>
 	public enum ResolutionUnitsEnum
 	{

@@ -19,7 +19,7 @@ namespace std
 		[SpecialName]
 		public unsafe static void Destroy(NativeBlock64* value)
 		{
-			Module1.DestroyNativeBlockBase((NativeBlockBase*)value);
+			MiplNative.DestroyNativeBlockBase((NativeBlockBase*)value);
 		}
 	}
 }

@@ -19,7 +19,7 @@ namespace std
 		[SpecialName]
 		public unsafe static void Assign(NativeRecord24* destination, NativeRecord24* source)
 		{
-			Module1.AssignNativeRecord24(destination, source);
+			MiplNative.AssignNativeRecord24(destination, source);
 		}
 
 		/// <summary>
@@ -28,7 +28,7 @@ namespace std
 		[SpecialName]
 		public unsafe static void Destroy(NativeRecord24* value)
 		{
-			Module1.DestroyNativeRecord24(value);
+			MiplNative.DestroyNativeRecord24(value);
 		}
 	}
 }

@@ -19,7 +19,7 @@ namespace tbb
 		[SpecialName]
 		public unsafe static void Assign(captured_exception* destination, captured_exception* source)
 		{
-			Module1.AssignCapturedException(destination, source);
+			MiplNative.AssignCapturedException(destination, source);
 		}
 
 		/// <summary>
@@ -28,7 +28,7 @@ namespace tbb
 		[SpecialName]
 		public unsafe static void Destroy(captured_exception* value)
 		{
-			Module1.DisposeCapturedException(value);
+			MiplNative.DisposeCapturedException(value);
 		}
 	}
 }

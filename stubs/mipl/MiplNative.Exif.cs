@@ -6,7 +6,7 @@ using System.Globalization;
 using System.Text;
 using mipl.Engine;
 
-internal partial class Module1
+internal partial class MiplNative
 {
 	private const int TagMake = 0x010F;
 	private const int TagModel = 0x0110;

@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using std;
 
-internal partial class Module1
+internal partial class MiplNative
 {
 	internal static unsafe bool* AsBoolPointer(bool* _Arg)
 	{

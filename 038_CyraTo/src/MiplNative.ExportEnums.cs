@@ -1,4 +1,4 @@
-internal partial class Module1 {
+internal partial class MiplNative {
     internal static mipl.ExportFileType ToExportFileType(CyraTo.ExportFileTypeEnum filetype) {
         mipl.ExportFileType exportType;
         switch (filetype) {

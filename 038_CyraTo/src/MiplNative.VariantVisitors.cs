@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using std;
 
-internal unsafe partial class Module1
+internal unsafe partial class MiplNative
 {
 internal static  void SwapVoidPointers(std.pv* _Left,std.pv* _Right)
 {

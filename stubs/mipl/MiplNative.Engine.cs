@@ -1,4 +1,4 @@
-// Stand-in for the native image engine 'mipl': the native functions that Module1 calls and that
+// Stand-in for the native image engine 'mipl': the native functions that MiplNative calls and that
 // the native library defined. It applies no image effect. A mipl pointer is a GCHandle of a
 // managed object of mipl.Engine (see NativeObjects); the names are those the wrapper calls, and
 // each does what its callers need.
@@ -8,7 +8,7 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using mipl.Engine;
 
-internal partial class Module1
+internal partial class MiplNative
 {
 	// ---------------------------------------------------------------------
 	// Images (mipl::Image, mipl::BaseImage and the image data mipl::ImageData)

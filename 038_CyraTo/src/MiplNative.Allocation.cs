@@ -10,7 +10,7 @@ using detail = boost.detail;
 using mpl = boost.mpl;
 
 #nullable disable
-internal partial class Module1
+internal partial class MiplNative
 {
   /// <summary>
   /// The allocator argument is ignored. The request is _Count elements of size 1, so _Count is the
@@ -82,9 +82,9 @@ internal partial class Module1
   {
     MaskImage* pointer = maskImage;
     MaskImage** pointerRef = &pointer;
-    Module1.DisposeMaskImage(pointer);
+    MiplNative.DisposeMaskImage(pointer);
     if (((int) flags & 1) != 0)
-      Module1.delete((void*) pointer, 24UL);
+      MiplNative.delete((void*) pointer, 24UL);
     return (void*) *pointerRef;
   }
 
@@ -112,7 +112,7 @@ internal partial class Module1
     void* storage)
   {
     if (logical_which == 0)
-      Module1.lks(visitor, (AffineTransform*) storage, 1);
+      MiplNative.lks(visitor, (AffineTransform*) storage, 1);
   }
 
   internal static unsafe void AssignByteAlloc(Allocator* _Al, byte* _Ptr, byte* value)
@@ -328,9 +328,9 @@ internal partial class Module1
   {
     ImageHistogram* pointer = histogram;
     ImageHistogram** pointerRef = &pointer;
-    Module1.DestroyHistogram(pointer);
+    MiplNative.DestroyHistogram(pointer);
     if (((int) flags & 1) != 0)
-      Module1.delete((void*) pointer, 32UL);
+      MiplNative.delete((void*) pointer, 32UL);
     return (void*) *pointerRef;
   }
 
@@ -382,7 +382,7 @@ internal partial class Module1
     void* storage)
   {
     if (logical_which == 0)
-      Module1.lpc(visitor, (AffineTransform*) storage, 1);
+      MiplNative.lpc(visitor, (AffineTransform*) storage, 1);
   }
 
   /// <summary>
@@ -400,7 +400,7 @@ internal partial class Module1
     detail.variant.qe* last)
   {
     if (logical_which == 0)
-      Module1.lpc(visitor, (AffineTransform*) storage, 1);
+      MiplNative.lpc(visitor, (AffineTransform*) storage, 1);
   }
 
   internal static unsafe void MoveVariantUnrolled(
@@ -634,7 +634,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe er* UninitializedCopyRange(NativeRecord24* allocator, azq _First, azq _Last, er* _Ptr)
   {
-    return Module1.lvg(_First, _Last, _Ptr, (alc*) allocator);
+    return MiplNative.lvg(_First, _Last, _Ptr, (alc*) allocator);
   }
 
   internal static unsafe GLImageDataPtr* Identity(GLImageDataPtr* _Arg) => _Arg;
@@ -658,9 +658,9 @@ internal partial class Module1
   {
     ImageProcessor* pointer = processor;
     ImageProcessor** pointerRef = &pointer;
-    Module1.DisposeImageProcessor(pointer);
+    MiplNative.DisposeImageProcessor(pointer);
     if (((int) flags & 1) != 0)
-      Module1.delete((void*) pointer, 720UL);
+      MiplNative.delete((void*) pointer, 720UL);
     return (void*) *pointerRef;
   }
 
@@ -730,7 +730,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe void ReleaseArray(bak* allocator, baj* _Ptr, ulong _Count)
   {
-    Module1.iao((void*) _Ptr, _Count, 16UL);
+    MiplNative.iao((void*) _Ptr, _Count, 16UL);
   }
 
   internal static unsafe pw* AsPw(bal* value) => (pw*) value;
@@ -740,7 +740,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe void ReleaseArrayAlt(bam* allocator, baj* _Ptr, ulong _Count)
   {
-    Module1.iao((void*) _Ptr, _Count, 16UL);
+    MiplNative.iao((void*) _Ptr, _Count, 16UL);
   }
 
   internal static unsafe bak* ReturnFirstBak(bak* left, pw* _Right) => left;
