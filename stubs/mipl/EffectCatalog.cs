@@ -1,6 +1,6 @@
 // Stand-in for the native image engine 'mipl': the catalog of its effects and their parameters.
 // The native engine held each effect's parameter names with min, max and default; the stand-in
-// reads them from the EffectsInfo.plist data file that part 014 ships (an embedded resource of
+// reads them from the EffectsInfo.plist data file that Common.Core ships (an embedded resource of
 // this assembly), so that the data is written once.
 using System;
 using System.Collections.Generic;

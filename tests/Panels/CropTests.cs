@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.Panels
 {
     /// <summary>
-    /// The crop control's rectangle arithmetic (035), taken in the steps CropControl takes them: a
+    /// The crop control's rectangle arithmetic (Cropping), taken in the steps CropControl takes them: a
     /// 4000x3000 image fitted into an 800x600 control with a 20-unit padding, then a ratio preset.
     /// </summary>
     public class CropTests

@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests.Panels
 {
     /// <summary>
-    /// The export dialog's choices (017) turned into export parameters. ExportDialogViewModel holds
+    /// The export dialog's choices (Common.ExportDialog) turned into export parameters. ExportDialogViewModel holds
     /// a Window-typed command and reads the user's settings file, so its Init steps are taken here
     /// on the ParametersViewModel it builds: the document's size, then its file name and folder.
     /// </summary>

@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests.Panels
 {
     /// <summary>
-    /// The "save changes before closing?" dialog (042) as the load dialog's CloseApplication opens
+    /// The "save changes before closing?" dialog (Common.FileSaveDialog) as the load dialog's CloseApplication opens
     /// it: the shared Save and Close commands stand for the load dialog's handlers, the close
     /// callback for its model's Close. A save that leaves work unsaved must not close the program.
     /// </summary>

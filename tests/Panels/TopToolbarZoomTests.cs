@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests.Panels
 {
     /// <summary>
-    /// The top toolbar's zoom (009) on the current document: a 2000x1500 image in an 800x680 view
+    /// The top toolbar's zoom (Aurora.TopToolbar) on the current document: a 2000x1500 image in an 800x680 view
     /// (fit area 800x600, fit scale 0.4), zoomed with the toolbar's commands.
     /// </summary>
     [Collection("Program")]

@@ -20,7 +20,7 @@ using Xunit;
 namespace Tests.Render
 {
     /// <summary>
-    /// The main window's image view (022) below its XAML: its zoom view model loaded with the
+    /// The main window's image view (Common.ImageView) below its XAML: its zoom view model loaded with the
     /// window's control settings and the opened document, and sized as the view's grid sizes it.
     /// </summary>
     [Collection("Program")]

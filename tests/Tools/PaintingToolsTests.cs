@@ -79,7 +79,7 @@ namespace Tests.Tools
         }
 
         /// <summary>
-        /// A drag in the painting module's image view (022's BrushModel, loaded with the control
+        /// A drag in the painting module's image view (Common.ImageView's BrushModel, loaded with the control
         /// settings the main window gives it) over the 80x60 image shown at 1.5: the view points
         /// (30..60, 30) reach the brush as the image pixels (20..40, 20).
         /// </summary>

@@ -1,4 +1,4 @@
-// The wrapper's namespaces of engine entities and presets; the files of part 014 name them in
+// The wrapper's namespaces of engine entities and presets; the files of Common.Core name them in
 // using directives, and nothing of them is called.
 namespace CyraTo.Entities
 {
