@@ -9,6 +9,7 @@ using Common.MVVM;
 using Common.MVVM.DataModels;
 using Common.MVVM.DataModels.Enums;
 using Common.Core.Containers;
+using Common.Infrastructure.Enums;
 using Common.Infrastructure.Logics;
 using Common.Infrastructure.Mediators;
 using Common.Infrastructure.Structs;
@@ -30,7 +31,7 @@ namespace Common.PresetsList.ViewModels
         private GroupItemViewModel _selectedGroup;
         /// <summary>
         /// The last group reported through SelectedGroupChanged or set by SetGroupsPreset. It is
-        /// used to return after the group with id 4 is chosen.
+        /// used to return after the More group is chosen.
         /// </summary>
         private GroupItemViewModel _previousSelected;
         private bool _isShowPopup;
@@ -209,12 +210,12 @@ namespace Common.PresetsList.ViewModels
         /// </summary>
         private void RaiseSelectedGroupChanged(int idGroup)
         {
-            // Choosing the group with id 4 does not show its presets. It opens the more-presets
+            // Choosing the More group does not show its presets. It opens the more-presets
             // page, restores the previous selection and reports that group instead.
-            if (idGroup == 4)
+            if (idGroup == (int)GroupPresets.More)
             {
                 MoreGroupCommand();
-                if (_previousSelected != null && _previousSelected.IdGroup != 4)
+                if (_previousSelected != null && _previousSelected.IdGroup != (int)GroupPresets.More)
                 {
                     SelecteGroupInUI(_previousSelected.IdGroup);
 
@@ -227,7 +228,7 @@ namespace Common.PresetsList.ViewModels
 
             // Отобразим выбор
             SelectedGroupChanged?.Invoke(idGroup);
-            // The id 4 branch returns before this line, so that choice is not recorded here.
+            // The More branch returns before this line, so that choice is not recorded here.
             _previousSelected = SelectedGroup;
         }
 
