@@ -41,11 +41,10 @@ namespace Aurora.Layers.Models
                 if (textureLoader.Image == null) return;
                 // The layer goes to the document that was current at the call. The layer name is
                 // the file name only, e.g. "sky.png".
-                var image = textureLoader.Image;
                 if (callerContext != null)
-                    callerContext.Post(_ => layersService.AddImageLayerAfterCurrent(image, Path.GetFileName(pathToFile), pathToFile), null);
+                    callerContext.Post(_ => layersService.AddImageLayerAfterCurrent(textureLoader.Image, Path.GetFileName(pathToFile), pathToFile), null);
                 else
-                    layersService.AddImageLayerAfterCurrent(image, Path.GetFileName(pathToFile), pathToFile);
+                    layersService.AddImageLayerAfterCurrent(textureLoader.Image, Path.GetFileName(pathToFile), pathToFile);
             });
         }
 

@@ -80,11 +80,10 @@ namespace Aurora.TopMenu.Models
 
                     // The file name without its folder becomes the layer name, for example
                     // "C:\photos\sky.png" gives "sky.png". The full path is passed as well.
-                    var image = loader.Image;
                     if (callerContext != null)
-                        callerContext.Post(_ => layersService.AddImageLayerAfterCurrent(image, Path.GetFileName(pathToFile), pathToFile), null);
+                        callerContext.Post(_ => layersService.AddImageLayerAfterCurrent(loader.Image, Path.GetFileName(pathToFile), pathToFile), null);
                     else
-                        layersService.AddImageLayerAfterCurrent(image, Path.GetFileName(pathToFile), pathToFile);
+                        layersService.AddImageLayerAfterCurrent(loader.Image, Path.GetFileName(pathToFile), pathToFile);
                 });
             }
         }
