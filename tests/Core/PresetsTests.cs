@@ -47,6 +47,38 @@ namespace Tests.Core
             Assert.Equal(0, Effect(document, "Vignette", "Amount").Value);
         }
 
+        /// <summary>
+        /// A user preset file kept in a folder of its own, not in a saved preset's Contents
+        /// folder, is deleted alone: the other user presets stay.
+        /// </summary>
+        [Fact]
+        public async Task UserPresetFileInAFolderOfItsOwnIsDeletedAlone()
+        {
+            AuroraImageDocument document = await OpenImage();
+            string name = "Kept " + Guid.NewGuid().ToString("N");
+            document.PresetsService.SavePreset(name);
+            _presetFile = document.PresetsService.GetGroupPreset(2).Single(p => p.Name == name).PresetFilePath;
+            string users = Path.GetDirectoryName(Path.GetDirectoryName(Path.GetDirectoryName(_presetFile)));
+            string flat = Path.Combine(users, "Folder " + Guid.NewGuid().ToString("N"), "Flat.maup");
+            Directory.CreateDirectory(Path.GetDirectoryName(flat));
+            File.Copy(_presetFile, flat);
+
+            try
+            {
+                document.PresetsService.DeletePreset(document.PresetsService.UpdatePresetFromFile(flat, "Flat", 2));
+
+                Assert.False(File.Exists(flat));
+                Assert.True(File.Exists(_presetFile));
+            }
+            finally
+            {
+                if (Directory.Exists(Path.GetDirectoryName(flat)))
+                {
+                    Directory.Delete(Path.GetDirectoryName(flat), true);
+                }
+            }
+        }
+
         [Fact]
         public async Task MissingPresetFileLoadsNothing()
         {
