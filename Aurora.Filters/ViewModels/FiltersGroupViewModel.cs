@@ -460,7 +460,7 @@ namespace Aurora.Filters.ViewModels
             {
                 return;
             }
-            if (burnFilterViewModel.GetBrushFilter().ID == idFilter)
+            if (burnFilterViewModel.GetBrushFilter()?.ID == idFilter)
             {
                 bunFilterViewModel.UpdateFilter();
             }
