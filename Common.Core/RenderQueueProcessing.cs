@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using Common.Core.Interfaces;
 using Common.Core.Operations;
 using Common.Core.Processing;
@@ -116,14 +114,7 @@ namespace Common.Core
             // render.
             foreach (var op in ops)
             {
-                try
-                {
-                    op.Execute(ProcessingManager);
-                }
-                catch (Exception ex)
-                {
-                    Debug.WriteLine(ex);
-                }
+                ExecuteOperation(op);
             }
         }
     }

@@ -121,14 +121,23 @@ namespace Common.Core.Processing
 
             foreach (Operation<T> operation in operations)
             {
-                try
-                {
-                    operation.Execute(ProcessingManager);
-                }
-                catch (Exception ex)
-                {
-                    Debug.WriteLine(ex);
-                }
+                ExecuteOperation(operation);
+            }
+        }
+
+        /// <summary>
+        /// An operation that throws is logged and skipped, so the consumer keeps running the
+        /// operations after it.
+        /// </summary>
+        protected void ExecuteOperation(Operation<T> operation)
+        {
+            try
+            {
+                operation.Execute(ProcessingManager);
+            }
+            catch (Exception ex)
+            {
+                Debug.WriteLine(ex);
             }
         }
 
