@@ -24,16 +24,24 @@ namespace Common.BatchProcessing.Models
             return System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
                 var reader = new CommonWrapper();
-                var miplImage = reader.OpenThumbnail(fileName, new Size(previewWidth, -1), ImageOpenFlagWrapper.ImageOpenFlagWrapperSizeLimit| 
+                MiplImage miplImage = null;
+                try
+                {
+                    miplImage = reader.OpenThumbnail(fileName, new Size(previewWidth, -1), ImageOpenFlagWrapper.ImageOpenFlagWrapperSizeLimit| 
                                      ImageOpenFlagWrapper.ImageOpenFlagWrapperAutoPreviewOrientation);
-                var image = miplImage.GetImage();
+                }
+                catch (Exception)
+                {
+                    // A file that can't be read is reported loaded with no image.
+                }
+                var image = miplImage?.GetImage();
                 // Freezing lets the bitmap created on this worker thread be used by the UI thread.
-                if (image.CanFreeze)
+                if (image != null && image.CanFreeze)
                 {
                     image.Freeze();
                 }
 
-                progress.Report(new PreviewData() { Image = image, IsRaw = miplImage.GetIsRaw() });
+                progress.Report(new PreviewData() { Image = image, IsRaw = miplImage != null && miplImage.GetIsRaw() });
             });
         }
 

@@ -62,11 +62,13 @@ namespace Common.BatchProcessing.Models
 						}
 						exit.ThrowIfCancellationRequested();
 						// A group whose images are not all loaded yet goes to the back of the
-						// queue and is tried again later. If an image never loads, this loop keeps
-						// cycling.
+						// queue and is tried again after a short wait. A group with an image that
+						// could not be read stays there, and the run ends when only such groups
+						// are left; they are returned as not processed.
 						if (bracketViewModel.Images.Any((PreviewViewModel i) => !i.IsLoaded || i.Image == null))
 						{
 							queue.Enqueue(bracketViewModel);
+							Thread.Sleep(100);
 							continue;
 						}
 						exit.ThrowIfCancellationRequested();
@@ -128,7 +130,7 @@ namespace Common.BatchProcessing.Models
 						exit.ThrowIfCancellationRequested();
 						cancel.ThrowIfCancellationRequested();
 					}
-					while (queue.Count > 0);
+					while (queue.Any((BracketViewModel b) => !b.Images.Any((PreviewViewModel i) => i.IsLoaded && i.Image == null)));
 				}
 				catch (AccessViolationException)
 				{

@@ -2,7 +2,12 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using Common.BatchProcessing.DataModels;
+using Common.BatchProcessing.Models;
+using Common.BatchProcessing.ViewModels;
+using Common.BatchProcessing.ViewModels.Settings;
 using Common.Core.Containers;
 using Common.Core.DataModels;
 using Common.Core.Models.BatchProcessing;
@@ -99,6 +104,42 @@ namespace Tests.Batch
                     Assert.Equal(Color.FromArgb(80, 80, 80).ToArgb(), first.GetPixel(5, 5).ToArgb());
                     Assert.Equal(Color.FromArgb(150, 150, 150).ToArgb(), second.GetPixel(5, 5).ToArgb());
                 }
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        /// <summary>
+        /// A run of the processing page over two loaded groups, one of them a file that isn't an
+        /// image: the readable group is written, and the run ends and returns the other one as not
+        /// processed instead of waiting for it for ever.
+        /// </summary>
+        [Fact]
+        public void RunWithAFileThatIsNotAnImageEndsAndReturnsThatGroup()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "t-batch-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                string image = Path.Combine(dir, "IMG_01.png");
+                using (var bitmap = new Bitmap(60, 50))
+                {
+                    bitmap.Save(image, ImageFormat.Png);
+                }
+                string notAnImage = Path.Combine(dir, "IMG_02.jpg");
+                File.WriteAllText(notAnImage, "text");
+                var groups = new[] { image, notAnImage }.Select(file => new BracketViewModel(new PreviewViewModel(file, 100))).ToList();
+                groups.ForEach(group => group.Images[0].Init(null));
+                var data = new BatchData { Brackets = groups, BracketSettings = new BracketSettings() };
+                new SettingsViewModel(data).NamingViewModel.ExportDirectory = dir;
+
+                var run = new ProcessingModel(data, null, new Progress<int>()).Process(new Size(100, 100), CancellationToken.None, CancellationToken.None);
+
+                Assert.True(run.Wait(TimeSpan.FromSeconds(20)));
+                Assert.Equal(new[] { groups[1] }, run.Result);
+                Assert.Equal(3, Directory.GetFiles(dir).Length);
             }
             finally
             {
