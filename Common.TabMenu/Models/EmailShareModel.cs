@@ -73,10 +73,18 @@ namespace Common.TabMenu.Models
 
 			if (File.Exists(tempFilePath))
 			{
-				// Clearing attributes first lets a read-only leftover from an earlier share be
-				// deleted.
-				File.SetAttributes(tempFilePath, FileAttributes.Normal);
-				File.Delete(tempFilePath);
+				try
+				{
+					// Clearing attributes first lets a read-only leftover from an earlier share be
+					// deleted.
+					File.SetAttributes(tempFilePath, FileAttributes.Normal);
+					File.Delete(tempFilePath);
+				}
+				catch (IOException)
+				{
+					// The mail client still holds the earlier file, and the share is skipped.
+					return null;
+				}
 			}
 
 			return tempFilePath;
@@ -91,9 +99,8 @@ namespace Common.TabMenu.Models
 
 			await imageExporter.Export(parameters, CancellationToken.None, document);
 
-			// Always returns true once the export finishes; export failures surface as exceptions
-			// instead.
-			return true;
+			// ImageExporter reports a failure through ExportError instead of throwing.
+			return string.IsNullOrEmpty(imageExporter.ExportError);
 		}
 
 		#endregion
