@@ -645,17 +645,18 @@ namespace Aurora.Layers.ViewModels
         }
 
         /// <summary>
-        /// Selecting a different layer makes it current and refreshes the blend mode state.
-        /// Selecting the same Id again calls SetCurrentLayout instead. When this is called with a
-        /// non-null layer, CurrentLayer must already be non-null.
+        /// Selecting a different layer, or any layer while none is current, makes it current and
+        /// refreshes the blend mode state. Selecting the same Id again calls SetCurrentLayout
+        /// instead.
         /// </summary>
         private void SelectLayer(LayerViewModel layer)
         {
             if (layer == null) return;
 
             // The comparison is by Id, not by instance. After UpdateLayers rebuilds the list, the
-            // old CurrentLayer object and its new copy share an Id, so the else branch runs.
-            if (CurrentLayer.Id != layer.Id)
+            // old CurrentLayer object and its new copy share an Id, so the else branch runs and
+            // takes the copy that is in the list.
+            if (CurrentLayer?.Id != layer.Id)
             {
                 CurrentLayer = layer;
                 _layersModel.SetCurrentLayer(CurrentLayer.Id);
@@ -664,6 +665,7 @@ namespace Aurora.Layers.ViewModels
             }
             else
             {
+                CurrentLayer = layer;
                 _layersModel.SetCurrentLayout(CurrentLayer.Id);
             }
         }
