@@ -206,11 +206,11 @@ namespace Common.LinearGradient.Models
         }
         public void SetSubtractMode(bool isSubtract)
         {
-            // Before any stroke starts, only the view changes; the stored setting is not updated,
-            // so the new mode takes effect with the next stroke only through a later call.
+            // Before any stroke starts, the setting is kept for the next stroke; an open stroke is
+            // drawn again with it.
+            _gradientSettings.DoSubtract = isSubtract;
             if (_isStrokeStarted)
             {
-                _gradientSettings.DoSubtract = isSubtract;
                 _imageDocument.BrushService?.ApplyLinearGradient(_gradientSettings, false);
                 UpdateLayerMask(_imageDocument.BrushService.IDLayer);
             }
@@ -222,7 +222,7 @@ namespace Common.LinearGradient.Models
 
         public void StopReceiveMask()
         {
-            _imageDocument.BrushService?.StopReceiveMask();
+            _imageDocument?.BrushService?.StopReceiveMask();
          
         }
         public void UpdateCenterPoint(Point centerPoint)
@@ -296,7 +296,7 @@ namespace Common.LinearGradient.Models
             {
                 return;
             }
-            var brushService = _imageDocument.BrushService;
+            var brushService = _imageDocument?.BrushService;
             if (brushService == null)
             {
                 return;

@@ -156,10 +156,13 @@ namespace Tests.Tools
         /// margin left and right), from image pixel (10, 30) to (30, 30), measured as the tool
         /// measures it over the image view's ZoomViewbox, sets the view model's centre, angle and
         /// width (the tool's bindings) and runs its command; Apply keeps the gradient once the
-        /// tool is left.
+        /// tool is left. Subtract, chosen on the toolbar before the drag, takes it out of the
+        /// filled mask instead.
         /// </summary>
-        [Fact]
-        public void LinearGradientIsKeptAfterApply()
+        [Theory]
+        [InlineData(false, new[] { 1, 1, 0.75, 0.5, 0.25, 0, 0 })]
+        [InlineData(true, new[] { 0, 0, 0.25, 0.5, 0.75, 1, 1 })]
+        public void LinearGradientIsKeptAfterApply(bool subtract, double[] ramp)
         {
             Type type = typeof(BrushMaskModel).Assembly.GetType("Common.LinearGradient.ViewModels.LinearGradientViewModel");
             // The view model builds the toolbar view of the program it runs in; no view is made
@@ -180,16 +183,17 @@ namespace Tests.Tools
             type.GetProperty("CenterPoint").SetValue(gradient, drag.Center);
             type.GetProperty("AngleRadians").SetValue(gradient, drag.Angle);
             type.GetProperty("BlendDistance").SetValue(gradient, drag.BlendDistance);
+            object toolBar = type.GetProperty("ToolBarViewModel").GetValue(gradient);
+            toolBar.GetType().GetProperty("IsSubtract").SetValue(toolBar, subtract);
             var changed = (DelegateCommand<bool?>)type.GetProperty("GradientChangedCommand").GetValue(gradient);
             changed.Execute(true);
             changed.Execute(false);
-            object toolBar = type.GetProperty("ToolBarViewModel").GetValue(gradient);
             ((DelegateCommand)toolBar.GetType().GetProperty("ApplyCommand").GetValue(toolBar)).Execute();
             gradient.OnNavigateFrom();
 
             ProgramSetup.WaitFor(() => !layer.Mask.SequenceEqual(filled), "the gradient stays in the layer's mask");
             // It ramps along the drag, from 1 at its first pixel to 0 at its last.
-            Assert.Equal(new[] { 1, 1, 0.75, 0.5, 0.25, 0, 0 }, new[] { 5, 10, 15, 20, 25, 30, 40 }.Select(x => Math.Round(MaskAt(layer.Mask, x, 30), 3)));
+            Assert.Equal(ramp, new[] { 5, 10, 15, 20, 25, 30, 40 }.Select(x => Math.Round(MaskAt(layer.Mask, x, 30), 3)));
             Assert.Equal(MaskAt(layer.Mask, 15, 5), MaskAt(layer.Mask, 15, 55));
         }
 
