@@ -68,19 +68,19 @@ namespace Aurora.TopMenu.Models
 
         /// <summary>
         /// Checks the module gate first, so the document's history is consulted only while an
-        /// editing module is active.
+        /// editing module is active. With no document open, there is nothing to undo or redo.
         /// </summary>
         public bool GetCanUndoInHistory()
         {
             if (_canUndoInHistory)
-                return AuroraImageDocumentContainer.Instance.CurrentImageDocument.History.GetCanUndo();
+                return AuroraImageDocumentContainer.Instance.CurrentImageDocument?.History.GetCanUndo() == true;
             return false;
         }
 
         public bool GetCanRedoInHistory()
         {
             if (_canRedoInHistory)
-                return AuroraImageDocumentContainer.Instance.CurrentImageDocument.History.GetCanRedo();
+                return AuroraImageDocumentContainer.Instance.CurrentImageDocument?.History.GetCanRedo() == true;
             return false;
         }
 
