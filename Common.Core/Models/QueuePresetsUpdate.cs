@@ -84,6 +84,7 @@ namespace Common.Core.Models
             // sees the cancellation.
             _cancelToken?.Cancel();
             _presetsUpdateModel?.StopUpdate();
+            _presetsUpdateModel = null;
             _updateEnqueued.Set();
         }
 
@@ -131,8 +132,8 @@ namespace Common.Core.Models
         {
             var model = CreateModel(layerID);
 
-            // A null model ends the worker at once. That happens on a second Init, because only
-            // one model is ever created per instance.
+            // A null model ends the worker at once. That happens on a second Init with no stop
+            // between, because only one model is live at a time.
             if (model == null)
             {
                 return;
@@ -206,7 +207,7 @@ namespace Common.Core.Models
 
         PresetsUpdateModel CreateModel(uint idLayerSelect)
         {
-            // The model is created only once. Later calls return null, which ends that worker.
+            // Until a stop drops the model, later calls return null, which ends that worker.
             if (_presetsUpdateModel != null)
             {
                 return null;
