@@ -5,7 +5,8 @@ using System.Windows.Media.Imaging;
 namespace Common.Core.Operations.CloneAndStamp
 {
     /// <summary>
-    /// Queued command that finishes the clone-stamp brush.
+    /// Queued command that finishes the clone-stamp brush and hands the finished image to the
+    /// callback, when there is one.
     /// </summary>
     internal class FinishCloneAndStampBrushOperation : ProcessingOperation
     {
@@ -21,6 +22,15 @@ namespace Common.Core.Operations.CloneAndStamp
             if (processingManager != null)
             {
                 processingManager.FinishCloneAndStampBrush();
+                if (Action != null)
+                {
+                    // The finished image goes to the caller as a bitmap; the copy read for it is
+                    // released here.
+                    using (var image = processingManager.GetCloneAndStampFullResult())
+                    {
+                        Action(image?.GetImage());
+                    }
+                }
             }
         }
     }
