@@ -25,6 +25,7 @@ namespace CyraTo
         public ColorData(Color color)
         {
             _color = color;
+            _pixel = new PixelRGBFloat { R = color.R / 255f, G = color.G / 255f, B = color.B / 255f };
         }
 
         protected virtual void Dispose(bool disposing)
