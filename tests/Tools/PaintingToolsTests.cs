@@ -192,7 +192,8 @@ namespace Tests.Tools
             gradient.OnNavigateFrom();
 
             ProgramSetup.WaitFor(() => !layer.Mask.SequenceEqual(filled), "the gradient stays in the layer's mask");
-            // It ramps along the drag, from 1 at its first pixel to 0 at its last.
+            // It ramps along the drag, from 1 at its first pixel to 0 at its last, or the other way
+            // when subtracted from the filled mask.
             Assert.Equal(ramp, new[] { 5, 10, 15, 20, 25, 30, 40 }.Select(x => Math.Round(MaskAt(layer.Mask, x, 30), 3)));
             Assert.Equal(MaskAt(layer.Mask, 15, 5), MaskAt(layer.Mask, 15, 55));
         }
